@@ -1,0 +1,27 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace quabeTro.Views
+{
+    public class RadioButtonToIntConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Convert.ToInt32 throws on non-numeric text; a null parameter or value becomes 0.
+            var intParameter = System.Convert.ToInt32(parameter);
+            var intValue = System.Convert.ToInt32(value);
+            // True only for the button whose parameter equals the bound value.
+            return intParameter == intValue;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var intParameter = System.Convert.ToInt32(parameter);
+            // Returns 1 or 0 regardless of the parameter, so only a 0/1 binding round-trips.
+            if (System.Convert.ToBoolean(value))
+                  return 1;
+            return 0;
+        }
+    }
+}
