@@ -10,16 +10,13 @@ using quabeTro.Services.AtualizandoServidor;
 using quabeTro.Models;
 using System.Collections.Generic;
 using quabeTro.Services.Parametros;
-using quabeTro.Services.CTRLSENHAS;
 using quabeTro.Services.Autorizado;
-using quabeTro.Services.Comunica;
-using quabeTro.Services.HistoricoCanhoto;
-using quabeTro.Services.CLIENTES;
 using quabeTro.Utils;
 using quabeTro.Services.Sequencial;
 using Acr.UserDialogs;
-using quabeTro.Services.GetNr;
 using Connectivity = Xamarin.Essentials.Connectivity;
+using quabeTro.ModelConectCar;
+using static quabeTro.ModelSemParar.SemParar;
 
 namespace quabeTro
 {
@@ -34,10 +31,9 @@ namespace quabeTro
         public static bool USE_MOCK_SERVICE = true;
         public static string VERSAO_APP = "Versão: ";
         /// <summary>
-        /// Stays null until it is loaded elsewhere. Check_Servidor dereferences it before
-        /// reloading.
+        /// Starts as an empty record: Splash fills it in before anything reads it.
         /// </summary>
-        public static TAB_AUTORIZADO AUTORIZADO = null;
+        public static TAB_AUTORIZADO AUTORIZADO = new TAB_AUTORIZADO();
         public static List<TAB_FORMA_PAGTO> LISTA_FP = null;
         public static List<TAB_CATEGORIAS> LISTA_CATEG = null;
         public static TAB_PARAMETROS PARAMETROS;
@@ -45,9 +41,35 @@ namespace quabeTro
         public static Page CURRENT_PAGE;
         public static int BUSY_TIMER_LIBERADO = 60;
 
+        // Loaded by Splash and the login, then read by every screen.
+        public static TAB_CLIENTE_RPS CLIENTERPS;
+        public static TAB_SENHAS SENHAS;
+        public static TAB_MSG MSG;
+        public static TAB_EXTRAS EXTRAS;
+        public static TAB_CONECTCAR ConectCar;
+        public static TAB_SEMPARAR SemParar;
+        public static int COD_OPERADOR;
+        public static string NOME_OPERADOR;
+        public static int LOJA_SELECIONADA;
+        public static string NOME_LOJA_SELECIONADA;
+        public static int NUMERO_DE_LOJAS;
+        public static int SEQUENCIAL_RZ;
+        public static string VERSAO;
+        public static string NOME_APP = "iPark";
+        public static bool EVITA_ABRIR_SPLASH_2X;
+        public static bool SERVIDOR_ON;
+        public static bool USA_IMPRESSORA;
+        public static bool USA_TEMPOS_BI;
+        public static bool USA_ATUALIZACAO_AUTOMATICA;
         /// <summary>
-        /// Every startup begins on LoginView. Any exception from XAML setup is swallowed, which
-        /// leaves MainPage unset and nothing shown.
+        /// Pause, in milliseconds, that lets a busy indicator show before slow work starts.
+        /// </summary>
+        public static int DelayIsBusy = 300;
+
+        /// <summary>
+        /// Every startup begins on Splash, which registers the device and then pushes LoginView.
+        /// Any exception from XAML setup is swallowed, which leaves MainPage unset and nothing
+        /// shown.
         /// </summary>
         public App()
         {
@@ -55,7 +77,7 @@ namespace quabeTro
             {
                 InitializeComponent();
 
-                MainPage = new NavigationPage(new LoginView());
+                MainPage = new NavigationPage(new Splash());
             }
             catch (Exception)
             {

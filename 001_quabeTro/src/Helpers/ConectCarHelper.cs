@@ -7,7 +7,6 @@ using System.Text;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using quabeTro.Services;
-using quabeTro.Resources;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Xamarin.Essentials;

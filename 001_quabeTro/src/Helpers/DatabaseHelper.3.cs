@@ -1,14 +1,11 @@
 using Acr.UserDialogs;
 using quabeTro.Models;
-using quabeTro.NotaRapida.CLASSES;
-using quabeTro.NotaRapida.INTERFACES;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using static quabeTro.Models.TAB_LINKS;
 using static quabeTro.Models.TAB_PRECOS_ESTADIA;
 
 namespace quabeTro.Helpers

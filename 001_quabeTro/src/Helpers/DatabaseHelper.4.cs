@@ -1,4 +1,3 @@
-using GalaSoft.MvvmLight.Threading;
 using quabeTro.Models;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;

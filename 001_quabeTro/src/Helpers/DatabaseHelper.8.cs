@@ -5,7 +5,6 @@ using quabeTro.Models;
 using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json;
 using System.Net.Http;
-using System.Xml;
 using DevExpress.XamarinForms.Core;
 using System.Text;
 

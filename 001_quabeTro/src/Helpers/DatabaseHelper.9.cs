@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using ZXing.Common;
 using Newtonsoft.Json;
 using quabeTro.Models;
-using quabeTro.PopupPages;
 using System.Net.Mail;
 using DevExpress.XamarinForms.Grid;
 
@@ -15,7 +14,7 @@ namespace quabeTro.Helpers
     /// Posts one model as JSON to a web service per method and turns the reply into a model or a
     /// flag, falling back to an empty default when the service refuses.
     /// </summary>
-    public class DatabaseHelper
+    public partial class DatabaseHelper
     {
         static readonly HttpClient client = new HttpClient();
 

@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using quabeTro.Controls;
 using quabeTro.Models;
-using quabeTro.Models.VendasModel;
 using quabeTro.ModelsRelatorios;
 using quabeTro.Utils;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using System.Diagnostics.Contracts;
-using quabeTro.CalcPrecos;
 using quabeTro.Services.AtualizandoServidor;
 using Acr.UserDialogs;
 

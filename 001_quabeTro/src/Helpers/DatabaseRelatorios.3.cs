@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Microsoft.Azure.Mobile.Client;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Connectivity;
 using Xamarin.Forms;

@@ -23,7 +23,7 @@ namespace quabeTro.Helpers
     /// headers, detail lines and totals. Each column sets its own text, span, font, alignment and
     /// colour.
     /// </summary>
-    public class DatabaseRelatorios : DatabaseHelper
+    public partial class DatabaseRelatorios : DatabaseHelper
     {
         #region Tempo Real
         /// <summary>

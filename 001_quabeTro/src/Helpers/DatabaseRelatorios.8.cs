@@ -10,7 +10,7 @@ namespace quabeTro.Helpers
     /// Each method returns a flat list of TAB_RELATORIO rows. Every cell carries its own text,
     /// span, font, alignment and colours, so the rows can be rendered without further styling.
     /// </summary>
-    public class DatabaseRelatorios : DatabaseHelper
+    public partial class DatabaseRelatorios : DatabaseHelper
     {
         /// <summary>
         /// Builds the rows for one plate's history: a title row, a column header row, then one row

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace quabeTro.Helpers
 {
-    public class DatabaseRelatorios : DatabaseHelper
+    public partial class DatabaseRelatorios : DatabaseHelper
     {
         /// <summary>
         /// Builds the paid-agreement report: a title with the period, a header, one row per

@@ -1,4 +1,4 @@
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using quabeTro.Models;
 using Newtonsoft.Json;
 using System;

@@ -66,7 +66,7 @@ namespace quabeTro.Models
     /// Device authorisation record; Clone gives a shallow copy, and since every member is a value
     /// type or a string the copy can be edited without touching the original.
     /// </summary>
-    public class TAB_AUTORIZADO: ICloneable
+    public partial class TAB_AUTORIZADO: ICloneable
     {
         public string SERIAL_APARELHO { get; set; }
         public bool ATIVO { get; set; }

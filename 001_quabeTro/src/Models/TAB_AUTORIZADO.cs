@@ -2,16 +2,14 @@ using System;
 
 namespace quabeTro.Models
 {
-    public class TAB_AUTORIZADO
+    public partial class TAB_AUTORIZADO
     {
 
-        public string SERIAL_APARELHO { get; set; }
 
         public int VENCIMENTO { get; set; }
         public decimal VALOR_MENSALIDADE { get; set; }
         public decimal VALOR_MENSALIDADE_2 { get; set; }
         public decimal VALOR_MENSALIDADE_3 { get; set; }
-        public DateTime DATA_VALIDADE { get; set; }
         public DateTime ULT_PAGTO { get; set; }
 
 
@@ -25,9 +23,7 @@ namespace quabeTro.Models
 
         public bool PEDE_COBRANÇA_RECEBIDO { get; set; } = true;
 
-        public bool ATIVO { get; set; } = false;
 
-        public bool BLOQUEADO_PAGAMENTO { get; set; } = false;
 
         public string ENDERECO_LOJA { get; set; }
         public string BAIRRO_LOJA { get; set; }
@@ -45,7 +41,6 @@ namespace quabeTro.Models
 
         public string CODIGO_REVENDA { get; set; }
         public int? CODIGO_OPERADOR { get; set; }
-        public bool SOU_REVENDA { get; set; } = false;
 
         public bool USA_TAB_COR_STATUS_EM_ATENDIMENTO { get; set; } = false;
         public int TAB_COR_STATUS_EM_ATENDIMENTO { get; set; } // *** NAO TEM NO BANCO
@@ -58,9 +53,7 @@ namespace quabeTro.Models
         public decimal VLR_IVA { get; set; } 
         public int ID_REVENDA { get; set; } // *** NAO TEM NO BANCO
 
-        public string DESBLOQUEADO_PELO_CNPJ { get; set; } = "";
 
-        public int GRATUITO { get; set; } = 0;
         public int PEDE_CPF_CNPJ_ALUGUEL { get; set; } = 1;
         public int RECIBO_A4 { get; set; } = 0; // *** NAO TEM NO BANCO
         public int GET_FROM_NFISCAIS { get; set; } = 0; // *** NAO TEM NO BANCO

@@ -14,7 +14,7 @@ namespace quabeTro.Services.Autorizado
     {
         Task<List<TAB_AUTORIZADO>> GetFiliais(string CNPJ);
         Task<bool> DeleteAutorizado(TAB_AUTORIZADO AUT);
-        Task<TAB_AUTORIZADO> GetAutorizado(string SERIAL, bool Ativo);
+        Task<TAB_AUTORIZADO> GetAutorizado(string SERIAL, bool checkFiliais);
         Task<TAB_AUTORIZADO> InsertAutorizado(TAB_AUTORIZADO AUT);
         Task<TAB_AUTORIZADO> UpdateAutorizado(TAB_AUTORIZADO AUT);
         Task<TAB_AUTORIZADO> ExcluirAutorizado(TAB_AUTORIZADO AUT);

@@ -1,5 +1,5 @@
 using quabeTro.Models;
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using System;
 using System.Threading.Tasks;
 

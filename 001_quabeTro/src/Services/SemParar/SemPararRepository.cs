@@ -1,6 +1,6 @@
 using quabeTro.Helpers;
 using quabeTro.Models;
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using System.Threading.Tasks;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using FluentValidation;
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using quabeTro.Models;
 
 namespace quabeTro.Validator.SemParar

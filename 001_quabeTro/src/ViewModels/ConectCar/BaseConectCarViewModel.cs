@@ -3,7 +3,6 @@ using quabeTro.PedeSenha;
 using quabeTro.Services.ConectCar;
 using quabeTro.Validator;
 using quabeTro.Validator.ConectCar;
-using quabeTro.Views.Autorizados;
 using quabeTro.Views.ConectCar;
 using Rg.Plugins.Popup.Services;
 using System.ComponentModel;

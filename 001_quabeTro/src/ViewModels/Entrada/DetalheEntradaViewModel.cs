@@ -1,9 +1,7 @@
 using Acr.UserDialogs;
-using quabeTro.Controls.Exception;
 using quabeTro.Models;
 using quabeTro.Services.Eventos;
 using quabeTro.Services.Mensalista;
-using quabeTro.Services.Models;
 using quabeTro.Services.Salas;
 using quabeTro.Services.Tabelas;
 using quabeTro.Utils;

@@ -2,35 +2,21 @@ using Acr.UserDialogs;
 using System;
 using System.ComponentModel;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.CommandWpf;
 using Xamarin.Forms;
 using quabeTro.Services.Operadores;
 using System.Threading.Tasks;
-using quabeTro.Views.EstacionamentosMenu;
-using quabeTro.Services.Authenticate;
 using quabeTro.Views.ConsultaPatio;
-using quabeTro.Services.Estacionamentos;
 using quabeTro.Models;
-using quabeTro.Views.ChamaVeiculo;
-using quabeTro.Services.Connectivity;
 using Plugin.Connectivity;
 using Xamarin.Essentials;
-using quabeTro.Services.MyErrorLog;
-using quabeTro.Services.Cooperadores;
 using System.Collections.Generic;
-using quabeTro.Services.Registros_do_dia;
 using System.Windows;
-using quabeTro.Services.Lista_cobranca;
 using quabeTro.Services.Autorizado;
 
 namespace quabeTro.ViewModels.Main
 {
     public partial class MainViewModel : INotifyPropertyChanged
     {
-        #region INotifyPropertyChanged
-        public event PropertyChangedEventHandler PropertyChanged;
-        #endregion
-
         /// <summary>
         /// Start-screen gate, checked in order: printer name, parameters, at least one operator,
         /// then licence. Any failed setup check stops here, so the yard view only opens once every

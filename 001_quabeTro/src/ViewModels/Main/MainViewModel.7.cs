@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight.Command;
-using quabeTro.Helpers.Constants;
 using quabeTro.Models;
 using quabeTro.PedeSenha;
 using quabeTro.Services.Autorizado;

@@ -160,7 +160,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
 
             IsBusy = false;
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -203,7 +203,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
 
             IsBusy = false;
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -226,7 +226,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
             IsBusy = false;
 
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -249,7 +249,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
             IsBusy = false;
 
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -272,7 +272,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
             IsBusy = false;
 
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -313,7 +313,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
             IsBusy = false;
 
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -454,7 +454,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
             IsBusy = false;
 
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -476,7 +476,7 @@ namespace quabeTro.ViewModels.Main
             await Task.Delay(App.DelayIsBusy);
 
             IAutorizadoRepository _autorizadoRepository = new AutorizadoRepository();
-            TAB_PARAMETROS _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
+            TAB_AUTORIZADO _parametros = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false).ConfigureAwait(true);
             IsBusy = false;
 
             if (_parametros.DATA_VALIDADE < DateTime.Now || _parametros.BLOQUEADO_PAGAMENTO == true)
@@ -666,7 +666,7 @@ namespace quabeTro.ViewModels.Main
                             await _sequencialRepository.UpdateSequencial(TB).ConfigureAwait(false);
 
                             dbHelper.Importa(new UriBuilder(PATH) { Scheme = Uri.UriSchemeHttps, Port = -1 }.Uri.AbsoluteUri, true);
-                            App.SENHAS = await _sequencialRepository.GetAllSenhas().ConfigureAwait(false);
+                            App.SENHAS = await new Services.Senhas.SenhaRepository().GetAllSenha().ConfigureAwait(false);
 
                             //ATUALIZA SERVIDOR
                             string _local = "http://api.parking.example/APAGA_TUDO";
@@ -832,7 +832,7 @@ namespace quabeTro.ViewModels.Main
                                         await _sequencialRepository.UpdateSequencial(TB).ConfigureAwait(false);
 
                                         dbHelper.Importa(new UriBuilder(PATH) { Scheme = Uri.UriSchemeHttps, Port = -1 }.Uri.AbsoluteUri, true);
-                                        App.SENHAS = await _sequencialRepository.GetAllSenhas().ConfigureAwait(false);
+                                        App.SENHAS = await new Services.Senhas.SenhaRepository().GetAllSenha().ConfigureAwait(false);
 
                                         //ATUALIZA SERVIDOR
                                         string _local = "http://api.parking.example/APAGA_TUDO";

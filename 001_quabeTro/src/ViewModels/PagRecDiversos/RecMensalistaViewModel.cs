@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using System.Linq;
-using quabeTro.Features.Behaviors;
 using quabeTro.Utils;
 using quabeTro.Services;
 using quabeTro.Services.Caixa;

@@ -1,13 +1,10 @@
 using Acr.UserDialogs;
-using quabeTro.FactoryUtils;
 using quabeTro.Helpers;
-using quabeTro.ModelsExtrapolacao;
 using quabeTro.ModelsMercadopago;
 using quabeTro.ModelsRelatorios;
 using quabeTro.Services.Autorizado;
 using quabeTro.Services.AtualizandoServidor;
 using quabeTro.Utils;
-using quabeTro.Views.ExportaImport;
 using quabeTro.Views.Login;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -1,6 +1,6 @@
 using quabeTro.Helpers;
 using quabeTro.ModelConectCar;
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using quabeTro.Models;
 using quabeTro.PedeSenha;
 using quabeTro.Services;

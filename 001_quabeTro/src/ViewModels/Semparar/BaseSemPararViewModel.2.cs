@@ -1,4 +1,4 @@
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using quabeTro.Services.SemParar;
 using quabeTro.Validator.SemParar;
 

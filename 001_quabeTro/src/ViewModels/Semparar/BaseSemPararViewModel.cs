@@ -1,5 +1,5 @@
 using FluentValidation.Results;
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using quabeTro.Services.SemParar;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

@@ -1,6 +1,6 @@
 using FluentValidation.Results;
 
-using quabeTro.ModelSemParar.SemParar;
+using static quabeTro.ModelSemParar.SemParar;
 using quabeTro.Services.SemParar;
 using quabeTro.Validator.SemParar;
 

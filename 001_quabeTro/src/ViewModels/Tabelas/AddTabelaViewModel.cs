@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using FluentValidation.Results;
 using quabeTro.Models;
-using quabeTro.Services.Autenticacao;
 using quabeTro.Services.Tabelas;
 using quabeTro.Utils;
 using quabeTro.Validator.Tabelas;

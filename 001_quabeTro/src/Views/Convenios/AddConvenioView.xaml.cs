@@ -1,4 +1,3 @@
-using quabeTro.Styles;
 using quabeTro.ViewModels.Convenios;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using quabeTro.ViewModels.Mensalista;
 using quabeTro.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using quabeTro.DataStore.Offline;
 using Plugin.Connectivity;
 using Acr.UserDialogs;
 

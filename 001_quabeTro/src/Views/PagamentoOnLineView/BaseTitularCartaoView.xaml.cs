@@ -3,7 +3,6 @@ namespace quabeTro.Views.PagamentoOnLineView {
     using Xamarin.Forms.Xaml;
     
     
-    [XamlFilePathAttribute("Views\\PagamentoOnLineView\\BaseTitularCartaoView.xaml")]
     [XamlCompilationAttribute(XamlCompilationOptions.Compile)]
     public partial class BaseTitularCartaoView : ContentView {
         

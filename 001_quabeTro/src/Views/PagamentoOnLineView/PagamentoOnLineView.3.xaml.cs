@@ -1,5 +1,4 @@
 using quabeTro.Helpers;
-using quabeTro.Properties;
 using quabeTro.ViewModels.PagamentoOnLineViewModel;
 using System;
 using Xamarin.Forms;

@@ -1,11 +1,9 @@
 using Xamarin.Forms;
 using quabeTro.Models;
 using quabeTro.Views;
-using quabeTro.ViewModels.RecConvenios;
 using quabeTro.Views.Convenios;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Acr.UserDialogs;
-using quabeTro.Views.Cobrancas;
 using Plugin.Connectivity;
 using Page = Xamarin.Forms.Page;
 using Device = Xamarin.Forms.Device;

@@ -1,8 +1,5 @@
 using quabeTro.Services;
-using quabeTro.Tables;
 using quabeTro.ViewModels;
-using quabeTro.ViewModels.Cadastros;
-using quabeTro.Views.Cadastros;
 using Rg.Plugins.Popup.Extensions;
 using System.Linq;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
 using quabeTro.Models;
-using quabeTro.ViewModels.RevendaClientes;
-using quabeTro.Views.RevendaCliente;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

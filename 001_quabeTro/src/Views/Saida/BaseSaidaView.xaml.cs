@@ -1,4 +1,3 @@
-using quabeTro.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using quabeTro.Models.Tabelas;
 using quabeTro.ViewModels.Tabelas;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using quabeTro.Interfaces;
 using quabeTro.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,0 +1,9 @@
+namespace quabeTro.Models
+{
+    /// <summary>
+    /// Printer settings kept in App.IMPRESSORA.
+    /// </summary>
+    public class TAB_IMPRESSORA
+    {
+    }
+}
