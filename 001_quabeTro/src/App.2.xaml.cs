@@ -65,6 +65,30 @@ namespace quabeTro
         /// Pause, in milliseconds, that lets a busy indicator show before slow work starts.
         /// </summary>
         public static int DelayIsBusy = 300;
+        /// <summary>
+        /// NFS-e (PlugNotas) keys sent as x-api-key; a customer without a key of its own gets the
+        /// test one.
+        /// </summary>
+        public static string TOKEN_TECNOSPEED_HOMOLOGACAO = "";
+        public static string TOKEN_TECNOSPEED_PRODUCAO = "";
+        public static FoxTimeUtils FoxTimeUtils = new FoxTimeUtils();
+        public static Database Database = new Database();
+
+        /// <summary>
+        /// Cash movement kinds (TAB_CAIXA.TIPO_OPERACAO).
+        /// </summary>
+        public enum TIPO_OPERACAO
+        {
+            RECEBIMENTO_MENSALISTA = 33
+        }
+
+        /// <summary>
+        /// "hh:mm:ss" as a time of day.
+        /// </summary>
+        public static TimeSpan MyStringToTimeSpan(string hora)
+        {
+            return TimeSpan.Parse(hora, System.Globalization.CultureInfo.InvariantCulture);
+        }
 
         /// <summary>
         /// Every startup begins on Splash, which registers the device and then pushes LoginView.

@@ -387,6 +387,10 @@ namespace quabeTro.Models
         public string IDENTIFICADOR { get; set; }
         public int NUMERO_LOJA { get; set; }
         public int INX { get; set; }
+        public int SENHA_ENTRADA { get; set; }
+        public int SENHA_APAGAR_REGISTROS { get; set; }
+        public int CONSULTA_VEICULO_SAIDA { get; set; }
+        public int AUTORIZA_UPLOAD { get; set; }
         public int EMITE_2_ENTRADAS { get; set; }
         public int EMITE_RECIBO { get; set; }
         public int EMITE_2_RECIBOS { get; set; }
@@ -679,6 +683,11 @@ namespace quabeTro.Models
         public int SEQUENCIAL_EXTRA_2 { get; set; }
         public int SEQUENCIAL_EXTRA_3 { get; set; }
         public int SEQUENCIAL_ZERA_TOTAL { get; set; }
+        public int SEQUENCIAL_0 { get; set; }
+        public DateTime DATA_1 { get; set; }
+        public int IMP_AUTOMATICA { get; set; }
+        public string PATH_IMP_AUTOMATICA { get; set; }
+        public string DATA_IMP_AUTOMATICA { get; set; }
 
         [JsonProperty(PropertyName = "Id")]
         public string Id { get; set; }

@@ -31,6 +31,9 @@ namespace quabeTro.Models
         public string UF_LOJA { get; set; }
 
         public string CNPJ { get; set; }
+        public string NOME { get; set; }
+        public string MD5KEY { get; set; }
+        public string TOKEN_AUTHENTICATION { get; set; }
         public string TELEFONES { get; set; }
         public string EMAIL { get; set; }
         public double VALOR_VENDA { get; set; }

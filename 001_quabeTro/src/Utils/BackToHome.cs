@@ -10,7 +10,7 @@ namespace quabeTro.Utils
     /// </summary>
     public static class BackToHome
     {
-        public static async Task VoltarNome(INavigation navigation)
+        public static async Task VoltarNome(this INavigation navigation)
         {
             while (navigation.ModalStack.Count > 0)
                 await navigation.PopModalAsync().ConfigureAwait(true);

@@ -1,10 +1,11 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace quabeTro.Utils
 {
     /// <summary>
-    /// Document checks: a CPF (11 digits) or CNPJ (14 digits) is valid when both check digits
-    /// match. Dots, dashes and slashes are ignored.
+    /// Document and plate checks: a CPF (11 digits) or CNPJ (14 digits) is valid when both check
+    /// digits match. Dots, dashes and slashes are ignored.
     /// </summary>
     public static class Valida
     {
@@ -22,6 +23,50 @@ namespace quabeTro.Utils
             if (numeros.Length == 14)
                 return Digitos_Conferem(numeros, new[] { 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 }, new[] { 6, 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 });
             return false;
+        }
+
+        public static bool ValidaCPF(string cpf)
+        {
+            return valida_CPF_CNPJ(cpf) && new string(cpf.Where(char.IsDigit).ToArray()).Length == 11;
+        }
+
+        public static bool ValidaCNPJ(string cnpj)
+        {
+            return valida_CPF_CNPJ(cnpj) && new string(cnpj.Where(char.IsDigit).ToArray()).Length == 14;
+        }
+
+        /// <summary>
+        /// A plate is three letters and four characters: the old form (ABC1234) or Mercosul
+        /// (ABC1D23).
+        /// </summary>
+        public static bool ValidaPlaca(string placa)
+        {
+            return placa != null && Regex.IsMatch(placa.ToUpperInvariant(), "^[A-Z]{3}[0-9][A-Z0-9][0-9]{2}$");
+        }
+
+        /// <summary>
+        /// Card number check (Luhn): 13 to 19 digits, spaces ignored, whose check digit matches.
+        /// </summary>
+        public static bool ValidaNUmeroCartaoCredito(string numero)
+        {
+            if (numero == null)
+                return false;
+            string digitos = numero.Replace(" ", "");
+            if (digitos.Length < 13 || digitos.Length > 19 || !digitos.All(char.IsDigit))
+                return false;
+            int soma = 0;
+            for (int i = 0; i < digitos.Length; i++)
+            {
+                int d = digitos[digitos.Length - 1 - i] - '0';
+                if (i % 2 == 1)
+                {
+                    d *= 2;
+                    if (d > 9)
+                        d -= 9;
+                }
+                soma += d;
+            }
+            return soma % 10 == 0;
         }
 
         private static bool Digitos_Conferem(string numeros, int[] pesos1, int[] pesos2)

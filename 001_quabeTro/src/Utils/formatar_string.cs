@@ -7,7 +7,7 @@ namespace quabeTro.Utils
     /// Static text helpers for formatting and cleaning identifiers and words; none of them check
     /// for null, so a null argument throws except where noted.
     /// </summary>
-    public class formatar_string
+    public static class formatar_string
     {
         /// <summary>
         /// Only ASCII '0' to '9' count, so other Unicode digits make this false. An empty string
@@ -28,7 +28,7 @@ namespace quabeTro.Utils
         /// Fills the mask from the right with the digits of valor, so a short value drops the
         /// leftmost mask characters. Example: "12345" with "###.###-##" gives "123-45".
         /// </summary>
-        public static string Formatar(string valor, string mascara)
+        public static string Formatar(this string valor, string mascara)
         {
             StringBuilder dado = new StringBuilder();
 
@@ -72,7 +72,7 @@ namespace quabeTro.Utils
         /// Maps each character of ComAcentos to the character at the same index in SemAcentos. Both
         /// strings must keep the same length and order.
         /// </summary>
-        public static string RemoverAcentuacao(string palavra)
+        public static string RemoverAcentuacao(this string palavra)
         {
 
             string PalavraSemAcento = null;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace quabeTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RelatorioView : ContentPage
     {
         /// <summary>

@@ -48,6 +48,8 @@ namespace quabeTro.Views
         public RelatorioView(int COD_PROG, DateTime DINICIO, DateTime DFIM)
         {
             InitializeComponent();
+            // Report lines (TAB_RELATORIO) use the five-column row template.
+            RelatorioListView.ItemTemplate = new DataTemplate(new LinhaRelatorioTemplate().LoadDataTemplate);
 
 #pragma warning disable IDE0017 // Simplificar a inicialização de objeto
             // The program code and date range are fixed for this page's lifetime through the view

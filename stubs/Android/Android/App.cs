@@ -25,8 +25,6 @@ namespace Android.App
     /// <summary>An activity: the text screen drives its life cycle as Android would.</summary>
     public class Activity : Context
     {
-        public bool IsFinishing { get; private set; }
-
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }
@@ -37,11 +35,7 @@ namespace Android.App
         /// <summary>Android finishes the activity when nothing else handles the back key.</summary>
         public virtual void OnBackPressed() => Finish();
 
-        public virtual void Finish()
-        {
-            IsFinishing = true;
-            TextScreen.Current?.ActivityFinished(this);
-        }
+        public virtual void Finish() => TextScreen.Current?.ActivityFinished(this);
 
         /// <summary>Starts another activity; here only the speech recognizer is answered (the `say` command).</summary>
         public virtual void StartActivityForResult(Intent intent, int requestCode)

@@ -16,7 +16,7 @@ namespace Android.Content
         public Intent() { }
         public Intent(string action) { Action = action; }
 
-        public string Action { get; set; }
+        public string Action { get; }
 
         public Intent PutExtra(string name, string value) { _extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { _extras[name] = value; return this; }

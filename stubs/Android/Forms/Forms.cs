@@ -15,8 +15,6 @@ namespace Xamarin.Forms
         /// <summary>The activity that called Init.</summary>
         public static Context Context { get; private set; }
 
-        public static bool IsInitialized { get; private set; }
-
         /// <summary>Makes Forms usable on the text screen's UI thread, as the Android platform does.</summary>
         public static void Init(Activity activity, Bundle bundle)
         {
@@ -30,7 +28,6 @@ namespace Xamarin.Forms
             Ticker.SetDefault(null);
             DependencyService.Register<ISystemResourcesProvider, ScreenSystemResources>();
             Registrar.RegisterAll(Array.Empty<Type>());
-            IsInitialized = true;
         }
 
         /// <summary>Loads every assembly the app references, as an APK carries them all, so

@@ -48,5 +48,13 @@ namespace quabeTro.Services.Relatorios
         /// Takes the ConectCar transactions result directly instead of a list.
         /// </summary>
         Task<List<TAB_RELATORIO>> MontaAutorizacoesConectCar(ModelConectCar.ConectCar_Transacoes RetAutorizacoes);
+
+        /// <summary>
+        /// Server reads for the reports: the last closing (RZ), the cash movements of a period and
+        /// the plates read by photo (ALPR).
+        /// </summary>
+        Task<TAB_RZ> GetLastRZ();
+        Task<List<TAB_CAIXA>> Lista_Movimentos(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA);
+        Task<List<TAB_ALPR>> Lista_ALPR(DateTime DATA_INICIO, DateTime DATA_FINAL);
     }
 }

@@ -160,6 +160,21 @@ namespace quabeTro.Services.Relatorios
             return await _databaseRelatorios.MontaAutorizacoesConectCar(MontaAutorizacoesConectCar).ConfigureAwait(true);
         }
 
+        public async Task<TAB_RZ> GetLastRZ()
+        {
+            return await _databaseRelatorios.GetLastRZ().ConfigureAwait(true);
+        }
+
+        public async Task<List<TAB_CAIXA>> Lista_Movimentos(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
+        {
+            return await _databaseRelatorios.Lista_Movimentos(COD_PROG, DATA_INICIO, DATA_FINAL, PLACA).ConfigureAwait(true);
+        }
+
+        public async Task<List<TAB_ALPR>> Lista_ALPR(DateTime DATA_INICIO, DateTime DATA_FINAL)
+        {
+            return await _databaseRelatorios.Lista_ALPR(DATA_INICIO, DATA_FINAL).ConfigureAwait(true);
+        }
+
         
     }
 }

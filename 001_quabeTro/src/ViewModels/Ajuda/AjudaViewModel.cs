@@ -17,7 +17,7 @@ namespace quabeTro.ViewModels.Ajuda
     /// View model behind the help screen. The view binds to its commands and to MENSAGEM_REVENDA,
     /// IsBusy and LoadingMessage, and it uses the navigation passed in to leave the screen.
     /// </summary>
-    class AjudaViewModel
+    class AjudaViewModel : INotifyPropertyChanged
     {
         public INavigation _navigation;
         /// <summary>

@@ -154,7 +154,7 @@ namespace quabeTro.ViewModels.Autorizado
                 TAB_AUTORIZADO _autorizado_ = await _autorizadoRepository.GetAutorizado(App.AUTORIZADO.SERIAL_APARELHO, false);
                 if (_autorizado_ == null)
                 {
-                    await _navigation.PopPopupAsync();
+                    await _navigation.PopAsync();
                 }
                 else
                 {
@@ -267,7 +267,7 @@ namespace quabeTro.ViewModels.Autorizado
                 if (result)
                 {
                     await _autorizadoRepository.DeleteAutorizado(_autorizado);
-                    await _navigation.PopPopupAsync();
+                    await _navigation.PopAsync();
                 }
             }
             catch

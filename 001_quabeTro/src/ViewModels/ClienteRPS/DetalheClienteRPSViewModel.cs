@@ -2,6 +2,7 @@ using quabeTro.Helpers;
 using quabeTro.Models;
 using quabeTro.Services.Autorizado;
 using quabeTro.Services.ClienteRPS;
+using quabeTro.Services.Revendas;
 using quabeTro.Utils;
 using System;
 using System.Net.Http;

@@ -47,7 +47,7 @@ namespace quabeTro.ViewModels.Fabricante
                     await System.Threading.Tasks.Task.Delay(App.DelayIsBusy);
                     _fabricante.NOME_FABRICANTE = formatar_string.RemoverAcentuacao(_fabricante.NOME_FABRICANTE);
                     await _fabricanteRepository.UpdateFabricante(_fabricante).ConfigureAwait(true);
-                    NotifyPropertyChanged(nameof(FabricanteListViewModel.ListaFabricanteView));
+                    NotifyPropertyChanged(nameof(Views.Fabricante.ListaFabricanteView));
                     await _navigation.PopAsync().ConfigureAwait(true);
                 }
                 else
@@ -78,7 +78,7 @@ namespace quabeTro.ViewModels.Fabricante
                     IsBusy = true;
                     await System.Threading.Tasks.Task.Delay(App.DelayIsBusy);
                     await _fabricanteRepository.DeleteFabricante(_fabricante).ConfigureAwait(true);
-                    NotifyPropertyChanged(nameof(FabricanteListViewModel.ListaFabricanteView));
+                    NotifyPropertyChanged(nameof(Views.Fabricante.ListaFabricanteView));
                     await _navigation.PopAsync().ConfigureAwait(true);
                 }
             }

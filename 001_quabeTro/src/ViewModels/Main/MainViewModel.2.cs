@@ -1,5 +1,4 @@
 using quabeTro.Services.Autorizado;
-using quabeTro.Views.ListViewIpark.CTRLSENHAS;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -448,7 +447,7 @@ namespace quabeTro.ViewModels.Main
                 {
                     string txtaviso = "quabetro" + " " + App.AUTORIZADO.CNPJ + " " + txt_lembrar;
                     // The popup is awaited, so printing waits until the operator dismisses it.
-                    var res = await _navigation.Navigation.ShowPopupAsync(new MONITORFECHACX(txtaviso));
+                    var res = await _navigation.ShowPopupAsync(new MONITORFECHACX(txtaviso));
                 }
 
                 ImprimeRecibo imp = new ImprimeRecibo();

@@ -13,6 +13,7 @@ using quabeTro.Models;
 using quabeTro.PedeSenha;
 using quabeTro.Services.Autorizado;
 using quabeTro.Services.Sequencial;
+using quabeTro.Services.DataBaseInfo;
 using quabeTro.Utils;
 using System.Text;
 using System.Collections.Generic;
@@ -63,15 +64,15 @@ namespace quabeTro.ViewModels.Main
 
             ChecaMovimentoAbertoCommand = new Command(async () => await ChecaMovimentoAbertoExecuteCommand().ConfigureAwait(true));
             ChecaMovimentoAbertoCommand = new Command(async () => await ChecaMovimentoAbertoExecuteCommand().ConfigureAwait(true));
-            EntradaCommand = new Command(async () => await ExecutaEntradaCommand().ConfigureAwait(true));
-            SaidaCommand = new Command(async () => await ExecutaSaidaCommand().ConfigureAwait(true));
-            ConsultaCommand = new Command(async () => await ExecutaConsultaCommand().ConfigureAwait(true));
-            RelatorioCommand = new Command(async () => await ExecutaRelatorioCommand().ConfigureAwait(true));
-            RecebimentosCommand = new Command(async () => await ExecutaRecebimentosCommand().ConfigureAwait(true));
-            PagamentosCommand = new Command(async () => await ExecutaPagamentosCommand().ConfigureAwait(true));
+            EntradaCommand = new Command(async () => await Check_Servidor().ConfigureAwait(true));
+            SaidaCommand = new Command(async () => await InicializaTudo().ConfigureAwait(true));
+            ConsultaCommand = new Command(async () => await OnAppearingAsync().ConfigureAwait(true));
+            RelatorioCommand = new Command(async () => await Repo_Carrega_Autorizado().ConfigureAwait(true));
+            RecebimentosCommand = new Command(async () => await InitAsync().ConfigureAwait(true));
+            PagamentosCommand = new Command(async () => await RunSafe().ConfigureAwait(true));
             ProgramacaoCommand = new Command(async () => await ExecutaProgramacaoCommand().ConfigureAwait(true));
-            Emite_RPSCommand = new Command(async () => await ExecutaEmite_RPSCommand().ConfigureAwait(true));
-            AvariasCommand = new Command(async () => await ExecutaAvariasCommand().ConfigureAwait(true));
+            Emite_RPSCommand = new Command(async () => await VerificaAutorizado().ConfigureAwait(true));
+            AvariasCommand = new Command(async () => await NavigateToAvariaView().ConfigureAwait(true));
             tool_ajudaCommand = new Command(async () => await Executatool_ajudaCommand().ConfigureAwait(true));
             tool_ExcluirContaCommand = new Command(async () => await Executatool_ExcluirContaCommand().ConfigureAwait(true));
             Nosso_SiteCommand = new Command(async () => await ExecutaNosso_SiteCommand().ConfigureAwait(true));
@@ -193,7 +194,7 @@ namespace quabeTro.ViewModels.Main
                     return;
                 }
             }
-            await _navigation.PushAsync(new Page_entrada(),true);
+            await _navigation.PushAsync(new Views.Entrada.DetalheEntradaView(),true);
             
         }
 
@@ -217,7 +218,7 @@ namespace quabeTro.ViewModels.Main
                 return;
             }
 
-            await _navigation.PushAsync(new Page_saida(),true);
+            await _navigation.PushAsync(new Views.Saida.DetalheSaidaView(null),true);
         }
         private async Task ExecutaConsultaCommand()
         {
@@ -240,7 +241,7 @@ namespace quabeTro.ViewModels.Main
                 return;
             }
 
-            await _navigation.PushAsync(new Page_Consulta());
+            await _navigation.PushAsync(new Views.ConsultaPatio.ConsultaPatioView());
 
         }
         private async Task ExecutaRelatorioCommand()
@@ -263,7 +264,7 @@ namespace quabeTro.ViewModels.Main
                 return;
             }
 
-            await _navigation.PushAsync(new modRelatorios.RelatoriosView());
+            await _navigation.PushAsync(new Page_Relatorio());
         }
         private async Task ExecutaRecebimentosCommand()
         {
@@ -346,7 +347,7 @@ namespace quabeTro.ViewModels.Main
                     return;
                 }
             }
-            await _navigation.PushAsync(new Page_Pagamentos());
+            await _navigation.PushAsync(new Views.PagRecDiversos.PagamentosView());
         }
         private async Task ExecutaProgramacaoCommand()
         {
@@ -468,7 +469,7 @@ namespace quabeTro.ViewModels.Main
                 return;
             }
 
-            await _navigation.PushAsync(new Page_Emite_RPS());
+            await _navigation.PushAsync(new Views.RPS.EmiteRPSView());
         }
         private async Task ExecutaAvariasCommand()
         {
@@ -490,7 +491,7 @@ namespace quabeTro.ViewModels.Main
                 return;
             }
 
-            await _navigation.PushAsync(new Page_Avarias());
+            await _navigation.PushAsync(new Views.Avaria.AvariaView(null));
         }
         private async Task Executatool_ajudaCommand()
         {

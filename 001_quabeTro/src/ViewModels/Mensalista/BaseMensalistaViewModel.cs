@@ -60,6 +60,25 @@ namespace quabeTro.ViewModels.Mensalista
             }
         }
 
+        /// <summary>
+        /// The phone icon beside CELULAR: opens the dialer with the number on the form.
+        /// </summary>
+        public System.Windows.Input.ICommand TapCelularCommand { get; } = new Command<string>(async celular => await LigarCelular(celular));
+
+        static async Task LigarCelular(string celular)
+        {
+            if (string.IsNullOrEmpty(celular))
+                return;
+            try
+            {
+                Xamarin.Essentials.PhoneDialer.Open(celular);
+            }
+            catch
+            {
+                await Application.Current.MainPage.DisplayAlert("Erro !", "Este aparelho não tem CHIP para fazer ligações", "OK").ConfigureAwait(true);
+            }
+        }
+
 
         public string NOME
         {

@@ -10,7 +10,7 @@ namespace quabeTro.ViewModels.Programacao
    /// View model for a screen whose only action is returning home; it also carries busy and
    /// loading-message state for binding.
    /// </summary>
-   class ProgramacaoViewModel
+   class ProgramacaoViewModel : INotifyPropertyChanged
     {
         public INavigation _navigation;
         private string loadingMessage;
@@ -65,10 +65,6 @@ namespace quabeTro.ViewModels.Programacao
             }
         }
 
-        /// <summary>
-        /// Raised by NotifyPropertyChanged, but the class does not declare INotifyPropertyChanged,
-        /// so bindings will not subscribe to it through that interface.
-        /// </summary>
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void NotifyPropertyChanged([CallerMemberName] string propertyName = "")

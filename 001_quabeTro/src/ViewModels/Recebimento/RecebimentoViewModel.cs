@@ -254,7 +254,7 @@ namespace quabeTro.ViewModels.Recebimento
                 RetConect = await _conectcar.SolicitarAutorizacao(_entrada, TOKEN).ConfigureAwait(true);
                 if (RetConect.Sucesso)
                 {
-                    ConectCar_Retorno_Transacao RetTrans = new ConectCar_Retorno_Transacao();
+                    ConectCarRetornoCapturarTransacao RetTrans = new ConectCarRetornoCapturarTransacao();
                     // Capture is requested only after a successful authorization, and it uses the
                     // authorization code returned by that call.
                     RetTrans = await _conectcar.CapturarTransacao(_entrada, RetConect.Dados.CodigoAutorizacao).ConfigureAwait(true);
@@ -316,6 +316,7 @@ namespace quabeTro.ViewModels.Recebimento
             }
 
             TAB_RECEBE_SEMPARAR recebesemparar = new TAB_RECEBE_SEMPARAR();
+            RetornoStatusRecebe cc;
             while (true)
             {
                 int ULT_BILHETAGEM = await Pega_Sequencial.Pega_SEQUENCIAL_EXTRA_3(true);
@@ -334,7 +335,7 @@ namespace quabeTro.ViewModels.Recebimento
                 recebesemparar.valorTransacao = _caixa.A_RECEBER;
 
 
-                RetornoStatusRecebe cc = await _sempararRepository.Recebe(recebesemparar);
+                cc = await _sempararRepository.Recebe(recebesemparar);
                 if (cc.dados == null)
                 {
                     await Application.Current.MainPage.DisplayAlert("Erro !", "SemParar Não Responde, verificar Internet", "OK").ConfigureAwait(true); ;
@@ -373,7 +374,7 @@ namespace quabeTro.ViewModels.Recebimento
                 // call. It stays raised even when the confirmation fails below.
                 DEVEFINALIZARSEMPARAR = true;
                 Semparar_Confirmar sp_confirma = new Semparar_Confirmar();
-                sp_confirma.transactionID = "713332326872";
+                sp_confirma.transactionID = cc.dados.transactionID;
                 RetornoConfirma resp = new RetornoConfirma();
                 resp = await _sempararRepository.Confirma(sp_confirma);
                 if (resp == null)
@@ -582,7 +583,7 @@ namespace quabeTro.ViewModels.Recebimento
                         else
                         {
                             if ((DINHEIRO + CHEQUE + CARTAO + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= (decimal)TOTAL_DA_CONTA_ORIGINAL)
-                            { TOTAL_DA_CONTA = TOTAL_DA_CONTA_ORIGINAL - (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO); }
+                            { TOTAL_DA_CONTA = TOTAL_DA_CONTA_ORIGINAL - (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR - ACRESCIMO + DESCONTO); }
                         }
                     }
                 });

@@ -2,6 +2,7 @@ using Acr.UserDialogs;
 using quabeTro.Helpers;
 using quabeTro.Models;
 using quabeTro.ModelConectCar;
+using quabeTro.ModelsRelatorios;
 using quabeTro.PedeSenha;
 using quabeTro.Services.ConectCar;
 using quabeTro.Services.Convenios;
@@ -512,7 +513,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = new PEDE_REL_CAIXA();
 
                                 ListaCaixa = null;
-                                ListaCaixa = new List<TAB_RELATORIO>();
+                                ListaCaixa = new List<TAB_CAIXA>();
 
                                 // Everything below runs only with a supervisor or master password.
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
@@ -591,7 +592,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 // A new empty ListaOperador is what lets the operator print pass
                                 // its guard.
                                 ListaOperador = null;
-                                ListaOperador = new List<TAB_RELATORIO>();
+                                ListaOperador = new List<REL_OPERADOR>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -630,7 +631,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = null;
                                 REL = new PEDE_REL_CAIXA();
                                 ListaServicoVendido = null;
-                                ListaServicoVendido = new List<TAB_RELATORIO>();
+                                ListaServicoVendido = new List<TAB_SERVICOS_VENDIDOS>();
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
                                 {
@@ -668,7 +669,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = null;
                                 REL = new PEDE_REL_CAIXA();
                                 ListaFatTabelas = null;
-                                ListaFatTabelas = new List<TAB_RELATORIO>();
+                                ListaFatTabelas = new List<TAB_CAIXA>();
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
                                 {
@@ -708,7 +709,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 ListaRPS = null;
                                 // ListaRPS is replaced here, and the cash print for codes 1/21/90
                                 // also reads it.
-                                ListaRPS = new List<TAB_RELATORIO>();
+                                ListaRPS = new List<TAB_RPS>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -748,7 +749,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = new PEDE_REL_CAIXA();
                                 // Card and agreement reports reset the same ListaFatCrtConv.
                                 ListaFatCrtConv = null;
-                                ListaFatCrtConv = new List<TAB_RELATORIO>();
+                                ListaFatCrtConv = new List<TAB_CAIXA>();
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
                                 {
@@ -786,7 +787,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = null;
                                 REL = new PEDE_REL_CAIXA();
                                 ListaFatCrtConv = null;
-                                ListaFatCrtConv = new List<TAB_RELATORIO>();
+                                ListaFatCrtConv = new List<TAB_CAIXA>();
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
                                 {
@@ -878,7 +879,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = null;
                                 REL = new PEDE_REL_CAIXA();
                                 ListaCarro_Evento = null;
-                                ListaCarro_Evento = new List<TAB_RELATORIO>();
+                                ListaCarro_Evento = new List<TAB_CAIXA>();
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
                                 {
@@ -923,7 +924,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = null;
                                 REL = new PEDE_REL_CAIXA();
                                 ListaHistoricoPlaca = null;
-                                ListaHistoricoPlaca = new List<TAB_RELATORIO>();
+                                ListaHistoricoPlaca = new List<TAB_CAIXA>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -995,7 +996,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 // This report fills RetAutorizacoes only. REL is not touched, so
                                 // REL keeps whatever the previous report left.
                                 RetAutorizacoes = null;
-                                RetAutorizacoes = new List<ConectCar_Transacoes>();
+                                RetAutorizacoes = new ConectCar_Transacoes();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1003,9 +1004,7 @@ namespace quabeTro.ViewModels.Relatorios
                                     var _ccServico = new ConectCTService();
 
                                     RetAutorizacoes = await _ccServico.GetTransacoes(DATA_INICIAL, DATA_FINAL).ConfigureAwait(true);
-                                    // A null result from GetTransacoes throws at Count and is
-                                    // swallowed by the empty catch.
-                                    if (RetAutorizacoes.Count == 0)
+                                    if (RetAutorizacoes.Dados.Autorizacoes.Count == 0)
                                         await Application.Current.MainPage.DisplayAlert("Erro !!!", "NÃO ENCONTRADO", "OK").ConfigureAwait(true);
                                 }
                             }
@@ -1033,7 +1032,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = null;
                                 REL = new PEDE_REL_CAIXA();
                                 ListaHistoricoPlaca = null;
-                                ListaHistoricoPlaca = new List<TAB_RELATORIO>();
+                                ListaHistoricoPlaca = new List<TAB_CAIXA>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1090,7 +1089,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 REL = null;
                                 REL = new PEDE_REL_CAIXA();
                                 ListaALPR = null;
-                                ListaALPR = new List<TAB_RELATORIO>();
+                                ListaALPR = new List<TAB_ALPR>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1144,7 +1143,7 @@ namespace quabeTro.ViewModels.Relatorios
                                 // REL is created only in the success branch.
                                 REL = null;
                                 ListaMensalidadePaga = null;
-                                ListaMensalidadePaga = new List<TAB_RELATORIO>();
+                                ListaMensalidadePaga = new List<TAB_MENSALIDADE_PAGA>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1197,7 +1196,7 @@ namespace quabeTro.ViewModels.Relatorios
                             {
                                 REL = null;
                                 ListaMensalidadeSalaPaga = null;
-                                ListaMensalidadeSalaPaga = new List<TAB_RELATORIO>();
+                                ListaMensalidadeSalaPaga = new List<TAB_MENSAL_SALA_PAGA>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1248,7 +1247,7 @@ namespace quabeTro.ViewModels.Relatorios
                             {
                                 REL = null;
                                 ListaConvenioPago = null;
-                                ListaConvenioPago = new List<TAB_RELATORIO>();
+                                ListaConvenioPago = new List<TAB_CONVENIO_PAGO>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1299,7 +1298,7 @@ namespace quabeTro.ViewModels.Relatorios
                             {
                                 REL = null;
                                 ListaMensalistaNaoPago = null;
-                                ListaMensalistaNaoPago = new List<TAB_RELATORIO>();
+                                ListaMensalistaNaoPago = new List<TAB_MENSALISTAS>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1350,7 +1349,7 @@ namespace quabeTro.ViewModels.Relatorios
                             {
                                 REL = null;
                                 ListaSalaNaoPago = null;
-                                ListaSalaNaoPago = new List<TAB_RELATORIO>();
+                                ListaSalaNaoPago = new List<TAB_SALAS>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)
@@ -1400,7 +1399,7 @@ namespace quabeTro.ViewModels.Relatorios
                             {
                                 REL = null;
                                 ListaConvenioDebito = null;
-                                ListaConvenioDebito = new List<TAB_RELATORIO>();
+                                ListaConvenioDebito = new List<TAB_CONVENIO_DEBITOS>();
 
                                 var senha = await Pega_Senha(1).ConfigureAwait(true);
                                 if (senha == true)

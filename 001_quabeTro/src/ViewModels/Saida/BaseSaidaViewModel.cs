@@ -353,6 +353,18 @@ namespace quabeTro.ViewModels.Saida
             get { return _codsala; }
             set { _codsala = value; NotifyPropertyChanged("COD_SALA"); }
         }
+        public string _nomesala { get; set; }
+        public string NOME_SALA
+        {
+            get { return _nomesala; }
+            set { _nomesala = value; NotifyPropertyChanged("NOME_SALA"); }
+        }
+        public string _declaracao { get; set; }
+        public string DECLARACAO_OBJETOS
+        {
+            get { return _declaracao; }
+            set { _declaracao = value; NotifyPropertyChanged("DECLARACAO_OBJETOS"); }
+        }
         public int _codevento { get; set; }
         public int COD_EVENTO
         {

@@ -147,6 +147,8 @@ namespace quabeTro.ViewModels.Saida
                 COR_CARRO = _entrada.COR_CARRO;
                 BOX = _entrada.BOX;
                 COD_SALA = _entrada.COD_SALA;
+                NOME_SALA = _entrada.NOME_SALA;
+                DECLARACAO_OBJETOS = _entrada.DECLARACAO_OBJETOS;
                 
                 COD_EVENTO = _entrada.COD_EVENTO;
                 NOME_EVENTO = _entrada.NOME_EVENTO;
@@ -433,6 +435,8 @@ namespace quabeTro.ViewModels.Saida
             TOTAL_TEMPO_UTILIZADO = "";
             TOTAL_PERIODO_UTILIZADO = 0;
             COD_SALA = 0;
+            NOME_SALA = "";
+            DECLARACAO_OBJETOS = "";
             NOME_EVENTO = null;
             BOX = 0;
             NOME_EVENTO = "";

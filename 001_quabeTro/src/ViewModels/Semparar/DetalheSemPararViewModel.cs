@@ -100,9 +100,7 @@ namespace quabeTro.ViewModels.Semparar
                 {
                     _semparar = consultaSemPArar;
                 }
-                // Cloned from the queried record, not from _semparar, so when defaults were
-                // created App.SemParar still holds the empty query result.
-                App.SemParar = (TAB_SEMPARAR)consultaSemPArar.Clone();
+                App.SemParar = (TAB_SEMPARAR)_semparar.Clone();
                 // These names must match the bound property names exactly or the form keeps
                 // showing the old values.
                 NotifyPropertyChanged("CodigoEstabelecimento");

@@ -1,4 +1,4 @@
-using quabeTro.ViewModels;
+using quabeTro.ViewModels.ConsultaPatio;
 using System;
 
 using Xamarin.Essentials;
@@ -10,15 +10,28 @@ namespace quabeTro.Views.ConsultaPatio
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConsultaPatioView : ContentPage
     {
+        ConsultaPatioViewModel vm;
+
         public ConsultaPatioView()
         {
             InitializeComponent();
 
             // The view model is created here, so the XAML bindings have nothing to resolve until
             // this runs.
-            BindingContext = new ConsultaPatioViewModel();
+            BindingContext = vm = new ConsultaPatioViewModel(Navigation);
             // Hides the navigation bar when the page is pushed inside a NavigationPage.
             NavigationPage.SetHasNavigationBar(this, false);
+        }
+
+        /// <summary>
+        /// Reloads the lot each time the page shows, so a car let out or deleted on another screen
+        /// is gone when coming back; the selection is cleared so the same car can be picked again.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            CarroPatioListView.SelectedItem = null;
+            vm.LoadCarrosCommand.Execute(null);
         }
 
         /// <summary>

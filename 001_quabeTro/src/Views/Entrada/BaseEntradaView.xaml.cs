@@ -6,9 +6,26 @@ namespace quabeTro.Views.Entrada
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BaseEntradaView : ContentView
     {
+        private Grid INICIO_GRID;
+        private Entry BOX;
+        private Picker Picker_Sala;
+        private Picker Picker_Evento;
+        private Picker Picker_Tabela;
+        private Picker Picker_Servico;
+        private ListView EntradaServicosListView;
+
         public BaseEntradaView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Writes upper-cased text back, so TextChanged fires again; the second pass sees equal
+        /// text, ending the cycle.
+        /// </summary>
+        private void Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (sender as Entry).Text = e.NewTextValue?.ToUpperInvariant();
         }
 
         /// <summary>
@@ -403,19 +420,7 @@ namespace quabeTro.Views.Entrada
 
             var scrollView = new ScrollView();
 
-            var servicoTemplateLoader = new rr();
-            var servicoTemplate = new DataTemplate(servicoTemplateLoader.LoadDataTemplate);
-            servicoTemplateLoader.parentValues = new object[]
-            {
-                servicoTemplate,
-                EntradaServicosListView,
-                servicosLayout,
-                INICIO_GRID,
-                scrollView,
-                this
-            };
-            servicoTemplateLoader.root = this;
-            EntradaServicosListView.ItemTemplate = servicoTemplate;
+            EntradaServicosListView.ItemTemplate = CreateEntradaServicoTemplate();
             servicosLayout.Children.Add(EntradaServicosListView);
             INICIO_GRID.Children.Add(servicosLayout);
 

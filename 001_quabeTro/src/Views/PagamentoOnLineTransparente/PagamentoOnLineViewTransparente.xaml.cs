@@ -33,6 +33,26 @@ namespace quabeTro.Views.PagamentoOnLineTransparente
         {
             base.OnDisappearing();
         }
+        /// <summary>
+        /// The payment images: a tap copies the Pix code of the charge already generated, to be
+        /// pasted in the bank app ("Copia e Cola").
+        /// </summary>
+        private async void OnTapped(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(vm.CODIGO_CHAVE_PIX))
+            {
+                await DisplayAlert("PIX", "Código PIX ainda não foi gerado. Faça o pagamento por Pix.", "Ok").ConfigureAwait(true);
+                return;
+            }
+            await Xamarin.Essentials.Clipboard.SetTextAsync(vm.CODIGO_CHAVE_PIX).ConfigureAwait(true);
+            await DisplayAlert("PIX", "Código PIX foi Copiado\r\n\r\nAbra o app do Banco para pagar na opção 'Copia e Cola'.", "Ok").ConfigureAwait(true);
+        }
+
+        private void OnItauTapped(object sender, EventArgs e)
+        {
+            OnTapped(sender, e);
+        }
+
         private void MES_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
             var rb = (sender as RadioButton);

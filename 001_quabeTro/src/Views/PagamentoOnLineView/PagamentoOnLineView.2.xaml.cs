@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace quabeTro.Views.PagamentoOnLineView
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagamentoOnLineView : ContentPage
     {
         /// <summary>
@@ -16,11 +15,6 @@ namespace quabeTro.Views.PagamentoOnLineView
         private PancakeView HelpView;
         private PancakeView DadosCartaoView;
         private StackLayout OfflineStack;
-
-        public PagamentoOnLineView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the whole page in code instead of XAML. Later children of rootLayout draw on top,

@@ -1,3 +1,4 @@
+using quabeTro.ViewModels.PagRecDiversos;
 using quabeTro.Views.Convenios;
 using Xamarin.Forms;
 
@@ -5,6 +6,29 @@ namespace quabeTro.Views.RecDiversos
 {
     public partial class RecConvenioView : ContentPage
     {
+        private ListView ConvenioDebitoListView;
+        private Button DINH;
+        private Button CRT;
+        private Picker Picker_Cartao;
+        private Button CHQ;
+        private StackLayout OfflineStack;
+        private RecConvenioViewModel vm;
+
+        public RecConvenioView()
+        {
+            InitializeComponent();
+            BindingContext = vm = new RecConvenioViewModel(Navigation);
+        }
+
+        /// <summary>
+        /// Pull-to-refresh is off, so the cards and agreements are loaded when the page shows.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            vm.CarregaViewsCommand.Execute(null);
+        }
+
         /// <summary>
         /// Builds the page in code; bindings resolve against the BindingContext view model.
         /// </summary>

@@ -13,6 +13,14 @@ namespace quabeTro.Views.RecDiversos
     public partial class RecConvenioView : ContentPage
     {
         /// <summary>
+        /// Row factory for the agreement list: one cell from the agreement template.
+        /// </summary>
+        private object LoadConvenioItemTemplate()
+        {
+            return CreateConvenioDebitoTemplate().CreateContent();
+        }
+
+        /// <summary>
         /// Returns a template rather than a single cell because the list calls the factory once per
         /// row, so each row gets its own view tree.
         /// </summary>
@@ -99,7 +107,7 @@ namespace quabeTro.Views.RecDiversos
                 };
                 Grid.SetRow(celularLabel, 0);
                 Grid.SetColumn(celularLabel, 1);
-                celularLabel.SetBinding(Label.TextProperty, "CELULAR");
+                celularLabel.SetBinding(Label.TextProperty, "TELEFONE");
                 celularStack.Children.Add(celularLabel);
                 infoStack.Children.Add(celularStack);
 

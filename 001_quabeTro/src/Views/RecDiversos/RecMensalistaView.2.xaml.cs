@@ -5,8 +5,15 @@ namespace quabeTro.Views.RecDiversos
 {
 	public partial class RecMensalistaView : ContentPage
 	{
-		private sealed partial class qx
+		private sealed partial class MensalistaItemTemplate
 		{
+			/// <summary>
+			/// The page that owns the list; its Resources hold the converters the row looks up.
+			/// </summary>
+			internal RecMensalistaView root;
+
+			private object[] parentValues => new object[] { root };
+
 			/// <summary>
 			/// Builds one list row: a 50-unit coloured column holding the subscriber ID, and a star
 			/// column with name, paid-until date, street and number, and phone. Returns a ViewCell,

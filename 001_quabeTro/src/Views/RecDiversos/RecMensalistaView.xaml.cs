@@ -1,5 +1,6 @@
 using quabeTro.Services;
 using quabeTro.ViewModels;
+using quabeTro.ViewModels.PagRecDiversos;
 using Rg.Plugins.Popup.Extensions;
 using System.Linq;
 using Xamarin.Forms;
@@ -19,9 +20,21 @@ namespace quabeTro.Views.RecDiversos
         private Button CHQ;
         private StackLayout OfflineStack;
 
+        private RecMensalistaViewModel vm;
+
         public RecMensalistaView()
         {
             InitializeComponent();
+            BindingContext = vm = new RecMensalistaViewModel(Navigation);
+        }
+
+        /// <summary>
+        /// Pull-to-refresh is off, so the cards and members are loaded when the page shows.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            vm.CarregaViewsCommand.Execute(null);
         }
 
         /// <summary>

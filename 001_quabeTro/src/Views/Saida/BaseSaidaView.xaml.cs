@@ -15,6 +15,11 @@ namespace quabeTro.Views.Saida
         private Label BOX;
         private ListView EntradaServicosListView;
 
+        public BaseSaidaView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Builds the layout in code. Sala, Box and Evento bind the same names as the lower
         /// section.
@@ -203,6 +208,48 @@ namespace quabeTro.Views.Saida
             Grid.SetColumnSpan(servicosLayout, 2);
 
             Content = new ScrollView { Content = root };
+        }
+
+        /// <summary>
+        /// One launched service per row: code, description, value and a delete button that sends
+        /// the row's TAB_ENTRADA_SERVICOS to the page model's ApagarServicoCommand.
+        /// </summary>
+        private object LoadServicoTemplate()
+        {
+            var item = new Grid { StyleId = "Item" };
+            item.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            item.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
+            item.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            item.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(80) });
+            item.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(50) });
+
+            var codigoGrid = new Grid { BackgroundColor = Color.Purple };
+            var codigoLabel = new Label
+            {
+                FontSize = 20,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalTextAlignment = TextAlignment.Center,
+                TextColor = Color.White
+            };
+            codigoLabel.SetBinding(Label.TextProperty, "CODIGO_SERVICO");
+            codigoGrid.Children.Add(codigoLabel);
+            item.Children.Add(codigoGrid, 0, 0);
+
+            var descricaoLabel = new Label { VerticalTextAlignment = TextAlignment.Center, FontSize = 14, TextColor = Color.Black };
+            descricaoLabel.SetBinding(Label.TextProperty, "DESCRICAO_SERVICO");
+            item.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { descricaoLabel } }, 1, 0);
+
+            var valorLabel = new Label { VerticalTextAlignment = TextAlignment.Center, FontSize = 14, TextColor = Color.Black };
+            valorLabel.SetBinding(Label.TextProperty, new Binding("VALOR_SERVICO", stringFormat: "$ {0:N2}"));
+            item.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { valorLabel } }, 2, 0);
+
+            var apagarButton = new Button { ImageSource = "delete48.png", BackgroundColor = Color.Transparent };
+            apagarButton.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: EntradaServicosListView));
+            apagarButton.SetBinding(Button.CommandProperty, "ApagarServicoCommand");
+            apagarButton.SetBinding(Button.CommandParameterProperty, new Binding("BindingContext", source: item));
+            item.Children.Add(apagarButton, 3, 0);
+
+            return new ViewCell { View = item };
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace quabeTro.Views.Tabelas
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BaseTabelaView : ContentView
     {
         /// <summary>

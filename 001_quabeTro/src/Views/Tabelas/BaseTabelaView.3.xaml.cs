@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace quabeTro.Views.Tabelas
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BaseTabelaView : ContentView
     {
         private int pagina = 0;

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+using quabeTro.Models;
+
+namespace quabeTro.Services.DataBaseInfo
+{
+    public interface IDataBaseInfoRepository
+    {
+        Task<TAB_DATABASE> GetAllDataBaseInfo();
+        Task UpdateDataBaseInfo(TAB_DATABASE database);
+    }
+}

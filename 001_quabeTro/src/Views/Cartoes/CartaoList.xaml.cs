@@ -1,0 +1,43 @@
+using quabeTro.ViewModels.Cartoes;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace quabeTro.Views.Cartoes
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CartaoList : ContentPage
+    {
+        CartaoListViewModel vm;
+        public CartaoList()
+        {
+            InitializeComponent();
+            BindingContext = vm = new CartaoListViewModel(Navigation);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Subscribed here and removed in OnDisappearing, so the page gets no events while
+            // hidden.
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += ConnecitvityChanged;
+            OfflineStack.IsVisible = !Plugin.Connectivity.CrossConnectivity.Current.IsConnected;
+
+            // Reloads on every return, so a record added or changed on the pushed page shows.
+            vm.LoadCartaoCommand.Execute(null);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged -= ConnecitvityChanged;
+        }
+
+        private void ConnecitvityChanged(object sender, Plugin.Connectivity.Abstractions.ConnectivityChangedEventArgs e)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                OfflineStack.IsVisible = !e.IsConnected;
+            });
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using quabeTro.ViewModels.Downloader;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace quabeTro.Views.Downloader
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DownloadFabricanteModelo : ContentPage
+    {
+        public DownloadFabricanteModelo()
+        {
+            InitializeComponent();
+            BindingContext = new DownloadViewModel(Navigation);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Subscribed here and removed in OnDisappearing, so the page gets no events while
+            // hidden.
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += ConnecitvityChanged;
+            OfflineStack.IsVisible = !Plugin.Connectivity.CrossConnectivity.Current.IsConnected;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged -= ConnecitvityChanged;
+        }
+
+        private void ConnecitvityChanged(object sender, Plugin.Connectivity.Abstractions.ConnectivityChangedEventArgs e)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                OfflineStack.IsVisible = !e.IsConnected;
+            });
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using quabeTro.ViewModels.Semparar;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace quabeTro.Views.SemParar
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DetalheSEMPARARView : ContentPage
+    {
+        DetalheSemPararViewModel vm;
+
+        public DetalheSEMPARARView()
+        {
+            InitializeComponent();
+            BindingContext = vm = new DetalheSemPararViewModel(Navigation);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Subscribed here and removed in OnDisappearing, so the page gets no events while
+            // hidden.
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += ConnecitvityChanged;
+            OfflineStack.IsVisible = !Plugin.Connectivity.CrossConnectivity.Current.IsConnected;
+            vm.LoadSemPararCommand.Execute(null);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged -= ConnecitvityChanged;
+        }
+
+        private void ConnecitvityChanged(object sender, Plugin.Connectivity.Abstractions.ConnectivityChangedEventArgs e)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                OfflineStack.IsVisible = !e.IsConnected;
+            });
+        }
+    }
+}
