@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -50,7 +51,7 @@ namespace quabeTro.Stubs
         /// <summary>The page in front: a popup, else the top modal page, else the main page.</summary>
         public Page TopRoot => Popups.LastOrDefault() ?? _modals.LastOrDefault() ?? _app?.MainPage;
 
-        static IReadOnlyList<Page> Popups => TextScreen.PopupStackProvider?.Invoke() ?? Array.Empty<Page>();
+        static IReadOnlyList<Page> Popups => (TextScreen.PopupStackProvider ?? RgPopups.Stack)() ?? Array.Empty<Page>();
 
         /// <summary>The page actually showing inside a container (navigation or tabbed page).</summary>
         public static Page Leaf(Page page)
@@ -122,15 +123,35 @@ namespace quabeTro.Stubs
         /// else to the page in front (a navigation page pops, a modal page closes itself).</summary>
         public bool SendBackButtonPressed()
         {
-            if (Popups.Count > 0)
+            var popups = Popups;
+            if (popups.Count > 0)
             {
                 if (TextScreen.PopupBackHandler != null)
                     return TextScreen.PopupBackHandler();
-                Popups.Last().SendBackButtonPressed();
+                // As Rg's own back handling: the popup may keep itself open, else it is popped.
+                var top = popups[popups.Count - 1];
+                var handler = top.GetType().GetMethod("OnBackButtonPressed", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                if (handler.DeclaringType.Assembly == typeof(Page).Assembly || !top.SendBackButtonPressed())
+                    RgPopups.Pop();
                 return true;
             }
             var root = _modals.LastOrDefault() ?? _app?.MainPage;
             return root != null && root.SendBackButtonPressed();
+        }
+
+        /// <summary>The Rg.Plugins.Popup stand-in's PopupNavigation.Instance, found by name when no hook
+        /// is set (it cannot reference this assembly).</summary>
+        static class RgPopups
+        {
+            static object _instance;
+
+            static object Instance => _instance ??= AppDomain.CurrentDomain.GetAssemblies()
+                .FirstOrDefault(a => a.GetName().Name == "Rg.Plugins.Popup")
+                ?.GetType("Rg.Plugins.Popup.Services.PopupNavigation")?.GetProperty("Instance")?.GetValue(null);
+
+            public static IReadOnlyList<Page> Stack() => Instance?.GetType().GetProperty("PopupStack")?.GetValue(Instance) as IReadOnlyList<Page>;
+
+            public static void Pop() => Instance?.GetType().GetMethod("PopAsync")?.Invoke(Instance, new object[] { true });
         }
 
         // INavigation: what Application's navigation proxy forwards to the platform.
