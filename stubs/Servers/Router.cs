@@ -39,6 +39,7 @@ public sealed class Router
     public Router(Store store, string dataDir)
     {
         this.store = store;
+        // Later maps override earlier ones for the same host/path (Special replaces a few generic ones).
         Crud.Map(this, store);
         Special.Map(this, store, dataDir);
         Lookups.Map(this, store);
@@ -85,7 +86,7 @@ public sealed class Router
             JsonNode n => new Reply(200, n.ToJsonString(Out)),
             bool b => new Reply(200, b ? "true" : "false"),
             int i => new Reply(200, i.ToString()),
-            DateTime d => new Reply(200, JsonSerializer.Serialize(J.DateTimeString(d))),
+            DateTime d => new Reply(200, JsonSerializer.Serialize(J.DateTimeString(d), Out)),
             string s => new Reply(200, JsonSerializer.Serialize(s, Out)),
             null => new Reply(200, "null"),
             _ => new Reply(200, JsonSerializer.Serialize(result, Out)),

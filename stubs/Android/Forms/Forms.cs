@@ -28,6 +28,8 @@ namespace Xamarin.Forms
             Ticker.SetDefault(null);
             DependencyService.Register<ISystemResourcesProvider, ScreenSystemResources>();
             Registrar.RegisterAll(Array.Empty<Type>());
+            // Android's runtime carries the legacy code pages (850 for the receipt printers).
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
         }
 
         /// <summary>Loads every assembly the app references, as an APK carries them all, so

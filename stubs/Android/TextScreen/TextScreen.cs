@@ -68,7 +68,7 @@ namespace quabeTro.Stubs
         TextScreen(TextWriter output)
         {
             _output = output;
-            Ui = new UiThread(e => Print("[unhandled exception] " + e), () => Platform.CheckTop());
+            Ui = new UiThread(e => Print("[unhandled exception] " + e), () => Platform?.CheckTop());
             Platform = new ScreenPlatform(this);
             MessagingCenter.Subscribe<object, string>(this, "Stub.Print", (sender, line) => Print(line));
         }

@@ -1,7 +1,6 @@
 // Stand-in for the app's backend and outside services (not reachable here): lookups answered from
 // small master lists shipped in Data/ (postcodes, IBGE city codes, makes and models), plus the
 // store's own TAB_IBGE rows.
-using System.Globalization;
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -11,12 +10,13 @@ public static class Lookups
 {
     static JsonObject Load(string name) => (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", name)));
 
+    const string Accented = "ÁÀÂÃÄÉÈÊËÍÌÎÏÓÒÔÕÖÚÙÛÜÇÑáàâãäéèêëíìîïóòôõöúùûüçñ", Bare = "AAAAAEEEEIIIIOOOOOUUUUCNaaaaaeeeeiiiiooooouuuucn";
+
     /// <summary>Upper case without accents or extra spaces ("São  Paulo" -> "SAO PAULO").</summary>
     public static string Plain(string s)
     {
-        var d = (s ?? "").Normalize(NormalizationForm.FormD);
         var sb = new StringBuilder();
-        foreach (var c in d) if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark) sb.Append(c);
+        foreach (var c in s ?? "") { int i = Accented.IndexOf(c); sb.Append(i < 0 ? c : Bare[i]); }
         return string.Join(' ', sb.ToString().ToUpperInvariant().Split(' ', StringSplitOptions.RemoveEmptyEntries));
     }
 
