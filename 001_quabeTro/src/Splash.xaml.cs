@@ -101,7 +101,7 @@ namespace quabeTro
                 // Missing NUMERO_LOJA gives 0, and 0 also counts as "not yet chosen" in the
                 // store-number loop below.
                 App.AUTORIZADO.NUMERO_LOJA = Preferences.Get("NUMERO_LOJA", 0);
-                App.AUTORIZADO.LOJA_SELECIONADA = Preferences.Get("NUMERO_LOJA", App.AUTORIZADO.NUMERO_LOJA);
+                App.AUTORIZADO.LOJA_SELECIONADA = Preferences.Get("LOJA_SELECIONADA", App.AUTORIZADO.NUMERO_LOJA);
 
                 try
                 {
@@ -125,8 +125,9 @@ namespace quabeTro
                     {
                         await Application.Current.MainPage.DisplayAlert("Informação...", "Toque em 'Primeiros Passos', depois de ver o vídeo, toque em 'voltar' e responda 'não' e siga os passos.", "Ok").ConfigureAwait(true);
                         await Navigation.PushAsync(new AjudaView()).ConfigureAwait(true);
-                        // Returning here leaves EVITA_ABRIR_SPLASH_2X already true, so coming back
-                        // from the help page does not run this method again.
+                        // Coming back from the help page runs this method again, so the question
+                        // is asked once more.
+                        App.EVITA_ABRIR_SPLASH_2X = false;
                         return;
                     }
                     // Loops until a registration succeeds and hits a break, or the user refuses to
@@ -172,8 +173,8 @@ namespace quabeTro
                                 } while (App.AUTORIZADO.NUMERO_LOJA == 0 || App.AUTORIZADO.NUMERO_LOJA > 9);
 
                                 Preferences.Set("NUMERO_LOJA", App.AUTORIZADO.NUMERO_LOJA);
-                                // LOJA_SELECIONADA is saved under its own key, but the
-                                // constructor-side load above reads it from "NUMERO_LOJA".
+                                // LOJA_SELECIONADA is saved under its own key, which the load
+                                // above and the login read.
                                 Preferences.Set("LOJA_SELECIONADA", App.AUTORIZADO.LOJA_SELECIONADA);
 
                                 string NOME_LOJA = string.Empty;
