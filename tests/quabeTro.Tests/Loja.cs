@@ -1,6 +1,8 @@
 using System;
 using System.Net.Http;
+using System.IO;
 using System.Text;
+using System.Text.Json.Nodes;
 
 namespace quabeTro.Tests
 {
@@ -61,12 +63,37 @@ namespace quabeTro.Tests
             return this;
         }
 
-        /// <summary>Stores a row for this store (store 1) on the backend.</summary>
-        public void Grava(string url, string json)
+        /// <summary>Posts to the backend for this store (store 1) and gives the answer.</summary>
+        public string Pede(string url, string json)
         {
             var corpo = json.Replace("$CNPJ", Cnpj);
             var resposta = Http.PostAsync(url, new StringContent(corpo, Encoding.UTF8, "application/json")).Result;
             resposta.EnsureSuccessStatusCode();
+            return resposta.Content.ReadAsStringAsync().Result;
+        }
+
+        public void Grava(string url, string json) => Pede(url, json);
+
+        /// <summary>
+        /// What the Programação screens would leave: an operator, the customer record, the
+        /// parameters saved once (with RPS and photos on), and a printer chosen on the phone.
+        /// </summary>
+        public Loja Configurada()
+        {
+            Registrada();
+            GravaOperador("OPERADOR TESTE", "4321");
+            Grava("https://api.parking.example/InsertClienteRPS",
+                "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"NOME_REVENDA\":\"REVENDA\",\"NOME\":\"LOJA TESTE LTDA\",\"CPF_CNPJ\":\"$CNPJ\",\"CELULAR\":\"11999999999\",\"EMAIL_CONTATO\":\"loja@example.com\"}");
+            var parametros = JsonNode.Parse(Pede("http://parkapi.example/GetAllParametro", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}"));
+            parametros["INX"] = 0;
+            parametros["GERA_RPS"] = 1;
+            parametros["TIRA_FOTO"] = 1;
+            Grava("http://parkapi.example/UpdateParametro", parametros.ToJsonString());
+            var arquivo = Path.Combine(Aparelho, "preferences.json");
+            var preferencias = JsonNode.Parse(File.ReadAllText(arquivo));
+            preferencias["NOME_IMPRESSORA_BLUETOOTH"] = "PRINTER-BT";
+            File.WriteAllText(arquivo, preferencias.ToJsonString());
+            return this;
         }
 
         public void GravaOperador(string nome, string senha) =>

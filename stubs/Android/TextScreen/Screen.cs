@@ -217,6 +217,7 @@ namespace quabeTro.Stubs
                     item = Add(ItemKind.Button, e, depth);
                     var bt = button.Text == null ? null : button.UpdateFormsText(button.Text, button.TextTransform);
                     item.Key(bt, 5);
+                    item.Key(FileOf(button.ImageSource), 3);
                     Line(item, "[ " + (bt ?? item.Name ?? FileOf(button.ImageSource) ?? "button") + " ]");
                     return;
                 case ImageButton ib:
