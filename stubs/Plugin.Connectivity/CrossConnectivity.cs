@@ -57,12 +57,9 @@ namespace Plugin.Connectivity
             toCall?.Invoke(this, new ConnectivityChangedEventArgs { IsConnected = now });
         }
 
-        // QUABETRO_NETWORK=none|internet overrides the machine's state (for runs that need it offline).
+        // The machine's network state: an up, non-loopback interface counts as connected.
         static bool MachineOnline()
         {
-            var forced = Environment.GetEnvironmentVariable("QUABETRO_NETWORK");
-            if (string.Equals(forced, "none", StringComparison.OrdinalIgnoreCase)) return false;
-            if (string.Equals(forced, "internet", StringComparison.OrdinalIgnoreCase)) return true;
             try
             {
                 return NetworkInterface.GetAllNetworkInterfaces().Any(n =>

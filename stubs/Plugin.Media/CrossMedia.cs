@@ -1,7 +1,7 @@
 // Stand-in for the Plugin.Media package (not served here): only the members the app calls.
-// The camera is fed by the text screen: TakePhotoAsync "takes" the file named by
-// CrossMedia.NextPhotoPath (used once, then cleared) or else by $QUABETRO_PHOTO; with neither set the
-// user is taken to have cancelled (null). The photo is copied, as the phone's camera app would save
+// The camera is fed by the text screen: TakePhotoAsync "takes" the file of its last `photo <file>`
+// command (asked with "Stub.PhotoAsk", answered with "Stub.Photo"); with none given the user is taken
+// to have cancelled (null). The photo is copied, as the phone's camera app would save
 // it, to Pictures/<Directory>/<Name> in the app's data folder ($QUABETRO_DATA, else ~/.quabeTro).
 // It is not resized or recompressed.
 using System;
@@ -15,7 +15,13 @@ namespace Plugin.Media
     public static class CrossMedia
     {
         static readonly Lazy<IMedia> Instance = new Lazy<IMedia>(() => new MediaImplementation());
+        static readonly object Camera = new object();
         static string nextPhotoPath;
+
+        static CrossMedia()
+        {
+            Xamarin.Forms.MessagingCenter.Subscribe<object, string>(Camera, "Stub.Photo", (sender, file) => NextPhotoPath = file);
+        }
 
         public static IMedia Current => Instance.Value;
 
@@ -28,10 +34,9 @@ namespace Plugin.Media
 
         internal static string TakeNextPhotoPath()
         {
+            Xamarin.Forms.MessagingCenter.Send<object, string>(Camera, "Stub.PhotoAsk", "");
             var once = Interlocked.Exchange(ref nextPhotoPath, null);
-            if (!string.IsNullOrEmpty(once)) return once;
-            var fromEnv = Environment.GetEnvironmentVariable("QUABETRO_PHOTO");
-            return string.IsNullOrEmpty(fromEnv) ? null : fromEnv;
+            return string.IsNullOrEmpty(once) ? null : once;
         }
     }
 

@@ -22,12 +22,8 @@ namespace Xamarin.Essentials
         }
 
         // The machine's network state: an up, non-loopback interface counts as internet.
-        // QUABETRO_NETWORK=none|internet overrides it (for runs that need the phone offline).
         internal static bool MachineOnline()
         {
-            var forced = Environment.GetEnvironmentVariable("QUABETRO_NETWORK");
-            if (string.Equals(forced, "none", StringComparison.OrdinalIgnoreCase)) return false;
-            if (string.Equals(forced, "internet", StringComparison.OrdinalIgnoreCase)) return true;
             try
             {
                 return NetworkInterface.GetAllNetworkInterfaces().Any(n =>

@@ -1,5 +1,5 @@
 // Stand-in for Android (Mono.Android) Android.Bluetooth and Java.Util.UUID: plain replacement so the
-// app's own code runs here. The phone has one paired printer ("PRINTER-BT", or $QUABETRO_PRINTER_BT);
+// app's own code runs here. The phone has one paired printer ("PRINTER-BT");
 // what is written to its socket is kept in $QUABETRO_DATA/printer-bt.bin (default ~/.quabeTro) and
 // shown as text lines "[printer] ..." on the text screen (MessagingCenter "Stub.Print").
 using System;
@@ -18,8 +18,7 @@ namespace Android.Bluetooth
 
         BluetoothAdapter()
         {
-            var name = Environment.GetEnvironmentVariable("QUABETRO_PRINTER_BT");
-            _bonded.Add(new BluetoothDevice(string.IsNullOrEmpty(name) ? "PRINTER-BT" : name, "00:11:22:33:44:55"));
+            _bonded.Add(new BluetoothDevice("PRINTER-BT", "00:11:22:33:44:55"));
         }
 
         public static BluetoothAdapter DefaultAdapter => _default;

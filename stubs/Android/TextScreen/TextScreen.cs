@@ -71,6 +71,14 @@ namespace quabeTro.Stubs
             Ui = new UiThread(e => Print("[unhandled exception] " + e), () => Platform?.CheckTop());
             Platform = new ScreenPlatform(this);
             MessagingCenter.Subscribe<object, string>(this, "Stub.Print", (sender, line) => Print(line));
+            // The camera asks for the photo given before it opened.
+            MessagingCenter.Subscribe<object, string>(this, "Stub.PhotoAsk", (sender, _) =>
+            {
+                string foto = Devices.LastPhoto;
+                Devices.LastPhoto = null;
+                if (foto != null)
+                    MessagingCenter.Send<object, string>(this, "Stub.Photo", foto);
+            });
         }
 
         /// <summary>The activity Android launched.</summary>
