@@ -108,6 +108,8 @@ public static class Crud
         Family(ParkingApi, "Caixa", "TAB_CAIXA", "SEQUENCIAL");
         rt.Add(ParkingApi, "ZeraAllConvenioDebito", Ops.DeleteAll(s, "TAB_CONVENIO_DEBITOS"));
         rt.Add(ParkingApi, "GravaLOG", Ops.Insert(s, "TAB_ALPR", answerBool: true));
+        // One notice row per message: the same message sent again replaces the earlier one.
+        rt.Add(ParkingApi, "InsertWithConflictAvisos", r => { Ops.DeleteAll(s, "TAB_AVISOS", "MENSAGEM")(r); return Ops.Insert(s, "TAB_AVISOS", answerBool: true)(r); });
 
         // http://parkapi.example (DatabaseHelper.3/.7)
         Family(ParkApi, "Tabela", "TAB_PRECOS_ESTADIA", "TABELA");
