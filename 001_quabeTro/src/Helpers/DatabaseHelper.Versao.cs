@@ -63,24 +63,53 @@ namespace quabeTro.Helpers
         }
 
         /// <summary>
+        /// Pedido de relatório da loja (I/L do aparelho) para o intervalo e código dados.
+        /// </summary>
+        protected PEDE_REL_CAIXA Pedido(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
+        {
+            return new PEDE_REL_CAIXA
+            {
+                IDENTIFICADOR = App.AUTORIZADO.CPF_CNPJ,
+                NUMERO_LOJA = App.AUTORIZADO.NUMERO_LOJA,
+                COD_PROG = COD_PROG,
+                DIA_PER = 0,
+                EXECUTAR_FECHAMENTO = 0,
+                DATA_INICIO = DATA_INICIO,
+                DATA_FINAL = DATA_FINAL,
+                PLACA = PLACA
+            };
+        }
+
+        protected async Task<string> Posta(string url, PEDE_REL_CAIXA rel)
+        {
+            await Verifica_Atualizando_Servidor();
+
+            var content = new StringContent(JsonConvert.SerializeObject(rel, Formatting.Indented,
+                new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
+
+            HttpClient httpClient = new HttpClient();
+            HttpResponseMessage response = await httpClient.PostAsync(url, content).ConfigureAwait(true);
+            string resposta = await response.Content.ReadAsStringAsync().ConfigureAwait(true);
+            return response.IsSuccessStatusCode ? resposta : null;
+        }
+
+        /// <summary>
+        /// Movimentos do caixa do intervalo (com PLACA, só os dessa placa).
+        /// </summary>
+        public async Task<List<TAB_CAIXA>> Lista_Movimentos(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
+        {
+            string resposta = await Posta("https://api-servidor.example/ListaCaixa", Pedido(COD_PROG, DATA_INICIO, DATA_FINAL, PLACA)).ConfigureAwait(true);
+            if (resposta == null)
+                return new List<TAB_CAIXA>();
+            return JsonConvert.DeserializeObject<List<TAB_CAIXA>>(resposta);
+        }
+
+        /// <summary>
         /// Today's cash movements not yet closed, or null when there are none.
         /// </summary>
         public async Task<List<TAB_CAIXA>> ChecaTabCaixa()
         {
-            await Verifica_Atualizando_Servidor();
-
-            PEDE_REL_CAIXA pede = new PEDE_REL_CAIXA();
-            pede.IDENTIFICADOR = App.AUTORIZADO.CPF_CNPJ;
-            pede.NUMERO_LOJA = App.LOJA_SELECIONADA;
-            pede.COD_PROG = 1;
-            pede.DATA_INICIO = DateTime.Now.Date;
-            pede.DATA_FINAL = DateTime.Now.Date;
-
-            var content = new StringContent(JsonConvert.SerializeObject(pede, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
-            var response = client.PostAsync("https://api-servidor.example/ListaCaixa", content).Result;
-            if (!response.IsSuccessStatusCode)
-                return null;
-            List<TAB_CAIXA> lista = JsonConvert.DeserializeObject<List<TAB_CAIXA>>(response.Content.ReadAsStringAsync().Result);
+            List<TAB_CAIXA> lista = await Lista_Movimentos(1, DateTime.Now.Date, DateTime.Now.Date, null).ConfigureAwait(true);
             return lista != null && lista.Count > 0 ? lista : null;
         }
 

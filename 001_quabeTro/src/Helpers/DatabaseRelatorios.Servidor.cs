@@ -14,37 +14,6 @@ namespace quabeTro.Helpers
     public partial class DatabaseRelatorios : DatabaseHelper
     {
         /// <summary>
-        /// Pedido de relatório da loja (I/L do aparelho) para o intervalo e código dados.
-        /// </summary>
-        private PEDE_REL_CAIXA Pedido(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
-        {
-            return new PEDE_REL_CAIXA
-            {
-                IDENTIFICADOR = App.AUTORIZADO.CPF_CNPJ,
-                NUMERO_LOJA = App.AUTORIZADO.NUMERO_LOJA,
-                COD_PROG = COD_PROG,
-                DIA_PER = 0,
-                EXECUTAR_FECHAMENTO = 0,
-                DATA_INICIO = DATA_INICIO,
-                DATA_FINAL = DATA_FINAL,
-                PLACA = PLACA
-            };
-        }
-
-        private async Task<string> Posta(string url, PEDE_REL_CAIXA rel)
-        {
-            await Verifica_Atualizando_Servidor();
-
-            var content = new StringContent(JsonConvert.SerializeObject(rel, Formatting.Indented,
-                new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
-
-            HttpClient httpClient = new HttpClient();
-            HttpResponseMessage response = await httpClient.PostAsync(url, content).ConfigureAwait(true);
-            string resposta = await response.Content.ReadAsStringAsync().ConfigureAwait(true);
-            return response.IsSuccessStatusCode ? resposta : null;
-        }
-
-        /// <summary>
         /// Último RZ (fechamento) gravado pelo SETA_RZ.
         /// </summary>
         public async Task<TAB_RZ> GetLastRZ()
@@ -53,17 +22,6 @@ namespace quabeTro.Helpers
             if (resposta == null)
                 return new TAB_RZ();
             return JsonConvert.DeserializeObject<TAB_RZ>(resposta);
-        }
-
-        /// <summary>
-        /// Movimentos do caixa do intervalo (com PLACA, só os dessa placa).
-        /// </summary>
-        public async Task<List<TAB_CAIXA>> Lista_Movimentos(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
-        {
-            string resposta = await Posta("https://api-servidor.example/ListaCaixa", Pedido(COD_PROG, DATA_INICIO, DATA_FINAL, PLACA)).ConfigureAwait(true);
-            if (resposta == null)
-                return new List<TAB_CAIXA>();
-            return JsonConvert.DeserializeObject<List<TAB_CAIXA>>(resposta);
         }
 
         /// <summary>
