@@ -388,6 +388,15 @@ namespace quabeTro
                     }
                 }
 
+                // The ConectCar settings are read at every entry (USA_CONECTCAR), so they are
+                // always loaded, with the defaults (off) when none are stored.
+                Services.ConectCar.ISempararRepository _conectCarRepository = new Services.ConectCar.ConectCarRepository();
+                App.ConectCar = await _conectCarRepository.GetConectCar().ConfigureAwait(true);
+                if (string.IsNullOrEmpty(App.ConectCar.IDENTIFICADOR))
+                {
+                    App.ConectCar = await _conectCarRepository.CriaPadraoConectCar().ConfigureAwait(true);
+                }
+
                 IExtrasRepository _extraRepository = new ExtrasRepository();
                 TAB_EXTRAS TabExtras = await _extraRepository.GetAllExtra().ConfigureAwait(true);
 
