@@ -32,10 +32,11 @@ namespace quabeTro.Tests
             Assert.True(Tela.WaitFor(texto, TimeSpan.FromSeconds(segundos)), $"'{texto}' not shown:\n{Tela.Transcript}");
 
         /// <summary>Opens a page as its gate would once passed, and waits for it.</summary>
-        public void AbreAtrasDoPortao(Func<Page> pagina, string nome)
+        public void AbreAtrasDoPortao(Func<Page> pagina, string nome, bool modal = false)
         {
-            Device.InvokeOnMainThreadAsync(() => Application.Current.MainPage.Navigation.PushAsync(pagina())).Wait();
-            Espera("[" + nome + "]");
+            var nav = Application.Current.MainPage.Navigation;
+            Device.InvokeOnMainThreadAsync(() => modal ? nav.PushModalAsync(pagina()) : nav.PushAsync(pagina())).Wait();
+            Espera("[" + nome + (modal ? ", modal]" : "]"));
         }
 
         /// <summary>

@@ -255,7 +255,9 @@ namespace quabeTro.Stubs
                 case CheckBox box:
                     item = Add(ItemKind.Check, e, depth);
                     Labelled(item);
-                    Line(item, (box.IsChecked ? "[x] " : "[ ] ") + (item.Name ?? "check box"));
+                    var boxLabel = StringProp(e, "Label");
+                    item.Key(boxLabel, 5);
+                    Line(item, (box.IsChecked ? "[x] " : "[ ] ") + (item.Name ?? boxLabel ?? "check box"));
                     return;
                 case RadioButton radio:
                     item = Add(ItemKind.Radio, e, depth);
