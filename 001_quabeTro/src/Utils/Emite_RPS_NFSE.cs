@@ -81,6 +81,8 @@ namespace quabeTro.Utils
                 await Application.Current.MainPage.DisplayAlert("RPS", "RPS não foi gravado na Nuvem.", "OK").ConfigureAwait(true);
                 return false;
             }
+            if (App.USA_IMPRESSORA)
+                await new ImprimeRecibo().Imprime_RPS(RPS, PLACA).ConfigureAwait(true);
 
             await Application.Current.MainPage.DisplayAlert("RPS", "RPS emitido: Série " + RPS.SERIE + " Nº " + RPS.NUMERO.ToString() + (string.IsNullOrEmpty(PLACA) ? "" : Environment.NewLine + "Placa: " + PLACA), "OK").ConfigureAwait(true);
             return true;

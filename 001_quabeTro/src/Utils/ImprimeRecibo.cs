@@ -186,6 +186,28 @@ namespace quabeTro.Utils
         }
 
         /// <summary>
+        /// The RPS handed to the customer: series, number, taker, plate and value, then the store's
+        /// RPS messages (Programação -> Mensagens).
+        /// </summary>
+        public async Task<bool> Imprime_RPS(TAB_RPS rps, string PLACA)
+        {
+            Inicia("RPS - RECIBO PROVISORIO DE SERVICOS");
+            Campo("Serie: ", rps.SERIE);
+            Campo("Numero: ", rps.NUMERO.ToString());
+            Campo("Emissao: ", rps.DATA_RPS.ToString("dd/MM/yyyy HH:mm"));
+            Campo("Inscricao Municipal: ", App.CLIENTERPS?.IM);
+            Campo("Tomador CPF/CNPJ: ", rps.CPF_CNPJ);
+            Campo("Placa: ", PLACA);
+            Campo("Servico: ", App.PARAMETROS?.SERVICO_RPS);
+            Valor("Valor", rps.VALOR, true);
+            if (App.MSG != null)
+                foreach (var m in new[] { App.MSG.MSG_RPS1, App.MSG.MSG_RPS2, App.MSG.MSG_RPS3, App.MSG.MSG_RPS4, App.MSG.MSG_RPS5 })
+                    Centro(m);
+            Campo("Operador: ", App.NOME_OPERADOR);
+            return await Finaliza().ConfigureAwait(true);
+        }
+
+        /// <summary>
         /// tipo "" is a car's receipt; "Fundo Caixa", "Sangria", "Mensalista", "Sala" and "Convenio"
         /// the till's other receipts. The amounts are printed as stored (a withdrawal is negative).
         /// </summary>
