@@ -14,7 +14,13 @@ namespace quabeTro.Utils
         {
             while (navigation.ModalStack.Count > 0)
                 await navigation.PopModalAsync().ConfigureAwait(true);
-            while (navigation.NavigationStack.Count > 1 && !(navigation.NavigationStack.Last() is MainPage))
+            // The pages are taken from one snapshot: once the calling page is popped, its own
+            // navigation no longer sees the stack.
+            var pilha = navigation.NavigationStack.ToList();
+            int menu = System.Math.Max(0, pilha.FindLastIndex(p => p is MainPage));
+            for (int i = pilha.Count - 2; i > menu; i--)
+                navigation.RemovePage(pilha[i]);
+            if (pilha.Count - 1 > menu)
                 await navigation.PopAsync().ConfigureAwait(true);
         }
     }

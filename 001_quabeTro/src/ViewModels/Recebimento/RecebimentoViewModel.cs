@@ -108,9 +108,9 @@ namespace quabeTro.ViewModels.Recebimento
             else
             { TEM_CONECTCAR = false; }
 
-            // SemParar is offered only when both the service settings and the lot parameters
-            // enable it.
-            if (App.SemParar.USA_SEMPARAR == 1 && App.PARAMETROS.USA_SEMPARAR == 1)
+            // SemParar is offered only when both the lot parameters and the service settings
+            // enable it (the settings are loaded at start only when the parameters enable it).
+            if (App.PARAMETROS.USA_SEMPARAR == 1 && App.SemParar.USA_SEMPARAR == 1)
             { TEM_SEMPARAR = true; }
             else
             { TEM_SEMPARAR = false; }
