@@ -23,10 +23,10 @@ namespace quabeTro.Utils
     /// TABELA_LIMITA_VALOR_MAXIMO_CONTA dos parâmetros) limita o valor da estadia; com COBRA_24HRS
     /// o limite vale para cada 24 horas.
     ///
-    /// Parâmetros: saída até TOLERANCIA_MINUTOS_SAIDA minutos é saída na tolerância (ENTROU_COMO
-    /// 7, estadia zero); TOLERANCIA_ENTRADA são os minutos de um período já iniciado que ainda não
-    /// o cobram (o primeiro período é sempre cobrado); com USA_PROMOCAO, permanência de até
-    /// TEMPO_PROMOCAO minutos ganha VALOR_DESCONTO_PROMOCAO de desconto (até o valor da estadia).
+    /// Parâmetros: saída até TOLERANCIA_ENTRADA minutos depois da entrada é saída na tolerância
+    /// (ENTROU_COMO 7, estadia zero); TOLERANCIA_MINUTOS_SAIDA são os minutos de um período já
+    /// iniciado que ainda não o cobram (o primeiro período é sempre cobrado); com USA_PROMOCAO,
+    /// permanência de até TEMPO_PROMOCAO minutos ganha VALOR_DESCONTO_PROMOCAO de desconto (até o valor da estadia).
     ///
     /// MINUTOS_DESCONTO (tempo de convênio ou selos) é descontado do tempo cobrado.
     /// </summary>
@@ -102,7 +102,7 @@ namespace quabeTro.Utils
             else
             {
                 // AVULSO
-                if (App.PARAMETROS.TOLERANCIA_MINUTOS_SAIDA > 0 && MINUTOS <= App.PARAMETROS.TOLERANCIA_MINUTOS_SAIDA && (ENTRADA.ENTROU_COMO == 1 || ENTRADA.ENTROU_COMO == 7))
+                if (App.PARAMETROS.TOLERANCIA_ENTRADA > 0 && MINUTOS <= App.PARAMETROS.TOLERANCIA_ENTRADA && (ENTRADA.ENTROU_COMO == 1 || ENTRADA.ENTROU_COMO == 7))
                 {
                     ENTRADA.ENTROU_COMO = 7; // SAIDA NA TOLERANCIA / ISENTO
                 }
@@ -156,7 +156,7 @@ namespace quabeTro.Utils
 
             int PERIODO = T.TEMPO_EM_MINUTOS;
             PERIODOS = MINUTOS / PERIODO;
-            if (MINUTOS % PERIODO > App.PARAMETROS.TOLERANCIA_ENTRADA) { PERIODOS++; }
+            if (MINUTOS % PERIODO > App.PARAMETROS.TOLERANCIA_MINUTOS_SAIDA) { PERIODOS++; }
             if (PERIODOS == 0) { PERIODOS = 1; }
 
             decimal[] HORA_A = { T.P01_HORA_A, T.P02_HORA_A, T.P03_HORA_A, T.P04_HORA_A, T.P05_HORA_A, T.P06_HORA_A, T.P07_HORA_A, T.P08_HORA_A, T.P09_HORA_A, T.P10_HORA_A, T.P11_HORA_A, T.P12_HORA_A, T.P13_HORA_A, T.P14_HORA_A, T.P15_HORA_A, T.P16_HORA_A, T.P17_HORA_A, T.P18_HORA_A, T.P19_HORA_A, T.P20_HORA_A, T.P21_HORA_A, T.P22_HORA_A, T.P23_HORA_A };
