@@ -34,13 +34,18 @@ namespace quabeTro.Tests
             cliente["estado"] = "SP"; cliente["cep"] = "01001000";
             _menu.Loja.Grava("https://api.parking.example/UpdateClienteRPS", cliente.ToJsonString());
             App.CLIENTERPS = new ClienteRPSRepository().GetClienteRPS().Result;
+            Parametros(nfse ? 0 : 1, nfse ? 1 : 0);
+            _menu.AbreAtrasDoPortao(() => new Views.RPS.EmiteRPSView(), "EmiteRPSView");
+        }
+
+        private static void Parametros(int rps, int nfse)
+        {
             var repositorio = new ParametroRepository();
             var parametros = repositorio.GetAllParametro().Result;
-            parametros.GERA_RPS = nfse ? 0 : 1;
-            parametros.GERA_NFSE = nfse ? 1 : 0;
+            parametros.GERA_RPS = rps;
+            parametros.GERA_NFSE = nfse;
             Assert.True(repositorio.UpdateParametro(parametros).Result);
             App.PARAMETROS = parametros;
-            _menu.AbreAtrasDoPortao(() => new Views.RPS.EmiteRPSView(), "EmiteRPSView");
         }
 
         private JsonNode[] Notas(string tipo) =>
@@ -52,6 +57,18 @@ namespace quabeTro.Tests
             _menu.Tela.Send("type CPF / CNPJ " + documento);
             _menu.Tela.Send("type Valor " + valor);
             _menu.Tela.Send("tap Emitir");
+        }
+
+        [Fact]
+        public void Menu_refuses_the_loose_screen_only_when_neither_rps_nor_nfse_is_on()
+        {
+            Parametros(0, 0);
+            _menu.Tela.Send("tap Emissão de RPS Avulso");
+            _menu.Espera("Não está programado para emitir NFSe/RPS");
+            _menu.Tela.Send("OK");
+            Parametros(0, 1);
+            _menu.Tela.Send("tap Emissão de RPS Avulso");
+            _menu.Espera("[toast] Celular não ativado");
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace quabeTro.ViewModels.Main
         /// </summary>
         public async Task VerificaAutorizado()
         {
-            if (App.PARAMETROS.GERA_RPS == 0)
+            if (App.PARAMETROS.GERA_RPS == 0 && App.PARAMETROS.GERA_NFSE == 0)
             {
                 await Application.Current.MainPage.DisplayAlert("Aviso !", "Não está programado para emitir NFSe/RPS", "OK").ConfigureAwait(true);
                 return;
