@@ -1,9 +1,10 @@
 // Stand-in for the app's backend and outside services (not reachable here): the program's start.
 // One process on 127.0.0.1: an HTTP proxy front end (plain absolute-form requests and CONNECT
 // tunnels ended with a certificate from a local CA) that answers every host the app calls from
-// one SQLite file, and an SMTP listener that keeps the mail it receives.
-//   dotnet Servers.dll [--port N] [--data DIR] [--smtp-port N]
-// Prints "SERVERS READY port=<port> ca=<ca.pem> smtp=<port>" once listening and writes the port
+// one SQLite file, an SMTP listener that keeps the mail it receives, and the network printer (raw
+// TCP) that keeps what it is sent.
+//   dotnet Servers.dll [--port N] [--data DIR] [--smtp-port N] [--printer-port N]
+// Prints "SERVERS READY port=<port> ca=<ca.pem> smtp=<port> printer=<port>" once listening and writes the port
 // to DIR/port. Ends cleanly on SIGTERM / Ctrl+C.
 using System.Net;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -12,7 +13,7 @@ using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Servers;
 using Servers.Front;
 
-int port = 0, smtpPort = 25;
+int port = 0, smtpPort = 25, printerPort = 9100;
 string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".quabeTro-servers");
 for (int i = 0; i < args.Length; i++)
 {
@@ -22,8 +23,9 @@ for (int i = 0; i < args.Length; i++)
         case "--port": port = int.Parse(next()); break;
         case "--data": data = next(); break;
         case "--smtp-port": smtpPort = int.Parse(next()); break;
+        case "--printer-port": printerPort = int.Parse(next()); break;
         default:
-            Console.Error.WriteLine("usage: Servers [--port N] [--data DIR] [--smtp-port N]  (unknown: " + args[i] + ")");
+            Console.Error.WriteLine("usage: Servers [--port N] [--data DIR] [--smtp-port N] [--printer-port N]  (unknown: " + args[i] + ")");
             return 2;
     }
 }
@@ -56,9 +58,10 @@ port = new Uri(address).Port;
 
 var smtp = new SmtpServer(ca, Path.Combine(data, "mail.txt"));
 int smtpBound = smtp.Start(smtpPort, app.Lifetime.ApplicationStopping);
+int printerBound = new PrinterServer(data).Start(printerPort, app.Lifetime.ApplicationStopping);
 
 File.WriteAllText(Path.Combine(data, "port"), port.ToString());
-Console.WriteLine($"SERVERS READY port={port} ca={ca.PemPath} smtp={(smtpBound > 0 ? smtpBound.ToString() : "off")}");
+Console.WriteLine($"SERVERS READY port={port} ca={ca.PemPath} smtp={(smtpBound > 0 ? smtpBound.ToString() : "off")} printer={(printerBound > 0 ? printerBound.ToString() : "off")}");
 await app.WaitForShutdownAsync();
 store.Dispose();
 return 0;

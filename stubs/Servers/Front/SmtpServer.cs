@@ -20,28 +20,7 @@ public sealed class SmtpServer(CertAuthority ca, string mailFile)
 
     /// <summary>Starts listening on 127.0.0.1:port (0 = a free port, negative = off). Returns the
     /// port bound, or 0 when off or the port cannot be had (a warning is printed).</summary>
-    public int Start(int port, CancellationToken stop)
-    {
-        if (port < 0) return 0;
-        TcpListener listener;
-        try { listener = new TcpListener(IPAddress.Loopback, port); listener.Start(); }
-        catch (SocketException e)
-        {
-            Console.Error.WriteLine($"SERVERS warning: SMTP listener not started on port {port}: {e.Message}");
-            return 0;
-        }
-        stop.Register(listener.Stop);
-        _ = Task.Run(async () =>
-        {
-            while (!stop.IsCancellationRequested)
-            {
-                TcpClient c;
-                try { c = await listener.AcceptTcpClientAsync(stop); } catch { break; }
-                _ = Task.Run(async () => { using (c) try { await Session(c.GetStream(), stop); } catch (Exception e) when (e is IOException or AuthenticationException or OperationCanceledException or SocketException) { } });
-            }
-        });
-        return ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
+    public int Start(int port, CancellationToken stop) => Loopback.Listen("SMTP", port, stop, Session);
 
     async Task Session(Stream stream, CancellationToken stop)
     {
