@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using quabeTro.Models;
 using quabeTro.Utils;
 using Xamarin.Essentials;
@@ -47,7 +48,9 @@ namespace quabeTro.Tests
 
             var entrada = new TAB_ENTRADA { PLACA = "TST1D23", SEQUENCIAL_ENTRADA = 4711, DATA_ENTRADA = DateTime.Now, Id = Guid.NewGuid().ToString() };
             Assert.True(new ImprimeRecibo().Imprime_Entrada(null, entrada, "", null).Result);
-            string impresso = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("SERVERS_DATA"), "printer-net.txt"));
+            string arquivo = Path.Combine(Environment.GetEnvironmentVariable("SERVERS_DATA"), "printer-net.txt"), impresso = "";
+            for (int i = 0; i < 50 && !impresso.Contains("[cut]"); i++, Thread.Sleep(100))
+                impresso = File.Exists(arquivo) ? File.ReadAllText(arquivo) : "";
             Assert.Contains("TST1D23", impresso);
             Assert.Contains("No 4711", impresso);
             Assert.EndsWith("[cut]", impresso.TrimEnd());
