@@ -21,6 +21,7 @@ namespace quabeTro.Tests
         public MenuLogado()
         {
             Environment.SetEnvironmentVariable("QUABETRO_DATA", Loja.Aparelho);
+            App.EVITA_ABRIR_SPLASH_2X = false;   // a new start, as in a new process
             Tela = TextScreen.Start(typeof(MainActivity));
             Espera("[LoginView]");
             Tela.Send("type Senha 4321");
