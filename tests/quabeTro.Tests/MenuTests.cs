@@ -40,6 +40,31 @@ namespace quabeTro.Tests
             Espera("[" + nome + (modal ? ", modal]" : "]"));
         }
 
+        private Models.TAB_AUTORIZADO _recusado;
+
+        /// <summary>
+        /// Leaves App.AUTORIZADO as a granted licence would (active, paid, valid for a month) until
+        /// the next VoltaAoMenu puts the server's refused record back.
+        /// </summary>
+        public void Licencia() => Device.InvokeOnMainThreadAsync(() =>
+        {
+            _recusado ??= App.AUTORIZADO;
+            var licenca = (Models.TAB_AUTORIZADO)_recusado.Clone();
+            licenca.ATIVO = true;
+            licenca.BLOQUEADO_PAGAMENTO = false;
+            licenca.DATA_VALIDADE = DateTime.Now.AddDays(30);
+            App.AUTORIZADO = licenca;
+        }).Wait();
+
+        /// <summary>Opens Programação behind the licence gate, then one of its entries.</summary>
+        public void AbreNaProgramacao(string entrada, string pagina)
+        {
+            Licencia();
+            AbreAtrasDoPortao(() => new Page_Programacao(), "Page_Programacao");
+            Tela.Send("tap " + entrada);
+            Espera("[" + pagina + "]");
+        }
+
         /// <summary>
         /// Back to the main menu, answering what the pages ask on the way, also when a page's
         /// loading answers late.
@@ -58,6 +83,8 @@ namespace quabeTro.Tests
                     break;
             }
             Espera("[MainPage]");
+            if (_recusado != null)
+                Device.InvokeOnMainThreadAsync(() => { App.AUTORIZADO = _recusado; _recusado = null; }).Wait();
         }
 
         public void Dispose() => Tela.Stop();
@@ -118,6 +145,28 @@ namespace quabeTro.Tests
             Assert.Contains("Cadastra Usuário NFSe/RPS", tela);
             Assert.Contains("Ver detalhes do LICENCIAMENTO", tela);
             Assert.DoesNotContain("Tabela", tela);
+        }
+
+        [Fact]
+        public void Toolbar_icons_tap_behind_the_gate_add_an_operator_and_go_home()
+        {
+            _menu.AbreNaProgramacao("Cadastra Operadores e Senhas", "OperadorList");
+            Assert.Contains("[ addw96.png ]", _menu.Tela.Render());
+            _menu.Tela.Send("tap addw96.png");
+            _menu.Espera("[AddOperador]");
+            _menu.Tela.Send("tap backhome96.png");
+            _menu.Espera("[MainPage]");
+        }
+
+        [Fact]
+        public void Amounts_show_in_the_phones_pt_BR_locale_on_the_price_table_form()
+        {
+            _menu.AbreNaProgramacao("Cadastro das Tabelas de Preços", "ListaTabelaView");
+            _menu.Tela.Send("tap Nova Tabela Hora");
+            _menu.Espera("[AddTabelaView]");
+            string tela = _menu.Tela.Render();
+            Assert.Contains("R$ 0,00", tela);
+            Assert.DoesNotContain("¤", tela);
         }
 
         [Fact]

@@ -132,8 +132,9 @@ namespace quabeTro.Stubs
                 {
                     var item = Add(ItemKind.Toolbar, t, 0);
                     item.Key(t.Text, 5);
+                    item.Key(FileOf(t.IconImageSource), 4);
                     item.Enabled = t.IsEnabled;
-                    toolbar.Add("[ " + (t.Text ?? item.Name ?? "?") + " ]" + (t.IsEnabled ? "" : " (disabled)"));
+                    toolbar.Add("[ " + (t.Text ?? item.Name ?? FileOf(t.IconImageSource) ?? "?") + " ]" + (t.IsEnabled ? "" : " (disabled)"));
                 }
             if (toolbar.Count > 0)
                 _out.Add("toolbar: " + string.Join(" ", toolbar));

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -107,6 +108,7 @@ namespace quabeTro.Stubs
         {
             if (Current != null)
                 throw new InvalidOperationException("A text screen is already running; Stop it first.");
+            SetPhoneLocale();
             var screen = new TextScreen(output);
             Current = screen;
             screen.Ui.Post(() =>
@@ -123,6 +125,18 @@ namespace quabeTro.Stubs
             }
             new Thread(screen.Watch) { IsBackground = true, Name = "TextScreen watcher" }.Start();
             return screen;
+        }
+
+        /// <summary>The app runs in the phone's locale, as Android sets it: $QUABETRO_LOCALE, a
+        /// Brazilian phone's pt-BR when it is not set.</summary>
+        static void SetPhoneLocale()
+        {
+            var name = Environment.GetEnvironmentVariable("QUABETRO_LOCALE");
+            var culture = CultureInfo.GetCultureInfo(string.IsNullOrEmpty(name) ? "pt-BR" : name);
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentUICulture = culture;
         }
 
         /// <summary>Acts on one input line, as typed on stdin: answers the dialog in front if
