@@ -54,7 +54,12 @@ namespace quabeTro.Tests
             App.PARAMETROS = new ParametroRepository().GetAllParametro().Result;
         }
 
-        private void AbreEntrada() => _menu.AbreAtrasDoPortao(() => new DetalheEntradaView(), "DetalheEntradaView");
+        /// <summary>Opens the entry screen, then waits (an empty line) until its lists are loaded.</summary>
+        private void AbreEntrada()
+        {
+            _menu.AbreAtrasDoPortao(() => new DetalheEntradaView(), "DetalheEntradaView");
+            _menu.Tela.Send("");
+        }
 
         /// <summary>The store's cars in the yard with that plate.</summary>
         private JsonObject[] NoPatio(string placa) =>
@@ -65,6 +70,27 @@ namespace quabeTro.Tests
         {
             _menu.Espera(pergunta);
             _menu.Tela.Send(resposta);
+        }
+
+
+        private string Grava(string url, string campos) =>
+            Loja.Pede(url, DaLoja + "," + campos + "}");
+
+        private static string Data(int dias) => DateTime.Now.AddDays(dias).ToString("yyyy-MM-ddTHH:mm:ss");
+
+        /// <summary>Types the plate and taps "Gravar Entrada".</summary>
+        private void Entra(string placa)
+        {
+            _menu.Tela.Send("type Digite Placa " + placa);
+            _menu.Tela.Send("tap Gravar Entrada");
+        }
+
+        /// <summary>The stored car of that plate, once the ticket printed (the screen is then left).</summary>
+        private JsonObject Entrou(string placa)
+        {
+            _menu.Espera("[printer] " + placa);
+            _menu.Espera("[MainPage]");
+            return Assert.Single(NoPatio(placa));
         }
 
         [Fact]
@@ -96,6 +122,209 @@ namespace quabeTro.Tests
             _menu.Tela.Send("tap Gravar Entrada");
             Responde("Veículo JÁ Estacionado.", "OK");
             Assert.Single(NoPatio(placa));
+        }
+        [Fact]
+        public void Sequential_entry_needs_a_photo_keeps_up_to_four_and_Limpar_clears_them()
+        {
+            Parametros(("ENTRADA_POR_SEQUENCIAL", 1), ("TIRA_FOTO", 1), ("PEDE_AVARIA", 1), ("IMPRIME_FOTO_CUPOM", 1));
+            string foto = System.IO.Path.Combine(AppRun.Root, "002_quabeTroDroid/Resources/drawable/logo.png");
+            int antes = NoPatio("").Length;
+            AbreEntrada();
+            _menu.Tela.Send("tap Gravar Entrada");
+            Responde("Favor tirar FOTO", "OK");
+            _menu.Tela.Send("photo " + foto);
+            _menu.Tela.Send("tap Tirar Foto");
+            _menu.Tela.Send("tap Limpar");
+            _menu.Tela.Send("tap Gravar Entrada");
+            Responde("Favor tirar FOTO", "OK");
+            Assert.Equal(antes, NoPatio("").Length);
+
+            for (int i = 0; i < 2; i++)
+            {
+                _menu.Tela.Send("photo " + foto);
+                _menu.Tela.Send("tap Tirar Foto");
+            }
+            _menu.Tela.Send("tap Gravar Entrada");
+            _menu.Espera("[MainPage]");
+            var carro = NoPatio("").OrderBy(o => (int)o["SEQUENCIAL_ENTRADA"]).Last();
+            Assert.Equal(antes + 1, NoPatio("").Length);
+            Assert.False(string.IsNullOrEmpty((string)carro["FOTO_1"]));
+            Assert.False(string.IsNullOrEmpty((string)carro["FOTO_2"]));
+            Assert.True(string.IsNullOrEmpty((string)carro["FOTO_3"]));
+            Assert.Contains("[printer] No " + (int)carro["SEQUENCIAL_ENTRADA"], _menu.Tela.Transcript);
+        }
+
+        [Fact]
+        public void Monthly_customers_enter_as_such_only_within_their_hours_spots_and_payment()
+        {
+            Parametros(("CONTROLA_MARCA_MODELO", 1));
+            Grava("http://parkapi.example/InsertFabricante", "\"NOME_FABRICANTE\":\"FIAT\"");
+            Grava("http://parkapi.example/InsertModelo", "\"FABRICANTE\":\"FIAT\",\"MODELO\":\"UNO\"");
+            var placas = Enumerable.Range(0, 6).Select(_ => NovaPlaca()).ToArray();
+            void Mensalista(string cpf, string nome, int vagas, int vence, int horaEntrada, params string[] carros)
+            {
+                Grava("https://api.parking.example/InsertMensalista",
+                    $"\"CPF_CNPJ\":\"{cpf}\",\"NOME\":\"{nome}\",\"VAGAS\":{vagas},\"DATA_VALIDO_ATE\":\"{Data(vence)}\",\"DIAS_TOL_PARA_PAGAR\":5,\"HORA_ENTRADA\":{horaEntrada}");
+                foreach (var carro in carros)
+                    Grava("http://parking-api.example/InsertCarroMensalista", $"\"CPF_CNPJ_MENSALISTA\":\"{cpf}\",\"PLACA\":\"{carro}\",\"MARCA\":\"VW\",\"MODELO\":\"GOL\"");
+            }
+            string maria = Loja.NovoCnpj(), jose = Loja.NovoCnpj(), ana = Loja.NovoCnpj();
+            Mensalista(maria, "MARIA", 1, 10, 0, placas[1], placas[2]);
+            Mensalista(jose, "JOSE", 2, -10, 0, placas[3], placas[4]);
+            Mensalista(ana, "ANA", 1, 10, DateTime.Now.Hour + 1, placas[5]);
+
+            AbreEntrada();
+            Entra(placas[0]);
+            Responde("Favor informar Fabricante e Modelo", "OK");
+            _menu.Tela.Send("pick Selecione Fabricante FIAT");
+            _menu.Espera("{UNO}");
+            _menu.Tela.Send("pick Selecione Modelo UNO");
+            _menu.Tela.Send("tap Gravar Entrada");
+            var avulso = Entrou(placas[0]);
+            Assert.Equal(("FIAT", "UNO", 1), ((string)avulso["FABRICANTE_CARRO"], (string)avulso["MODELO_CARRO"], (int)avulso["ENTROU_COMO"]));
+
+            JsonObject Mensal(string placa, string pergunta = null, string resposta = null)
+            {
+                AbreEntrada();
+                Entra(placa);
+                if (pergunta != null)
+                    Responde(pergunta, resposta);
+                return Entrou(placa);
+            }
+            var dentro = Mensal(placas[1]);
+            Assert.Equal(("VW", "GOL", 2, maria), ((string)dentro["FABRICANTE_CARRO"], (string)dentro["MODELO_CARRO"], (int)dentro["ENTROU_COMO"], (string)dentro["CPF_CNPJ_MENSALISTA"]));
+            Assert.Contains("[printer] Nome: MARIA", _menu.Tela.Transcript);
+            Assert.Equal(1, (int)Mensal(placas[2])["ENTROU_COMO"]);
+            Assert.Contains("Por falta de vagas", _menu.Tela.Transcript);
+            Assert.Equal(1, (int)Mensal(placas[3], "Mensalista em débito", "Não")["ENTROU_COMO"]);
+            Assert.Equal(2, (int)Mensal(placas[4], "Mensalista em débito", "Sim")["ENTROU_COMO"]);
+            Assert.Equal(1, (int)Mensal(placas[5])["ENTROU_COMO"]);
+            Assert.Contains("Fora de horario contratado", _menu.Tela.Transcript);
+        }
+
+        [Fact]
+        public void Room_entry_asks_when_the_room_is_full_with_objects_declared_two_copies_asked_and_the_screen_kept()
+        {
+            Parametros(("CONTROLA_VAGA_SALA", 1), ("PEDE_DECLARACAO_OBJETOS", 1), ("EMITE_2_ENTRADAS", 1), ("PERGUNTA_IMPRIME", 1), ("VOLTA_INICIO_ENTRADA", 1));
+            int sala = Sorteio.Next(100, 10000);
+            Grava("http://parking-api.example/InsertSala", $"\"NUMERO_SALA\":{sala},\"NOME_SALA\":\"SALA {sala}\",\"VAGAS\":1,\"DATA_VALIDO_ATE\":\"{Data(30)}\"");
+            string[] placas = { NovaPlaca(), NovaPlaca(), NovaPlaca() };
+            AbreEntrada();
+            _menu.Tela.Send($"pick Selecione a Sala SALA {sala}");
+            Entra(placas[0]);
+            Responde("Declaração de objetos", "GUARDA-CHUVA");
+            Responde("Deseja imprimir o Cupom de Entrada", "Sim");
+            Responde("Deseja o Segundo Cupom", "Sim");
+            _menu.Espera("Objetos declarados");
+            var naSala = Assert.Single(NoPatio(placas[0]));
+            Assert.Equal((5, sala, "GUARDA-CHUVA"), ((int)naSala["ENTROU_COMO"], (int)naSala["COD_SALA"], (string)naSala["DECLARACAO_OBJETOS"]));
+            int copias = 0;
+            for (int i = _menu.Tela.Transcript.IndexOf("[printer] " + placas[0]); i >= 0; i = _menu.Tela.Transcript.IndexOf("[printer] " + placas[0], i + 1))
+                copias++;
+            Assert.Equal(2, copias);
+            Assert.Contains("[DetalheEntradaView]", _menu.Tela.Render());
+
+            Entra(placas[1]);
+            Responde("Entra como AVULSO ?", "Sim");
+            Responde("Declaração de objetos", "");
+            Responde("Deseja imprimir o Cupom de Entrada", "Não");
+            _menu.Espera("[DetalheEntradaView]");
+            Assert.Equal(1, (int)Assert.Single(NoPatio(placas[1]))["ENTROU_COMO"]);
+            Assert.DoesNotContain("[printer] " + placas[1], _menu.Tela.Transcript);
+
+            _menu.Tela.Send($"pick Selecione a Sala SALA {sala}");
+            Entra(placas[2]);
+            Responde("Entra como AVULSO ?", "Não");
+            _menu.Espera("[MainPage]");
+            Assert.Empty(NoPatio(placas[2]));
+        }
+
+        [Fact]
+        public void Event_entry_needs_the_event_and_opens_the_exit_screen_with_its_price()
+        {
+            Parametros(("CONTROLA_EVENTO", 1));
+            int evento = Sorteio.Next(100, 10000);
+            Grava("http://parking-api.example/InsertEvento", $"\"COD_EVENTO\":{evento},\"NOME_EVENTO\":\"SHOW {evento}\",\"VALOR_EVENTO\":30");
+            string placa = NovaPlaca();
+            AbreEntrada();
+            Entra(placa);
+            Responde("Favor informar o EVENTO", "OK");
+            Assert.Empty(NoPatio(placa));
+            _menu.Tela.Send($"pick Selecione o Evento SHOW {evento}");
+            _menu.Tela.Send("tap Gravar Entrada");
+            _menu.Espera("[DetalheSaidaView]");
+            var carro = Assert.Single(NoPatio(placa));
+            Assert.Equal((4, evento, 30m), ((int)carro["ENTROU_COMO"], (int)carro["COD_EVENTO"], (decimal)carro["VALOR_EVENTO"]));
+        }
+
+        [Fact]
+        public void Services_at_entry_ask_an_open_price_can_be_removed_and_make_a_services_only_entry()
+        {
+            Parametros(("CONTROLA_SERVICO", 1));
+            Grava("http://parking-api.example/InsertServico", "\"CODIGO_SERVICO\":1,\"DESCRICAO\":\"LAVAGEM\",\"VALOR_SERVICO\":20,\"PRECO_FIXO\":1");
+            Grava("http://parking-api.example/InsertServico", "\"CODIGO_SERVICO\":2,\"DESCRICAO\":\"POLIMENTO\",\"VALOR_SERVICO\":0,\"PRECO_FIXO\":0");
+            string placa = NovaPlaca();
+            AbreEntrada();
+            _menu.Tela.Send("check Marque se Somente Serviços on");
+            Entra(placa);
+            Responde("NÃO existe SERVIÇO lançado", "Ok");
+            _menu.Tela.Send("pick Selecione o Serviço LAVAGEM");
+            _menu.Tela.Send("pick Selecione o Serviço POLIMENTO");
+            Responde("Digite Valor do Serviço", "35");
+            _menu.Espera("POLIMENTO");
+            _menu.Tela.Send("tap delete48.png");
+            Responde("Apaga esta Serviço LAVAGEM", "OK");
+            _menu.Tela.Send("tap Gravar Entrada");
+            var carro = Entrou(placa);
+            Assert.Equal(3, (int)carro["ENTROU_COMO"]);
+            var servico = Assert.Single(JsonNode.Parse(Loja.Pede("http://parking-api.example/GetEntradaServico?Id=" + carro["Id"], "{}")).AsArray());
+            Assert.Equal((2, 35m), ((int)servico["CODIGO_SERVICO"], (decimal)servico["VALOR_SERVICO"]));
+            Assert.Contains("[printer] 2 POLIMENTO", _menu.Tela.Transcript);
+        }
+
+        [Fact]
+        public void Voice_fills_the_plate_spelled_into_the_microphone()
+        {
+            Parametros(("USA_VOZ_PEDE_PLACA", 1));
+            string placa = NovaPlaca();
+            AbreEntrada();
+            _menu.Tela.Send("tap mic3_48.png");
+            _menu.Tela.Send("say abc");
+            Responde("Não deu certo, tente novamente", "OK");
+            _menu.Tela.Send("tap mic3_48.png");
+            _menu.Tela.Send("say " + placa.Substring(0, 3).ToLowerInvariant() + " " + placa.Substring(3));
+            _menu.Tela.Send("tap Gravar Entrada");
+            Assert.Equal(1, (int)Entrou(placa)["ENTROU_COMO"]);
+        }
+
+        [Fact]
+        public void ConectCar_marks_a_tag_holder_found_by_the_gateway()
+        {
+            Parametros();
+            string comTag = NovaPlaca(), semTag = NovaPlaca();
+            Loja.Grava("https://conectcarapigateway-qa.azure-api.net/autorizador/estacionamento/api/v1/clientes", $"{{\"Placa\":\"{comTag}\",\"NomeCliente\":\"CLIENTE TAG\"}}");
+            var conectcar = JsonNode.Parse(Loja.Pede("https://api.parking.example/GetConectCar", DaLoja + "}"));
+            conectcar["USA_CONECTCAR"] = true;
+            conectcar["USUARIO"] = "loja";
+            conectcar["SENHA"] = "segredo";
+            conectcar["CODIGOCONVENIADO"] = 123;
+            Loja.Grava("https://api.parking.example/UpdateConectCar", conectcar.ToJsonString());
+            App.ConectCar = new Helpers.ConectCarHelper().GetConectCar().Result;
+            try
+            {
+                foreach (var placa in new[] { comTag, semTag })
+                {
+                    AbreEntrada();
+                    Entra(placa);
+                    Entrou(placa);
+                }
+                Assert.Equal((true, "CLIENTE TAG"), ((bool)NoPatio(comTag)[0]["CONECTCAR_TEM"], (string)NoPatio(comTag)[0]["CONECTCAR_NOME"]));
+                Assert.False((bool)NoPatio(semTag)[0]["CONECTCAR_TEM"]);
+            }
+            finally
+            {
+                App.ConectCar.USA_CONECTCAR = false;
+            }
         }
     }
 }

@@ -430,16 +430,10 @@ namespace quabeTro.ViewModels.Entrada
                                 int CARROS_DESTE_MENSALISTA_ESTACIONADOS = await _entradaRepository.Pega_Qtos_Carros_Mensalista_Estacionados(CPF_CNPJ_MENSALISTA);
                                 MSG_PARA_MENSALISTA += "Vagas: " + CARROS_DESTE_MENSALISTA_ESTACIONADOS + " usadas de: " + mensalista.VAGAS + "\n";
 
-                            // An expired contract is only warned about and still enters as
-                            // monthly; the tolerance prompt applies only when the due date plus
-                            // DIAS_TOL_PARA_PAGAR has passed, even though its test also covers
-                            // expired dates.
-                            if (mensalista.DATA_VALIDO_ATE <= DateTime.Now)
-                            {
-                                await Application.Current.MainPage.DisplayAlert("Mensalidade Vencida !!", "Avisar MENSALISTA de mensalidade em atraso ?", "Ok");
-                                MSG_PARA_MENSALISTA += "Mensalidade VENCIDA\n";
-                            }
-                            else if (mensalista.DATA_VALIDO_ATE.AddDays(mensalista.DIAS_TOL_PARA_PAGAR) <= DateTime.Now)
+                            // Past the due date plus DIAS_TOL_PARA_PAGAR the operator chooses
+                            // how the car enters; within the tolerance an expired contract is
+                            // only warned about and still enters as monthly.
+                            if (mensalista.DATA_VALIDO_ATE.AddDays(mensalista.DIAS_TOL_PARA_PAGAR) <= DateTime.Now)
                             {
                                 if (await Application.Current.MainPage.DisplayAlert("Mensalidade Vencida !!", "Mensalista em débito.  Deixa entrar como MENSALISTA (sim), se (não) entra como AVULSO ?", "Sim", "Não"))
                                 { ENTROU_COMO = 2; }
@@ -449,6 +443,11 @@ namespace quabeTro.ViewModels.Entrada
                                     MSG_PARA_MENSALISTA += "Mensalista entra como AVULSO\n";
                                     MSG_PARA_MENSALISTA += "Mensalidade em ATRASO\n";
                                 }
+                            }
+                            else if (mensalista.DATA_VALIDO_ATE <= DateTime.Now)
+                            {
+                                await Application.Current.MainPage.DisplayAlert("Mensalidade Vencida !!", "Avisar MENSALISTA de mensalidade em atraso ?", "Ok");
+                                MSG_PARA_MENSALISTA += "Mensalidade VENCIDA\n";
                             }
 
                             //Verifica Horario
