@@ -25,7 +25,7 @@ namespace quabeTro.Tests
         }
 
         [Fact]
-        public void Printer_settings_are_kept_and_an_entry_ticket_reaches_the_network_printer_at_the_saved_IP()
+        public void Printer_settings_are_kept_an_entry_ticket_reaches_the_network_printer_at_the_saved_IP_and_none_prints_nothing()
         {
             AbreProgramacao("Configurar Impressora", "ConfigImpressoraView");
             string tela = _menu.Tela.Render();
@@ -47,13 +47,21 @@ namespace quabeTro.Tests
             Assert.Contains("entry = 127.0.0.1", tela);
 
             var entrada = new TAB_ENTRADA { PLACA = "TST1D23", SEQUENCIAL_ENTRADA = 4711, DATA_ENTRADA = DateTime.Now, Id = Guid.NewGuid().ToString() };
+            App.PARAMETROS.IMPRIME_CODIGO_QRCODE = 1;
             Assert.True(new ImprimeRecibo().Imprime_Entrada(null, entrada, "", null).Result);
             string arquivo = Path.Combine(Environment.GetEnvironmentVariable("SERVERS_DATA"), "printer-net.txt"), impresso = "";
             for (int i = 0; i < 50 && !impresso.Contains("[cut]"); i++, Thread.Sleep(100))
                 impresso = File.Exists(arquivo) ? File.ReadAllText(arquivo) : "";
             Assert.Contains("TST1D23", impresso);
             Assert.Contains("No 4711", impresso);
+            Assert.Contains("[qrcode " + entrada.Id + "]", impresso);
             Assert.EndsWith("[cut]", impresso.TrimEnd());
+
+            _menu.Tela.Send("pick Selecione a Impressora NENHUMA");
+            _menu.Tela.Send("tap Salvar");
+            _menu.Espera("[Page_Programacao]");
+            Assert.False(App.USA_IMPRESSORA);
+            Assert.False(new ImprimeRecibo().Imprime_Entrada(null, entrada, "", null).Result);
             Preferences.Set("USA_WIFI", false);
             Preferences.Set("NOME_IMPRESSORA_BLUETOOTH", "PRINTER-BT");
         }
