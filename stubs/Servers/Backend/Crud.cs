@@ -137,6 +137,13 @@ public static class Crud
         // https://api.parking.example (DatabaseHelper.5, ConectCarHelper)
         Singleton(ApiParking, "ClienteRPS", "TAB_CLIENTE_RPS");
         Family(ApiParking, "Mensalista", "TAB_MENSALISTAS", "CPF_CNPJ", updateRow: true);
+        // The stored member comes back with OBS "OK" (the receipt screen clears the debts on it).
+        rt.Add(ApiParking, "UpdateMensalista", r =>
+        {
+            var row = (JsonObject)Ops.Update(s, answerRow: true)(r);
+            if (row.Count > 0) row["OBS"] = "OK";
+            return row;
+        });
         rt.Add(ApiParking, "VeExisteCarroMensalistaCadastrado", Ops.Count(s, "TAB_CARROS_MENSALISTAS"));
         rt.Add(ApiParking, "GetCountCarroMensalista", Ops.Count(s, "TAB_CARROS_MENSALISTAS", "CPF_CNPJ_MENSALISTA"));
         rt.Add(ApiParking, "GetAllCarroMensalista", Ops.ListBy(s, "TAB_CARROS_MENSALISTAS", "CPF_CNPJ_MENSALISTA"));

@@ -142,6 +142,7 @@ namespace quabeTro.Views.RecDiversos
 
             var dinheiroEntry = new Entry
             {
+                Placeholder = "Dinheiro",
                 MaxLength = 10,
                 Keyboard = Keyboard.Numeric,
                 TextColor = Color.Blue,
@@ -186,6 +187,7 @@ namespace quabeTro.Views.RecDiversos
 
             var cartaoEntry = new Entry
             {
+                Placeholder = "Cartão",
                 MaxLength = 10,
                 Keyboard = Keyboard.Numeric,
                 TextColor = Color.Blue,
@@ -234,6 +236,7 @@ namespace quabeTro.Views.RecDiversos
 
             var chequeEntry = new Entry
             {
+                Placeholder = "Pix",
                 MaxLength = 10,
                 Keyboard = Keyboard.Numeric,
                 TextColor = Color.Blue,

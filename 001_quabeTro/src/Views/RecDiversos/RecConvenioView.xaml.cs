@@ -44,7 +44,7 @@ namespace quabeTro.Views.RecDiversos
                 Grid.SetColumn(idLabel, 0);
                 // Bindings name the item's properties as strings, so renaming a model property
                 // leaves this label blank with no compile error.
-                idLabel.SetBinding(Label.TextProperty, "ID");
+                idLabel.SetBinding(Label.TextProperty, "Id");
                 idGrid.Children.Add(idLabel);
                 // idGrid is given no column, so it takes the default column 0, the fixed 50-wide
                 // badge column. The badge keeps that width whatever the length of the number.

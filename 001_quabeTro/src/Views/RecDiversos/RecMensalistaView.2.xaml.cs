@@ -43,7 +43,7 @@ namespace quabeTro.Views.RecDiversos
 				};
 				Grid.SetRow(idLabel, 0);
 				Grid.SetColumn(idLabel, 0);
-				idLabel.SetBinding(Label.TextProperty, "ID");
+				idLabel.SetBinding(Label.TextProperty, "Id");
 				idBox.Children.Add(idLabel);
 				grid.Children.Add(idBox);
 

@@ -186,6 +186,7 @@ namespace quabeTro.Views.RecDiversos
 
             var cashEntry = new Entry
             {
+                Placeholder = "Dinheiro",
                 MaxLength = 10,
                 Keyboard = Keyboard.Numeric,
                 TextColor = Color.Blue,
@@ -239,6 +240,7 @@ namespace quabeTro.Views.RecDiversos
 
             var cardEntry = new Entry
             {
+                Placeholder = "Cartão",
                 MaxLength = 10,
                 Keyboard = Keyboard.Numeric,
                 TextColor = Color.Blue,
@@ -287,6 +289,7 @@ namespace quabeTro.Views.RecDiversos
 
             var chequeEntry = new Entry
             {
+                Placeholder = "Pix",
                 MaxLength = 10,
                 Keyboard = Keyboard.Numeric,
                 TextColor = Color.Blue,
