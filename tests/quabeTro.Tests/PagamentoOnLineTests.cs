@@ -83,5 +83,54 @@ namespace quabeTro.Tests
             Envia("Ok", "tap Pagar Depois");
             _menu.Espera("[MainPage]");
         }
+
+        [Fact]
+        public void OrendaPay_refuses_the_card_copies_the_Pix_key_and_cancel_reverses_the_charge()
+        {
+            var pagina = new Views.PagamentoOnLineTransparente.PagamentoOnLineViewTransparente();
+            var vm = (ViewModels.PagamentoOnLineTransparenteViewModel.BasePagamentoOnLineTransparenteViewModel)pagina.BindingContext;
+            _menu.AbreAtrasDoPortao(() => pagina, "PagamentoOnLineViewTransparente", modal: true);
+            _menu.Espera("Licença Vence em 1 dias");
+            Envia("Ok");
+            _menu.Espera("12 meses 299");
+
+            Envia("tap 2 meses", "tap Cartão", "tap Limpar", "type Nome FULANO DE TAL", "type CPF 11144477735", "type CEP 01001000");
+            _menu.Espera("Praça da Sé");
+            Envia("type Número do endereço do cartão 100", "tap Confirmar Dados do Cartão");
+            _menu.Espera("Informar os dados do Cartão");
+            Envia("Ok", "type Número do Cartão 4111111111111112");
+            Assert.True(vm.TITULAR_NUMERO_CARTAO_HasError);
+            Envia("type Número do Cartão 4111111111111111", "type Validade 0120");
+            _menu.Espera("image: card_visa.png");
+            Assert.False(vm.TITULAR_NUMERO_CARTAO_HasError);
+            Assert.True(vm.TITULAR_VALIDADE_CARTAO_HasError);
+            Envia("type Validade 1299", "type Código de segurança 12a");
+            Assert.True(vm.TITULAR_CVV_CARTAO_HasError);
+            Envia("type Código de segurança 123", "tap 3 X", "check Salvar dados do Cartão on", "tap Fazer Pagamento");
+            Assert.Equal(3, vm.TITULAR_QTE_PARCELAS);
+            _menu.Espera("Você escolheu Cartão de Crédito");
+            Envia("Continuar");
+            _menu.Espera("Pagamento Recusado");
+            _menu.Espera("não autorizada pelo emissor");
+            string salvo = Xamarin.Essentials.Preferences.Get("TITULAR_NUMERO_CARTAO", "");
+            Assert.DoesNotContain("4111", salvo);
+            Assert.Equal("4111111111111111", Utils.Class_Crypt.Decrypt(salvo));
+
+            Envia("Ok", "tap Pix", "tap PIX - Obter QrCode");
+            _menu.Espera("Aguarde o iNotas");
+            Envia("Continuar");
+            _menu.Espera("Não AGENDE");
+            Envia("Continuar");
+            _menu.Espera("Código PIX foi Copiado");
+            string chave = _menu.Tela.Transcript.Split("[clipboard] copy ")[1].Split('\n')[0].Trim();
+            Assert.Contains("540559.80", chave);
+            Envia("Ok", "tap Cancelar");
+            _menu.Espera("Pagamento não foi concluido");
+            Envia("Ok");
+            _menu.Espera("[MainPage]");
+            string codigo = chave.Split("/pix/")[1].Substring(0, 36);
+            Assert.Contains("Cobrança já cancelada", new Helpers.HelpersOrendaPay().ORENDA_Estornar(codigo).Result.msg);
+            LicencaRecusada();
+        }
     }
 }

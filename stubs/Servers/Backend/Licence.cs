@@ -1,8 +1,8 @@
 // Stand-in for the app's backend and outside services (not reachable here): the licence server.
 // It keeps the registration the app sends (TAB_AUTORIZADO: CNPJ, store, names, serial,
 // versions...) but ALWAYS refuses the licence: every TAB_AUTORIZADO it returns has ATIVO=false,
-// BLOQUEADO_PAGAMENTO=true, SOU_REVENDA=false, an empty FRAUDE and DATA_VALIDADE one day before its
-// own clock, whatever the app wrote. No reseller is ever recognised, no site login is ever valid,
+// BLOQUEADO_PAGAMENTO=true, SOU_REVENDA=false, an empty FRAUDE and DATA_VALIDADE the start of the day
+// before its own clock, whatever the app wrote. No reseller is ever recognised, no site login is ever valid,
 // no CNPJ authorisation is ever granted. The clock (PegaHoraLocal) is the real current time.
 // Hosts: cadastro.example (licence record), api.example/GetAutorizado, 203.0.113.10:90 (older
 // client), login-api.example (resellers), webservice.example (site logins), cobranca.example.
@@ -28,7 +28,9 @@ public static class Licence
         o["SOU_REVENDA"] = false;
         o["GRATUITO"] = 0;
         o["FRAUDE"] = "";
-        o["DATA_VALIDADE"] = J.Now(-1);
+        // The start of yesterday: past due, and the same on every answer of the day, so a caller
+        // that waits for the date to move (a renewal being paid) never sees it move.
+        o["DATA_VALIDADE"] = J.DateTimeString(DateTime.Today.AddDays(-1));
         return o;
     }
 
