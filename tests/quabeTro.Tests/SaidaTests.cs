@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using quabeTro.Services.Parametros;
+using quabeTro.Services.Senhas;
 using Xunit;
 
 namespace quabeTro.Tests
@@ -12,6 +13,7 @@ namespace quabeTro.Tests
     /// </summary>
     public class SaidaTests : IClassFixture<MenuLogado>
     {
+        private const string DaLoja = "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1";
         private readonly MenuLogado _menu;
         private Loja Loja => _menu.Loja;
         private static int _placas;
@@ -20,16 +22,33 @@ namespace quabeTro.Tests
         {
             _menu = menu;
             _menu.VoltaAoMenu();
-            Loja.Grava("http://parkapi.example/InsertTabela",
-                "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"TABELA\":1,\"NOME_TABELA\":\"NORMAL\",\"TEMPO_EM_MINUTOS\":60,\"P01_HORA_A\":10,\"P02_HORA_A\":5,\"P03_HORA_A\":5,\"HORA_ADICIONAL\":5}");
+            if (Lista("http://parkapi.example/GetAllTabela").Count == 0)
+            {
+                Loja.Grava("http://parkapi.example/InsertTabela", DaLoja + ",\"TABELA\":1,\"NOME_TABELA\":\"NORMAL\",\"TEMPO_EM_MINUTOS\":60,\"P01_HORA_A\":10,\"P02_HORA_A\":5,\"P03_HORA_A\":5}");
+                Loja.Grava("http://parkapi.example/InsertTabela", DaLoja + ",\"TABELA\":2,\"NOME_TABELA\":\"DOBRO\",\"TEMPO_EM_MINUTOS\":60,\"P01_HORA_A\":20,\"P02_HORA_A\":10,\"P03_HORA_A\":10}");
+            }
+            // What Programação -> Parâmetros and Senhas would leave; each test changes what it tries.
+            Parametros(p => { p["TOLERANCIA_ENTRADA"] = 0; p["TOLERANCIA_MINUTOS_SAIDA"] = 0; p["EMITE_RECIBO"] = 1; p["PERMITE_DAR_DESCONTO_ACRESCIMO"] = 1; p["PERMITE_DAR_CORTESIA"] = 1; });
+            Grava("http://parking-api.example", "Senha", s => { s["SENHA_SUPERVISOR_1"] = "777"; s["SENHA_MESTRE"] = "999"; s["SENHA_TECLA_EXCLUI"] = 1; s["SENHA_TECLA_CORTESIA"] = 2; });
+            App.SENHAS = new SenhaRepository().GetAllSenha().Result;
+        }
+
+        private JsonArray Lista(string url) => JsonNode.Parse(Loja.Pede(url, DaLoja + "}")).AsArray();
+
+        /// <summary>The store's one row of a settings family, changed and saved.</summary>
+        private void Grava(string host, string nome, Action<JsonNode> muda)
+        {
+            var row = JsonNode.Parse(Loja.Pede(host + "/GetAll" + nome, DaLoja + "}"));
+            row["IDENTIFICADOR"] = Loja.Cnpj;
+            row["NUMERO_LOJA"] = 1;
+            muda(row);
+            Loja.Grava(host + (row["Id"] == null ? "/Insert" : "/Update") + nome, row.ToJsonString());
         }
 
         /// <summary>Changes the store's parameters as the Parâmetros screen saves them.</summary>
         private void Parametros(Action<JsonNode> muda)
         {
-            var p = JsonNode.Parse(Loja.Pede("http://parkapi.example/GetAllParametro", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}"));
-            muda(p);
-            Loja.Grava("http://parkapi.example/UpdateParametro", p.ToJsonString());
+            Grava("http://parkapi.example", "Parametro", muda);
             App.PARAMETROS = new ParametroRepository().GetAllParametro().Result;
         }
 
@@ -37,12 +56,11 @@ namespace quabeTro.Tests
         private JsonNode Entra(int minutos, string extra = "")
         {
             int n = System.Threading.Interlocked.Increment(ref _placas);
-            string placa = "TST" + (1000 + n * 7 % 9000).ToString();
             var data = DateTime.Now.AddMinutes(-minutos).ToString("yyyy-MM-ddTHH:mm:ss");
-            return JsonNode.Parse(Loja.Pede("http://parking-api.example/InsertEntrada",
-                "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"NUMERO_TERMINAL\":1,\"SEQUENCIAL_ENTRADA\":" + (100 + n) +
-                ",\"PLACA\":\"" + placa + "\",\"ENTROU_COMO\":1,\"COBRA_QUE_TABELA\":1,\"DATA_ENTRADA\":\"" + data +
-                "\",\"DATA_HORA_VALIDADO\":\"" + data + "\",\"CPF_CNPJ_CLIENTE\":\"\",\"DECLARACAO_OBJETOS\":\"\"" + extra + "}"));
+            return JsonNode.Parse(Loja.Pede("http://parking-api.example/InsertEntrada", DaLoja +
+                ",\"NUMERO_TERMINAL\":1,\"SEQUENCIAL_ENTRADA\":" + (100 + n) + ",\"PLACA\":\"TST" + (1000 + n) +
+                "\",\"ENTROU_COMO\":1,\"COBRA_QUE_TABELA\":1,\"DATA_ENTRADA\":\"" + data + "\",\"DATA_HORA_VALIDADO\":\"" + data +
+                "\",\"CPF_CNPJ_CLIENTE\":\"\",\"DECLARACAO_OBJETOS\":\"\"" + extra + "}"));
         }
 
         private void AbreSaida() =>
@@ -53,7 +71,17 @@ namespace quabeTro.Tests
             AbreSaida();
             _menu.Tela.Send("type Digite Placa " + (string)carro["PLACA"]);
             _menu.Tela.Send("tap Localizar");
-            _menu.Espera((string)carro["PLACA"]);
+            _menu.Espera("Periodos");
+        }
+
+        /// <summary>The car found and its payment screen open, showing the bill.</summary>
+        private void Recebe(JsonNode carro, string conta)
+        {
+            Localiza(carro);
+            _menu.Espera(conta);
+            _menu.Tela.Send("tap Receber");
+            _menu.Espera("[RecebimentoView]");
+            _menu.Espera(conta);
         }
 
         private void Responde(string pergunta, string resposta)
@@ -62,36 +90,193 @@ namespace quabeTro.Tests
             _menu.Tela.Send(resposta);
         }
 
+        /// <summary>After Finalizar: the receipt (printed or not), no RPS, back on the menu; the till row.</summary>
+        private JsonNode Conclui(JsonNode carro, bool imprime = false)
+        {
+            Responde("Deseja imprimir o Recibo ?", imprime ? "Sim" : "Não");
+            if (imprime)
+                _menu.Espera("[printer] Troco");
+            Responde("Deseja emitir RPS ?", "Não");
+            _menu.Espera("[MainPage]");
+            Assert.False(NoPatio(carro));
+            return Caixa(carro);
+        }
+
         private JsonNode Caixa(JsonNode carro) =>
-            JsonNode.Parse(Loja.Pede("http://parking-api.example/GetAllCaixa", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}"))
-                .AsArray().Last(c => (int)c["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
+            Lista("http://parking-api.example/GetAllCaixa").Last(c => (int)c["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
 
         private bool NoPatio(JsonNode carro) =>
-            JsonNode.Parse(Loja.Pede("http://parking-api.example/GetEntradaPlacaSequencial",
-                "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"PLACA\":\"" + (string)carro["PLACA"] + "\"}"))["Id"] != null;
+            JsonNode.Parse(Loja.Pede("http://parking-api.example/GetEntradaPlacaSequencial", DaLoja + ",\"PLACA\":\"" + (string)carro["PLACA"] + "\"}"))["Id"] != null;
+
+        private static void Valores(JsonNode linha, params (string campo, decimal valor)[] esperados)
+        {
+            foreach (var (campo, valor) in esperados)
+                Assert.True(valor == (decimal)linha[campo], campo + " = " + linha[campo] + ", expected " + valor);
+        }
 
         [Fact]
         public void A_car_found_by_plate_leaves_paid_in_cash_with_change()
         {
             var carro = Entra(90);
-            Localiza(carro);
-            _menu.Espera("15.00");
-            _menu.Tela.Send("tap Receber");
-            _menu.Espera("[RecebimentoView]");
-            _menu.Espera("15.00");
+            Recebe(carro, "15,00");
             _menu.Tela.Send("type Valor em Dinheiro 20");
             _menu.Tela.Send("tap Dinheiro");
-            _menu.Espera("5.00");
+            _menu.Espera("5,00");
             _menu.Tela.Send("tap Finalizar");
-            Responde("Deseja imprimir o Recibo ?", "Sim");
-            _menu.Espera("[printer] Troco");
-            Responde("Deseja emitir RPS ?", "Não");
+            Valores(Conclui(carro, imprime: true), ("A_RECEBER", 15), ("DINHEIRO", 20), ("TROCO", 5));
+        }
+
+        [Fact]
+        public void A_car_is_found_by_the_tickets_code_and_the_screen_is_cleared_or_says_when_none_is_parked()
+        {
+            var carro = Entra(90);
+            AbreSaida();
+            _menu.Tela.Send("tap Ler QR Code");
+            _menu.Tela.Send("scan " + Guid.NewGuid());
+            Responde("Veículo não localizado", "Ok");
+            _menu.Tela.Send("tap Ler QR Code");
+            _menu.Tela.Send("scan " + ((int)carro["SEQUENCIAL_ENTRADA"]).ToString("D9"));
+            _menu.Espera("15,00");
+            _menu.Tela.Send("tap Limpar");
+            Assert.DoesNotContain((string)carro["PLACA"], _menu.Tela.Render());
+            _menu.Tela.Send("tap Ler QR Code");
+            _menu.Tela.Send("scan " + (string)carro["Id"]);
+            _menu.Espera("15,00");
+            _menu.Tela.Send("tap Receber");
+            _menu.Espera("[RecebimentoView]");
+            _menu.Tela.Send("tap Dinheiro");
+            _menu.Tela.Send("tap Finalizar");
+            Valores(Conclui(carro), ("DINHEIRO", 15), ("TROCO", 0));
+        }
+
+        [Fact]
+        public void Services_are_added_and_removed_behind_the_password_and_another_table_is_chosen()
+        {
+            Parametros(p => { p["CONTROLA_SERVICO"] = 1; p["USA_RECALCULO"] = 1; });
+            if (Lista("http://parking-api.example/GetAllServico").Count == 0)
+                foreach (var (cod, nome, valor) in new[] { (1, "LAVAGEM", 20), (2, "CERA", 8) })
+                    Loja.Grava("http://parking-api.example/InsertServico", DaLoja + $",\"CODIGO_SERVICO\":{cod},\"DESCRICAO\":\"{nome}\",\"VALOR_SERVICO\":{valor},\"PRECO_FIXO\":1}}");
+            var carro = Entra(90);
+            Localiza(carro);
+            _menu.Tela.Send("pick Selecione o Serviço LAVAGEM");
+            _menu.Espera("35,00");
+            _menu.Tela.Send("pick Selecione o Serviço CERA");
+            _menu.Espera("43,00");
+            _menu.Tela.Send("tap delete48.png");
+            Responde("Apaga este Serviço LAVAGEM", "OK");
+            Responde("Digite a Senha de Supervisor", "123");
+            Responde("Senha INVÁLIDA", "OK");
+            Assert.Contains("43,00", _menu.Tela.Render());
+            _menu.Tela.Send("tap delete48.png");
+            Responde("Apaga este Serviço LAVAGEM", "OK");
+            Responde("Digite a Senha de Supervisor", "777");
+            _menu.Espera("23,00");
+            _menu.Tela.Send("pick Selecione a Tabela de Preço DOBRO");
+            _menu.Espera("38,00");
+            _menu.Tela.Send("tap Receber");
+            _menu.Espera("[RecebimentoView]");
+            _menu.Espera("38,00");
+            _menu.Tela.Send("tap Dinheiro");
+            _menu.Tela.Send("tap Finalizar");
+            Valores(Conclui(carro), ("ESTADIA", 30), ("SERVICOS", 8), ("TABELA_COBRADA", 2));
+            var vendido = Lista("http://parkapi.example/GetAllServicoVendido").Single(s => (int)s["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
+            Assert.Equal("CERA", (string)vendido["DESCRICAO_SERVICO"]);
+        }
+
+        [Fact]
+        public void A_car_leaving_within_the_tolerance_is_booked_at_once_with_a_zero_bill()
+        {
+            Parametros(p => p["TOLERANCIA_ENTRADA"] = 15);
+            var carro = Entra(5);
+            Localiza(carro);
+            Responde("Deseja imprimir o Recibo ?", "Não");
             _menu.Espera("[MainPage]");
             Assert.False(NoPatio(carro));
-            var caixa = Caixa(carro);
-            Assert.Equal(15m, (decimal)caixa["A_RECEBER"]);
-            Assert.Equal(20m, (decimal)caixa["DINHEIRO"]);
-            Assert.Equal(5m, (decimal)caixa["TROCO"]);
+            Valores(Caixa(carro), ("A_RECEBER", 0), ("TIPO_OPERACAO", 7));
+        }
+
+        [Fact]
+        public void A_short_payment_is_refused_then_cash_and_card_together_pay_the_bill()
+        {
+            if (Lista("http://parking-api.example/GetAllCartao").Count == 0)
+                Loja.Grava("http://parking-api.example/InsertCartao", DaLoja + ",\"COD_CARTAO\":3,\"NOME_CARTAO\":\"VISA\"}");
+            var carro = Entra(90);
+            Recebe(carro, "15,00");
+            _menu.Tela.Send("type Valor em Dinheiro 5");
+            _menu.Tela.Send("tap Finalizar");
+            Responde("Valor INCOMPLETO", "OK");
+            Assert.True(NoPatio(carro));
+            _menu.Tela.Send("tap Cartão");
+            _menu.Tela.Send("tap Finalizar");
+            Responde("Selecionar QUAL CARTÃO", "OK");
+            _menu.Tela.Send("pick Selecione o Cartão VISA");
+            _menu.Tela.Send("tap Finalizar");
+            Valores(Conclui(carro), ("DINHEIRO", 5), ("CARTAO", 10), ("COD_CARTAO", 3));
+        }
+
+        [Fact]
+        public void Discount_and_surcharge_apply_before_any_payment()
+        {
+            var carro = Entra(90);
+            Recebe(carro, "15,00");
+            _menu.Tela.Send("type Valor em Dinheiro 20");
+            _menu.Tela.Send("type % Desconto 10");
+            _menu.Tela.Send("tap Desconto");
+            Responde("O DESCONTO deve ser aplicado ANTES", "OK");
+            _menu.Espera("13,50");
+            _menu.Tela.Send("type Valor Acréscimo 2");
+            _menu.Tela.Send("tap Acréscimo");
+            _menu.Espera("15,50");
+            _menu.Tela.Send("tap Dinheiro");
+            _menu.Tela.Send("tap Finalizar");
+            Valores(Conclui(carro), ("DINHEIRO", 15.5m), ("DESCONTO", 1.5m), ("ACRESCIMO", 2));
+        }
+
+        [Fact]
+        public void A_courtesy_needs_the_master_password_and_covers_the_whole_bill()
+        {
+            var carro = Entra(90);
+            Recebe(carro, "15,00");
+            _menu.Tela.Send("tap Cortesia");
+            Responde("Digite a Senha Mestre", "777");
+            Responde("Senha INVÁLIDA", "OK");
+            _menu.Tela.Send("tap Cortesia");
+            Responde("Digite a Senha Mestre", "999");
+            _menu.Tela.Send("tap Finalizar");
+            Valores(Conclui(carro), ("CORTESIA", 15), ("DINHEIRO", 0), ("TIPO_OPERACAO", 6));
+        }
+            [Fact]
+        public void Each_kind_of_agreement_takes_its_share_of_the_bill_and_keeps_its_debt()
+        {
+            var casos = new (string convenio, string pergunta, string resposta, decimal parte, decimal debito)[]
+            {
+                ("\"NOME\":\"TEMPO\",\"DESCONTO_TEMPO\":60", null, null, 5, 5),
+                ("\"NOME\":\"PERCENTUAL\",\"DESCONTO_PERC\":20,\"CONVENIO_FAZ_REEMBOLSO\":1,\"CONVENIO_REEMBOLSO\":2", null, null, 3, 2),
+                ("\"NOME\":\"VALOR\",\"DESCONTO_VALOR\":4,\"VALOR_COMPRA\":50", "Digite o Valor da Compra", "60", 4, 4),
+                ("\"NOME\":\"PAGA TUDO\",\"CONVENIO_PAGA_TUDO\":1", null, null, 15, 15),
+                ("\"NOME\":\"ISENTO\",\"HORA_INICIAL_ISENTA\":0,\"HORA_FINAL_ISENTA\":23", null, null, 15, 15),
+                ("\"NOME\":\"SELO LOJA\",\"DESCONTO_TEMPO\":30", "Digite a Qte de SELOS", "2", 5, 5),
+            };
+            if (Lista("http://parking-api.example/GetAllConvenio").Count == 0)
+                for (int i = 0; i < casos.Length; i++)
+                    Loja.Grava("http://parking-api.example/InsertConvenio", DaLoja + ",\"CPF_CNPJ\":\"" + (i + 1) + "\"," + casos[i].convenio + "}");
+            foreach (var caso in casos)
+            {
+                var carro = Entra(90);
+                Recebe(carro, "15,00");
+                _menu.Tela.Send("pick Selecione o Convênio " + caso.convenio.Split('"')[3]);
+                if (caso.pergunta != null)
+                    Responde(caso.pergunta, caso.resposta);
+                if (caso.parte < 15)
+                {
+                    _menu.Espera((15 - caso.parte).ToString("N2", new System.Globalization.CultureInfo("pt-BR")));
+                    _menu.Tela.Send("tap Dinheiro");
+                    _menu.Tela.Send("tap Finalizar");
+                }
+                Valores(Conclui(carro), ("CONVENIO", caso.parte), ("DINHEIRO", 15 - caso.parte), ("TIPO_OPERACAO", 8));
+                var debito = Lista("http://parkapi.example/GetAllConvenioDebito").Single(d => (int)d["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
+                Valores(debito, ("VALOR_DEBITO", caso.debito));
+            }
         }
     }
 }

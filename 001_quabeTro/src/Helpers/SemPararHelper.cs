@@ -22,6 +22,8 @@ namespace quabeTro.Helpers
         {
 
             SemParar_Retorno_Autorizacao RETORNO = new SemParar_Retorno_Autorizacao();
+            // dados is created up front so the failure paths below can set codigoRetorno on it.
+            RETORNO.dados = new RetornoDadosAutoriza();
 
 
             string apiUrl = "";
@@ -92,6 +94,7 @@ namespace quabeTro.Helpers
         public async Task<RetornoStatusRecebe> Recebe(TAB_RECEBE_SEMPARAR value)
         {
             RetornoStatusRecebe RETORNO = new RetornoStatusRecebe();
+            RETORNO.dados = new StatusRecebe();
 
             string apiUrl = "";
 

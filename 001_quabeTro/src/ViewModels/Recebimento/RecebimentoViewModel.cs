@@ -1329,7 +1329,9 @@ namespace quabeTro.ViewModels.Recebimento
                      #region [Calcula Desconto Convenio]
                     #region [Desconta Tempo]
                     decimal VDESC_VALOR = (decimal)0;
-                    if (SelectedConvenio.DESCONTO_TEMPO > 0)
+                    // A SELO convenio also has DESCONTO_TEMPO (the time of one selo); it is
+                    // handled by the SELO branch below, which asks the quantity.
+                    if (SelectedConvenio.DESCONTO_TEMPO > 0 && !SelectedConvenio.NOME.Contains("SELO"))
                     {
                     #region [Calcula Desconto]
                     // VDESC_VALOR holds the full stay before the recalculation. After
@@ -1457,11 +1459,10 @@ namespace quabeTro.ViewModels.Recebimento
                         }
                         CONVENIO = this._entrada.TOTAL_ESTADIA;
                     }
-                    // Paga Tudo zeroes both the current and the original totals. This lets the
-                    // checks in ExecuteFinalizarCommandAsync that compare against
-                    // TOTAL_DA_CONTA_ORIGINAL pass without any other payment.
+                    // Paga Tudo zeroes the current total. TOTAL_DA_CONTA_ORIGINAL stays, so the
+                    // convenio alone passes the checks in ExecuteFinalizarCommandAsync and any
+                    // services are still to be paid (the same in the two branches below).
                     TOTAL_DA_CONTA = (decimal)0;
-                    TOTAL_DA_CONTA_ORIGINAL = (decimal)0;
                     if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
                     {
                         await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
@@ -1490,7 +1491,6 @@ namespace quabeTro.ViewModels.Recebimento
                                     }
                                     CONVENIO = this._entrada.TOTAL_ESTADIA;
                                     TOTAL_DA_CONTA = (decimal)0;
-                                    TOTAL_DA_CONTA_ORIGINAL = (decimal)0;
                                     if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
                                     {
                                         await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
@@ -1569,7 +1569,6 @@ namespace quabeTro.ViewModels.Recebimento
                         // compare TOTAL_SERVICO against zero see only the services still owed.
                         this._entrada.TOTAL_ESTADIA = (decimal)0;
                         TOTAL_DA_CONTA = (decimal)0;
-                        TOTAL_DA_CONTA_ORIGINAL = (decimal)0;
                         if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
                         {
                             await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
