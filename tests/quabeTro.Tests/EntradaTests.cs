@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Text.Json.Nodes;
 using quabeTro.Services.Parametros;
 using quabeTro.Views.Entrada;
@@ -96,7 +97,7 @@ namespace quabeTro.Tests
         [Fact]
         public void By_plate_refuses_a_bad_plate_and_one_in_the_yard_charges_the_day_table_and_prints_the_ticket()
         {
-            Parametros(("USA_TABELA_" + Dias[(int)DateTime.Now.DayOfWeek], 2));
+            Parametros(("USA_TABELA_" + Dias[(int)DateTime.Now.DayOfWeek], 2), ("CONTROLA_BOX", 1));
             AbreEntrada();
             foreach (var ruim in new[] { "ABC123", "1BC1234" })
             {
@@ -106,20 +107,20 @@ namespace quabeTro.Tests
             }
 
             string placa = NovaPlaca();
-            _menu.Tela.Send("type Digite Placa " + placa);
+            Entra(placa);
+            Responde("Favor informar BOX", "OK");
+            Assert.Empty(NoPatio(placa));
+            _menu.Tela.Send("type Digite o Box 12");
             _menu.Tela.Send("tap Gravar Entrada");
-            _menu.Espera("[MainPage]");
-            var carro = Assert.Single(NoPatio(placa));
-            Assert.Equal("DO DIA", (string)carro["NOME_TABELA"]);
-            Assert.Equal(2, (int)carro["COBRA_QUE_TABELA"]);
-            Assert.Equal(1, (int)carro["ENTROU_COMO"]);
+            var carro = Entrou(placa);
+            Assert.Equal(("DO DIA", 2, 1, 12), ((string)carro["NOME_TABELA"], (int)carro["COBRA_QUE_TABELA"], (int)carro["ENTROU_COMO"], (int)carro["BOX"]));
             string cupom = _menu.Tela.Transcript;
-            Assert.Contains("[printer] " + placa, cupom);
-            Assert.Contains("Tabela: DO DIA", cupom);
+            Assert.Contains("[printer] Tabela: DO DIA", cupom);
+            Assert.Contains("[printer] Box: 12", cupom);
 
             AbreEntrada();
-            _menu.Tela.Send("type Digite Placa " + placa);
-            _menu.Tela.Send("tap Gravar Entrada");
+            _menu.Tela.Send("type Digite o Box 13");
+            Entra(placa);
             Responde("Veículo JÁ Estacionado.", "OK");
             Assert.Single(NoPatio(placa));
         }
@@ -127,7 +128,7 @@ namespace quabeTro.Tests
         public void Sequential_entry_needs_a_photo_keeps_up_to_four_and_Limpar_clears_them()
         {
             Parametros(("ENTRADA_POR_SEQUENCIAL", 1), ("TIRA_FOTO", 1), ("PEDE_AVARIA", 1), ("IMPRIME_FOTO_CUPOM", 1));
-            string foto = System.IO.Path.Combine(AppRun.Root, "002_quabeTroDroid/Resources/drawable/logo.png");
+            string foto = System.IO.Path.Combine(AppContext.BaseDirectory, "foto.jpg");
             int antes = NoPatio("").Length;
             AbreEntrada();
             _menu.Tela.Send("tap Gravar Entrada");
@@ -151,7 +152,10 @@ namespace quabeTro.Tests
             Assert.False(string.IsNullOrEmpty((string)carro["FOTO_1"]));
             Assert.False(string.IsNullOrEmpty((string)carro["FOTO_2"]));
             Assert.True(string.IsNullOrEmpty((string)carro["FOTO_3"]));
-            Assert.Contains("[printer] No " + (int)carro["SEQUENCIAL_ENTRADA"], _menu.Tela.Transcript);
+            string cupom = _menu.Tela.Transcript;
+            int numero = cupom.LastIndexOf("[printer] No " + (int)carro["SEQUENCIAL_ENTRADA"]);
+            Assert.True(numero >= 0);
+            Assert.Contains("[printer] [image 384x", cupom.Substring(numero));
         }
 
         [Fact]
@@ -160,7 +164,8 @@ namespace quabeTro.Tests
             Parametros(("CONTROLA_MARCA_MODELO", 1));
             Grava("http://parkapi.example/InsertFabricante", "\"NOME_FABRICANTE\":\"FIAT\"");
             Grava("http://parkapi.example/InsertModelo", "\"FABRICANTE\":\"FIAT\",\"MODELO\":\"UNO\"");
-            var placas = Enumerable.Range(0, 6).Select(_ => NovaPlaca()).ToArray();
+            var placas = Enumerable.Range(0, 7).Select(_ => NovaPlaca()).ToArray();
+            Grava("http://parking-api.example/InsertCarroCliente", $"\"PLACA\":\"{placas[6]}\",\"NOME_FABRICANTE\":\"FORD\",\"NOME_MODELO\":\"KA\"");
             void Mensalista(string cpf, string nome, int vagas, int vence, int horaEntrada, params string[] carros)
             {
                 Grava("https://api.parking.example/InsertMensalista",
@@ -200,6 +205,8 @@ namespace quabeTro.Tests
             Assert.Equal(2, (int)Mensal(placas[4], "Mensalista em débito", "Sim")["ENTROU_COMO"]);
             Assert.Equal(1, (int)Mensal(placas[5])["ENTROU_COMO"]);
             Assert.Contains("Fora de horario contratado", _menu.Tela.Transcript);
+            var visto = Mensal(placas[6]);
+            Assert.Equal(("FORD", "KA", 1), ((string)visto["FABRICANTE_CARRO"], (string)visto["MODELO_CARRO"], (int)visto["ENTROU_COMO"]));
         }
 
         [Fact]
@@ -271,21 +278,50 @@ namespace quabeTro.Tests
             _menu.Tela.Send("pick Selecione o Serviço LAVAGEM");
             _menu.Tela.Send("pick Selecione o Serviço POLIMENTO");
             Responde("Digite Valor do Serviço", "35");
-            _menu.Espera("POLIMENTO");
+            _menu.Espera("$ 35,00");
+            _menu.Tela.Send("pick Selecione o Serviço LAVAGEM");
+            Assert.True(SpinWait.SpinUntil(() => _menu.Tela.Render().Split("$ 20,00").Length == 3, 30000), _menu.Tela.Render());
             _menu.Tela.Send("tap delete48.png");
             Responde("Apaga esta Serviço LAVAGEM", "OK");
             _menu.Tela.Send("tap Gravar Entrada");
             var carro = Entrou(placa);
             Assert.Equal(3, (int)carro["ENTROU_COMO"]);
-            var servico = Assert.Single(JsonNode.Parse(Loja.Pede("http://parking-api.example/GetEntradaServico?Id=" + carro["Id"], "{}")).AsArray());
-            Assert.Equal((2, 35m), ((int)servico["CODIGO_SERVICO"], (decimal)servico["VALOR_SERVICO"]));
+            var servicos = JsonNode.Parse(Loja.Pede("http://parking-api.example/GetEntradaServico?Id=" + carro["Id"], "{}")).AsArray()
+                .Select(o => ((int)o["CODIGO_SERVICO"], (decimal)o["VALOR_SERVICO"]));
+            Assert.Equal(new[] { (2, 35m), (1, 20m) }, servicos);
             Assert.Contains("[printer] 2 POLIMENTO", _menu.Tela.Transcript);
+        }
+
+        [Fact]
+        public void A_ticket_that_fails_to_print_is_retried_once_and_the_home_button_leaves_the_screen()
+        {
+            Parametros();
+            AbreEntrada();
+            _menu.Tela.Send("tap backhome96.png");
+            _menu.Espera("[MainPage]");
+            string placa = NovaPlaca();
+            Xamarin.Essentials.Preferences.Set("NOME_IMPRESSORA_BLUETOOTH", "DESLIGADA");
+            try
+            {
+                AbreEntrada();
+                Entra(placa);
+                Responde("Verificar se Impressora está LIGADA", "OK");
+                Responde("Deseja tentar de Novo ?", "Sim");
+                Responde("Erro de novo !!", "OK");
+                _menu.Espera("[MainPage]");
+            }
+            finally
+            {
+                Xamarin.Essentials.Preferences.Set("NOME_IMPRESSORA_BLUETOOTH", "PRINTER-BT");
+            }
+            Assert.Single(NoPatio(placa));
+            Assert.DoesNotContain("[printer] " + placa, _menu.Tela.Transcript);
         }
 
         [Fact]
         public void Voice_fills_the_plate_spelled_into_the_microphone()
         {
-            Parametros(("USA_VOZ_PEDE_PLACA", 1));
+            Parametros(("USA_VOZ_PEDE_PLACA", 1), ("PEDE_TAB_ENTRADA", 1), ("USA_TABELA_" + Dias[(int)DateTime.Now.DayOfWeek], 2));
             string placa = NovaPlaca();
             AbreEntrada();
             _menu.Tela.Send("tap mic3_48.png");
@@ -294,13 +330,16 @@ namespace quabeTro.Tests
             _menu.Tela.Send("tap mic3_48.png");
             _menu.Tela.Send("say " + placa.Substring(0, 3).ToLowerInvariant() + " " + placa.Substring(3));
             _menu.Tela.Send("tap Gravar Entrada");
-            Assert.Equal(1, (int)Entrou(placa)["ENTROU_COMO"]);
+            Responde("Favor informar qual Tabela cobrar", "OK");
+            _menu.Tela.Send("pick Selecione a Tabela de Preço NORMAL");
+            _menu.Tela.Send("tap Gravar Entrada");
+            Assert.Equal("NORMAL", (string)Entrou(placa)["NOME_TABELA"]);
         }
 
         [Fact]
         public void ConectCar_marks_a_tag_holder_found_by_the_gateway()
         {
-            Parametros();
+            Parametros(("TROCA_TABELA_APOS", 1), ("QUE_HORA_APOS", 0), ("TABELA_APOS_HORA", 3));
             string comTag = NovaPlaca(), semTag = NovaPlaca();
             Loja.Grava("https://conectcarapigateway-qa.azure-api.net/autorizador/estacionamento/api/v1/clientes", $"{{\"Placa\":\"{comTag}\",\"NomeCliente\":\"CLIENTE TAG\"}}");
             var conectcar = JsonNode.Parse(Loja.Pede("https://api.parking.example/GetConectCar", DaLoja + "}"));
@@ -320,6 +359,7 @@ namespace quabeTro.Tests
                 }
                 Assert.Equal((true, "CLIENTE TAG"), ((bool)NoPatio(comTag)[0]["CONECTCAR_TEM"], (string)NoPatio(comTag)[0]["CONECTCAR_NOME"]));
                 Assert.False((bool)NoPatio(semTag)[0]["CONECTCAR_TEM"]);
+                Assert.Equal("NOTURNA", (string)NoPatio(semTag)[0]["NOME_TABELA"]);
             }
             finally
             {

@@ -1064,9 +1064,8 @@ namespace quabeTro.ViewModels.Entrada
                             IsBusy = true;
                             await Task.Delay(App.DelayIsBusy);
 
-                            // Single throws if the code matches none or several items, so adding
-                            // the same service twice makes the delete fail into the catch.
-                            this.ServicosSelecionados.Remove(this.ServicosSelecionados.Single(x => x.CODIGO_SERVICO == item.CODIGO_SERVICO));
+                            // The same service may be added twice; one of them is removed.
+                            this.ServicosSelecionados.Remove(this.ServicosSelecionados.First(x => x.CODIGO_SERVICO == item.CODIGO_SERVICO));
 
                             EntradaServicosList = this.ServicosSelecionados.ToList();
 
