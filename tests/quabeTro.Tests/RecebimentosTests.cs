@@ -44,13 +44,15 @@ namespace quabeTro.Tests
             Envia("row " + Regex.Match(_menu.Tela.Render(), @"\[(\d+)\][^\n]*" + Regex.Escape(texto)).Groups[1].Value);
         }
 
-        /// <summary>The receipt is printed, the note offered and declined, and the app is back on the menu.</summary>
-        private void ImprimeEVolta(string recibo, bool ofereceRps = true)
+        /// <summary>The receipt is printed, the RPS offered and answered, and the app is back on the menu.</summary>
+        private void ImprimeEVolta(string recibo, string rps = "Não")
         {
             Responde("Deseja imprimir o Recibo ?", "Sim");
             _menu.Espera("[printer] " + recibo);
-            if (ofereceRps)
-                Responde("Deseja emitir RPS ?", "Não");
+            if (rps != null)
+                Responde("Deseja emitir RPS ?", rps);
+            if (rps == "Sim")
+                Responde("RPS emitido", "OK");
             _menu.Espera("[MainPage]");
         }
 
@@ -89,7 +91,7 @@ namespace quabeTro.Tests
             Assert.Equal(antes, Caixa(32).Length);
 
             Envia("type Dinheiro 150,00", "tap Finalizar");
-            ImprimeEVolta("FUNDO DE CAIXA", false);
+            ImprimeEVolta("FUNDO DE CAIXA", null);
             var fundo = Caixa(32).Last();
             Assert.Equal(150m, D(fundo["DINHEIRO"]));
             Assert.Equal("OPERADOR", (string)fundo["NOME_OPERADOR"]);
@@ -162,7 +164,7 @@ namespace quabeTro.Tests
             AbreRecebimento(3, "RecSalaView");
             Escolhe(nome);
             Envia("type Pix 100,00", "type Dinheiro 200,00", "tap Finalizar");
-            ImprimeEVolta("RECIBO MENSALIDADE SALA");
+            ImprimeEVolta("RECIBO MENSALIDADE SALA", "Sim");
 
             var caixa = Caixa(34).Single();
             Assert.Equal(new[] { 200m, 100m }, new[] { "DINHEIRO", "CHEQUE" }.Select(c => D(caixa[c])));
@@ -171,6 +173,7 @@ namespace quabeTro.Tests
             Assert.Equal(Vencido.AddMonths(1), Data(paga["DATA_VALIDO_ATE"]));
             Assert.Equal(Vencido.AddMonths(1), Data(Linhas(ParkingApi + "GetAllSala").Single()["DATA_VALIDO_ATE"]));
             Assert.Equal(recebidas + 1, Ocorrencias("N_RECEBS_SALA"));
+            Assert.Equal(300m, D(Linhas(ParkApi + "GetAllRPS").Single(r => (string)r["CPF_CNPJ"] == "52998224725")["VALOR"]));
         }
 
         [Fact]
@@ -211,7 +214,7 @@ namespace quabeTro.Tests
             Envia("type Dinheiro " + V(dinheiro + 1), "tap Finalizar");
             Responde("Valor informado ACIMA do Saldo", "Ok");
             Envia("type Dinheiro " + V(dinheiro), "type Pix " + V(pix), "tap Finalizar");
-            ImprimeEVolta("SANGRIA DE CAIXA", false);
+            ImprimeEVolta("SANGRIA DE CAIXA", null);
 
             var sangria = Caixa(31).Last();
             Assert.Equal(new[] { -dinheiro, -pix }, new[] { "DINHEIRO", "CHEQUE" }.Select(c => D(sangria[c])));
