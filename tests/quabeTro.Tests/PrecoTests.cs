@@ -95,6 +95,13 @@ namespace quabeTro.Tests
             Assert.Equal(300 + 100 + 100, Conta(50, 4));
             // Services stored with the entry.
             Assert.Equal(1200 + 1550, Conta(125, 1, 15.5m));
+            // Free minutes of an agreement chosen at payment: its share is the stay before less after.
+            Grava("http://parking-api.example/InsertConvenio", "\"NOME\":\"CONV1H\",\"DESCONTO_TEMPO\":60");
+            Saida(125, 1);
+            _m.Tela.Send("tap Receber");
+            _m.Espera("[RecebimentoView]");
+            _m.Tela.Send("pick Selecione o Convênio CONV1H");
+            _m.Espera("Valor do Convênio) = 2");
 
             // Monthly customer: only the time outside the contracted hours, past its tolerance.
             int fora = (DateTime.Now.Hour + 12) % 24 == 0 ? 1 : (DateTime.Now.Hour + 12) % 24;
