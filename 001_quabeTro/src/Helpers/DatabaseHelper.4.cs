@@ -119,7 +119,8 @@ namespace quabeTro.Helpers
 
             CONV.IDENTIFICADOR = App.AUTORIZADO.CPF_CNPJ;
             CONV.NUMERO_LOJA = App.LOJA_SELECIONADA;
-            CONV.NOME = NOME;
+            // The one caller (AddConvenioViewModel) looks an agreement up by its CPF/CNPJ.
+            CONV.CPF_CNPJ = NOME;
 
             var _Convenio = JsonConvert.SerializeObject(CONV, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc });
 

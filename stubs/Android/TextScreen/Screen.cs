@@ -268,6 +268,7 @@ namespace quabeTro.Stubs
                     return;
                 case Image image:
                     var file = FileOf(image.Source);
+                    var rotulo = _lastLabel;        // an icon beside an input leaves the label to the input
                     if (file == null)
                         return;
                     if (tappable)
@@ -282,6 +283,7 @@ namespace quabeTro.Stubs
                         item.Key(file, 4);
                         Line(null, "image: " + file);
                     }
+                    _lastLabel = rotulo;
                     return;
                 case ActivityIndicator busy:
                     if (busy.IsRunning)

@@ -92,7 +92,7 @@ public static class Crud
         rt.Add(ParkingApi, "GetOperadorPelaSenha", Ops.One(s, "TAB_OPERADORES", "SENHA_OPERADOR"));
         Family(ParkingApi, "Servico", "TAB_SERVICOS", "CODIGO_SERVICO");
         rt.Add(ParkApi, "UpdateServico", Ops.Update(s));
-        Family(ParkingApi, "Convenio", "TAB_CONVENIO", "NOME");
+        Family(ParkingApi, "Convenio", "TAB_CONVENIO", "CPF_CNPJ");
         Family(ParkingApi, "Evento", "TAB_EVENTOS", "COD_EVENTO");
         Singleton(ParkingApi, "Mensagem", "TAB_MSG");
         Singleton(ParkingApi, "Senha", "TAB_SENHAS");
@@ -117,7 +117,10 @@ public static class Crud
         rt.Add(ParkApi, "GetFabricantePorNome", r => ((JsonObject)Ops.One(s, "TAB_FABRICANTES", "NOME_FABRICANTE")(r)).Count > 0);
         Family(ParkApi, "Modelo", "TAB_MODELO", "MODELO", insertBool: true);
         rt.Add(ParkApi, "GetAllModelosDoFabricante", Ops.ListBy(s, "TAB_MODELO", "FABRICANTE"));
-        rt.Add(ParkApi, "GetModeloPorNome", Ops.One(s, "TAB_MODELO", "FABRICANTE", "MODELO"));
+        // GetModeloPorNome sends the caller's TAB_MODELO, which carries no tenant: then any store's model counts.
+        rt.Add(ParkApi, "GetModeloPorNome", r => r.Ident == null
+            ? s.Query("TAB_MODELO", anyTenant: true).Select(x => x.Obj).LastOrDefault(o => J.Same(o, "FABRICANTE", Ops.Arg(r, "FABRICANTE")) && J.Same(o, "MODELO", Ops.Arg(r, "MODELO"))) ?? new JsonObject()
+            : Ops.One(s, "TAB_MODELO", "FABRICANTE", "MODELO")(r));
         // DeleteAllModelo posts to /DeleteModelo with no Id: then every model of the store goes.
         rt.Add(ParkApi, "DeleteModelo", r => string.IsNullOrEmpty(J.Str(r.Obj, "Id")) ? Ops.DeleteAll(s, "TAB_MODELO")(r) : Ops.Delete(s)(r));
         Singleton(ParkApi, "Parametro", "TAB_PARAMETROS");

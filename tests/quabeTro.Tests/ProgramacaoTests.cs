@@ -1,0 +1,178 @@
+using System;
+using Xunit;
+
+namespace quabeTro.Tests
+{
+    /// <summary>
+    /// The registration screens, opened from the Programação list behind the licence gate, as a
+    /// user would: each saves through its repository to the servers stand-in and reads it back.
+    /// </summary>
+    public class ProgramacaoTests : IClassFixture<MenuLogado>
+    {
+        private readonly MenuLogado _menu;
+        private Loja Loja => _menu.Loja;
+
+        public ProgramacaoTests(MenuLogado menu) { _menu = menu; _menu.VoltaAoMenu(); }
+
+        /// <summary>The Programação list as a granted licence shows it, then one of its entries.</summary>
+        private void Abre(string entrada, string pagina)
+        {
+            App.AUTORIZADO.ATIVO = true;
+            _menu.AbreAtrasDoPortao(() => new Page_Programacao(), "Page_Programacao");
+            Faz("tap " + entrada);
+            _menu.Espera("[" + pagina + "]");
+        }
+
+        private void Faz(params string[] linhas)
+        {
+            foreach (var l in linhas) _menu.Tela.Send(l);
+        }
+
+        /// <summary>Types "label=value" pairs.</summary>
+        private void Preenche(string[] campos)
+        {
+            foreach (var c in campos) Faz("type " + c.Replace("=", " "));
+        }
+
+        public static TheoryData<string, string, string, string, string, string[], string, string> Listas() => new TheoryData<string, string, string, string, string, string[], string, string>
+        {
+            { "Cadastra Operadores", "OperadorList", "addw96.png", "Salvar Operador", "Código deve ser maior que Zero.",
+              new[] { "Código para este Operador=7", "Nome do Operador=ANA", "Senha do Operador=777" }, "Nome do Operador", "7 | ANA" },
+            { "Cadastra Nomes dos Cartões", "CartaoList", "Adicionar", "Salvar Cartão", "Nome do Cartão não pode ser vazio.",
+              new[] { "Código do Cartao=5", "Nome do Cartão=VISA" }, "Nome do Cartão", "5 | VISA" },
+            { "Cadastro de Serviços", "ListaServicoView", "Adicionar", "Salvar Serviço", "Código não pode ser zero.",
+              new[] { "Código do serviço=3", "Nome do serviço=LAVAGEM", "Valor do serviço=2500" }, "Nome do serviço", "3 | LAVAGEM" },
+            { "Cadastra Nomes das Salas", "ListaSalaView", "Adicionar", "Salvar Sala", "Informar qte de Vagas da Sala.",
+              new[] { "Número da Sala=10", "Nome da Sala=SALA DEZ", "CPF / CNPJ=52998224725", "Qte de Vagas=3", "Mensalidade da Sala=10000" }, "Nome da Sala", "10 | SALA DEZ" },
+            { "Cadastra Eventos", "ListaEventoView", "Adicionar", "Salvar Evento", "Valor não pode ser zerado.",
+              new[] { "Código do Evento=1", "Nome do Evento=SHOW", "Valor do Evento=5000" }, "Nome do Evento", "1 | SHOW" },
+            { "Cadastra e Altera Fabricantes", "ListaFabricanteView", "Adicionar", "Salvar Fabricante", "Ordem de mostrar não pode ser Zero.",
+              new[] { "Nome do Fabricante=GURGEL", "Ordem mostrar=1" }, "Ordem mostrar", "1 | GURGEL" },
+        };
+
+        [Theory]
+        [MemberData(nameof(Listas))]
+        public void A_simple_list_refuses_a_bad_form_and_a_taken_key_and_adds_changes_and_deletes(
+            string entrada, string pagina, string adiciona, string salvar, string erro, string[] campos, string muda, string linha)
+        {
+            Abre(entrada, pagina);
+            Faz("tap " + adiciona, "tap " + salvar);
+            _menu.Espera(erro);
+            Faz("Ok");
+            Preenche(campos);
+            Faz("tap " + salvar, "OK");
+            _menu.Espera(linha);
+
+            Faz("tap " + adiciona);
+            Preenche(campos);
+            Faz("tap " + salvar);
+            _menu.Espera("já existe");
+            Faz("OK");
+            _menu.Espera("[" + pagina + "]");
+
+            // The changed value comes back from the backend when the list reloads.
+            string novo = muda == "Ordem mostrar" ? "2" : "NOVO NOME";
+            Faz("tap " + linha.Split(" | ")[1], "type " + muda + " " + novo, "tap Atualizar");
+            string mudada = muda == "Ordem mostrar" ? "2 | GURGEL" : linha.Split(" | ")[0] + " | NOVO NOME";
+            _menu.Espera(mudada);
+
+            Faz("tap " + mudada.Split(" | ")[1], "tap Apagar", "OK");
+            _menu.Espera("[" + pagina + "]");
+            Assert.DoesNotContain(mudada, _menu.Tela.Render());
+        }
+
+        [Fact]
+        public void An_agreement_gets_its_street_from_the_CEP_is_found_by_CPF_CNPJ_and_is_searched_changed_and_deleted()
+        {
+            Abre("Cadastra e Altera Convênios", "ListaConvenioView");
+            Faz("tap Adicionar");
+            Preenche(new[] { "Nome do Convênio=LOJA ACME", "Celular / Tel de Contato=11987654321", "CPF CNPJ=11222333000181", "CEP=01001000" });
+            _menu.Espera("Informar NÚMERO");
+            Faz("OK");
+            _menu.Espera("PRACA DA SE");
+            Faz("type Número 100", "tap Salvar Convenio", "OK");
+            _menu.Espera("LOJA ACME | CPF/CNPJ:");
+
+            Faz("tap Adicionar");
+            Preenche(new[] { "Nome do Convênio=OUTRO NOME", "Celular / Tel de Contato=11987654321", "CPF CNPJ=11222333000181" });
+            Faz("tap Salvar Convenio");
+            _menu.Espera("já existe");
+            Faz("OK", "type procurar acme");
+            _menu.Espera("LOJA ACME");
+            Faz("type procurar xyz");
+            Assert.DoesNotContain("LOJA ACME", _menu.Tela.Render());
+
+            // A "SELO" agreement with no time discount gets 30 minutes.
+            Faz("type procurar", "tap LOJA ACME", "type Nome do Convênio SELO ACME", "tap Atualizar");
+            _menu.Espera("SELO ACME | CPF/CNPJ:");
+            Faz("tap SELO ACME");
+            _menu.Espera("Minutos (deixe 0 se não for)\n  entry = 30");
+            Faz("tap Apagar", "OK");
+            _menu.Espera("[ListaConvenioView]");
+            Assert.DoesNotContain("SELO ACME", _menu.Tela.Render());
+        }
+
+        [Fact]
+        public void A_model_needs_its_maker_from_the_picker_and_a_name_no_store_has_yet()
+        {
+            string modelo = "M" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+            Loja.Grava("http://parkapi.example/InsertFabricante", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"NOME_FABRICANTE\":\"PUMA\",\"ORDEM_MOSTRAR\":1}");
+            Abre("Cadastra e Altera Modelos", "ListaModeloView");
+            Faz("tap addw96.png", "type Nome do Modelo " + modelo, "tap Salvar Modelo");
+            _menu.Espera("Favor selecionar o Fabricante.");
+            Faz("Ok", "pick PICKER PUMA", "tap Salvar Modelo", "OK");
+            _menu.Espera("PUMA | " + modelo);
+
+            Faz("tap addw96.png", "pick PICKER PUMA", "type Nome do Modelo " + modelo, "tap Salvar Modelo");
+            _menu.Espera("Este Modelo já existe");
+            Faz("OK", "tap " + modelo, "type Nome do Modelo " + modelo + "X", "tap Atualizar");
+            _menu.Espera("PUMA | " + modelo + "X");
+            Faz("tap " + modelo + "X", "tap Apagar", "OK");
+            _menu.Espera("[ListaModeloView]");
+            Assert.DoesNotContain(modelo, _menu.Tela.Render());
+        }
+
+        [Fact]
+        public void A_monthly_customer_gets_an_address_from_the_CEP_and_cars_of_seven_characters_each_plate_once()
+        {
+            Loja.Grava("http://parkapi.example/InsertFabricante", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"NOME_FABRICANTE\":\"PUMA\",\"ORDEM_MOSTRAR\":1}");
+            Loja.Grava("http://parkapi.example/InsertModelo", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"FABRICANTE\":\"PUMA\",\"MODELO\":\"GTE\"}");
+            Abre("Cadastra Mensalistas", "ListaMensalistaView");
+            Faz("tap Adicionar", "tap Salvar Mensalista");
+            _menu.Espera("Informar número de vagas.");
+            Faz("Ok");
+            var campos = new[] { "Digite o Nome=MARIA", "Telefone/Celular=11987654321", "CPF / CNPJ=52998224725", "VALOR da Mensalidade=20000", "Vagas=1" };
+            Preenche(campos);
+            Faz("type CEP 01310100");
+            _menu.Espera("Informar NÚMERO");
+            Faz("OK");
+            _menu.Espera("AVENIDA PAULISTA");
+            Faz("tap Salvar Mensalista", "OK");
+            _menu.Espera("MARIA");
+
+            Faz("tap Adicionar");
+            Preenche(campos);
+            Faz("tap Salvar Mensalista");
+            _menu.Espera("já existe");
+            Faz("OK", "tap MARIA", "tap carrobranco96.png");
+            _menu.Espera("[ListaAddCarroMensalistaView]");
+            Faz("pick Picker_Fabricante PUMA");
+            _menu.Espera("{GTE}");
+            Faz("pick Picker_Modelo GTE", "type Digite a Placa abc1d2", "tap Incluir Placa");
+            _menu.Espera("Placa deve conter 7 letras / números");
+            Faz("Ok", "type Digite a Placa abc1d23", "tap Incluir Placa", "OK");
+            _menu.Espera("ABC1D23 | PUMA | GTE");
+            Faz("type Digite a Placa ABC1D23", "tap Incluir Placa");
+            _menu.Espera("Esta PLACA já existe");
+            Faz("OK", "tap delete48.png", "OK");
+            _menu.Espera("[ListaAddCarroMensalistaView]");
+            Assert.DoesNotContain("ABC1D23 |", _menu.Tela.Render());
+
+            Faz("back", "type Digite o Nome MARIA SILVA", "tap Atualizar");
+            _menu.Espera("MARIA SILVA");
+            Faz("tap MARIA SILVA", "tap Apagar", "OK");
+            _menu.Espera("[ListaMensalistaView]");
+            Assert.DoesNotContain("MARIA", _menu.Tela.Render());
+        }
+    }
+}
