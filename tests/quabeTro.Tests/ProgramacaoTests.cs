@@ -38,7 +38,7 @@ namespace quabeTro.Tests
         {
             { "Cadastra Operadores", "OperadorList", "addw96.png", "Salvar Operador", "Código deve ser maior que Zero.",
               new[] { "Código para este Operador=7", "Nome do Operador=ANA", "Senha do Operador=777" }, "Nome do Operador", "7 | ANA" },
-            { "Cadastra Nomes dos Cartões", "CartaoList", "Adicionar", "Salvar Cartão", "Nome do Cartão não pode ser vazio.",
+            { "Cadastra Nomes dos Cartões", "CartaoList", "Adicionar", "Salvar Cartão", "Nome não pode ser vazio.",
               new[] { "Código do Cartao=5", "Nome do Cartão=VISA" }, "Nome do Cartão", "5 | VISA" },
             { "Cadastro de Serviços", "ListaServicoView", "Adicionar", "Salvar Serviço", "Código não pode ser zero.",
               new[] { "Código do serviço=3", "Nome do serviço=LAVAGEM", "Valor do serviço=2500" }, "Nome do serviço", "3 | LAVAGEM" },
