@@ -247,7 +247,7 @@ namespace quabeTro.Tests
         }
 
         [Fact]
-        public void Event_entry_needs_the_event_and_opens_the_exit_screen_with_its_price()
+        public void Event_entry_needs_the_event_and_opens_the_exit_screen_where_the_event_price_is_charged()
         {
             Parametros(("CONTROLA_EVENTO", 1));
             int evento = Sorteio.Next(100, 10000);
@@ -260,6 +260,11 @@ namespace quabeTro.Tests
             _menu.Tela.Send($"pick Selecione o Evento SHOW {evento}");
             _menu.Tela.Send("tap Gravar Entrada");
             _menu.Espera("[DetalheSaidaView]");
+            _menu.Tela.Send("");
+            _menu.Tela.Send("tap Receber");
+            _menu.Tela.Send("");
+            string saida = _menu.Tela.Render();
+            Assert.True(saida.Contains("30,00"), saida);
             var carro = Assert.Single(NoPatio(placa));
             Assert.Equal((4, evento, 30m), ((int)carro["ENTROU_COMO"], (int)carro["COD_EVENTO"], (decimal)carro["VALOR_EVENTO"]));
         }
