@@ -177,20 +177,30 @@ namespace quabeTro.Tests
         }
 
         [Fact]
-        public void Convenio_totals_its_debts_prints_them_and_clears_them_once_paid()
+        public void Convenio_totals_its_debts_prints_them_takes_no_less_and_clears_them_once_paid()
         {
-            string nome = Nome("CONVENIO"), cnpj = Loja.NovoCnpj();
+            string nome = Nome("CONVENIO"), cnpj = Loja.NovoCnpj(), quite = Nome("QUITE");
             Grava(ParkingApi + "InsertConvenio", $",\"CPF_CNPJ\":\"{cnpj}\",\"NOME\":\"{nome}\",\"TELEFONE\":\"1133334444\"");
+            Grava(ParkingApi + "InsertConvenio", $",\"CPF_CNPJ\":\"{Loja.NovoCnpj()}\",\"NOME\":\"{quite}\"");
             foreach (var (placa, valor) in new[] { ("ABC1D23", "12.5"), ("XYZ9K87", "7.5") })
                 Grava(ParkApi + "InsertConvenioDebito", $",\"CPF_CNPJ_CODIGO_CONV\":\"{cnpj}\",\"NOME\":\"{nome}\",\"PLACA\":\"{placa}\",\"VALOR_DEBITO\":{valor},\"DATA_HORA\":\"{Json(DateTime.Now)}\"");
             int recebidas = Ocorrencias("N_RECEBS_DEBIT_CONVENIO");
 
             AbreRecebimento(4, "RecConvenioView");
+            Escolhe(quite);
+            Responde("Não existem débitos para este Convênio", "OK");
             Escolhe(nome);
             _menu.Espera(V(20));
             Envia("tap Débitos");
             Responde("Deseja imprimir os Débitos ?", "Sim");
             _menu.Espera("[printer] DEBITOS DO CONVENIO");
+            Envia("type Dinheiro 19,99", "tap Finalizar");
+            _menu.Espera("[MainPage]");
+            Assert.Empty(Caixa(35));
+
+            AbreRecebimento(4, "RecConvenioView");
+            Escolhe(nome);
+            _menu.Espera(V(20));
             Envia("type Dinheiro 25,00", "tap Finalizar");
             ImprimeEVolta("RECIBO DE CONVENIO");
 
