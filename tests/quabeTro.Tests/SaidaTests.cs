@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
 using System.Text.Json.Nodes;
 using quabeTro.Services.Parametros;
 using quabeTro.Services.Senhas;
@@ -17,6 +19,7 @@ namespace quabeTro.Tests
         private readonly MenuLogado _menu;
         private Loja Loja => _menu.Loja;
         private static int _placas;
+        private static readonly HttpClient Http = new HttpClient();
 
         public SaidaTests(MenuLogado menu)
         {
@@ -162,25 +165,27 @@ namespace quabeTro.Tests
             _menu.Espera("35,00");
             _menu.Tela.Send("pick Selecione o Serviço CERA");
             _menu.Espera("43,00");
+            _menu.Tela.Send("pick Selecione o Serviço LAVAGEM");
+            _menu.Espera("63,00");
             _menu.Tela.Send("tap delete48.png");
             Responde("Apaga este Serviço LAVAGEM", "OK");
             Responde("Digite a Senha de Supervisor", "123");
             Responde("Senha INVÁLIDA", "OK");
-            Assert.Contains("43,00", _menu.Tela.Render());
+            Assert.Contains("63,00", _menu.Tela.Render());
             _menu.Tela.Send("tap delete48.png");
             Responde("Apaga este Serviço LAVAGEM", "OK");
             Responde("Digite a Senha de Supervisor", "777");
-            _menu.Espera("23,00");
+            _menu.Espera("43,00");
             _menu.Tela.Send("pick Selecione a Tabela de Preço DOBRO");
-            _menu.Espera("38,00");
+            _menu.Espera("58,00");
             _menu.Tela.Send("tap Receber");
             _menu.Espera("[RecebimentoView]");
-            _menu.Espera("38,00");
+            _menu.Espera("58,00");
             _menu.Tela.Send("tap Dinheiro");
             _menu.Tela.Send("tap Finalizar");
-            Valores(Conclui(carro), ("ESTADIA", 30), ("SERVICOS", 8), ("TABELA_COBRADA", 2));
-            var vendido = Lista("http://parkapi.example/GetAllServicoVendido").Single(s => (int)s["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
-            Assert.Equal("CERA", (string)vendido["DESCRICAO_SERVICO"]);
+            Valores(Conclui(carro), ("ESTADIA", 30), ("SERVICOS", 28), ("TABELA_COBRADA", 2));
+            var vendidos = Lista("http://parkapi.example/GetAllServicoVendido").Where(s => (int)s["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
+            Assert.Equal(new[] { "CERA", "LAVAGEM" }, vendidos.Select(s => (string)s["DESCRICAO_SERVICO"]).OrderBy(d => d));
         }
 
         [Fact]
@@ -277,6 +282,61 @@ namespace quabeTro.Tests
                 var debito = Lista("http://parkapi.example/GetAllConvenioDebito").Single(d => (int)d["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
                 Valores(debito, ("VALOR_DEBITO", caso.debito));
             }
+        }
+            /// <summary>A call to the SemParar service as another terminal of the store (establishment 42) makes it.</summary>
+        private static JsonNode SemParar(string caminho, string json)
+        {
+            var pedido = new HttpRequestMessage(HttpMethod.Post, "https://homolog.apisemparar.com.br/aucloud/v1/estacione/informatizado/" + caminho)
+            { Content = new StringContent(json, Encoding.UTF8, "application/json") };
+            pedido.Headers.Add("codigoEstabelecimento", "42");
+            return JsonNode.Parse(Http.Send(pedido).Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void SemParar_refuses_a_plate_without_tag_and_pays_by_the_tag_with_a_new_NSU_when_one_is_repeated()
+        {
+            Parametros(p => p["USA_SEMPARAR"] = 1);
+            Grava("http://servidor.example", "SemParar", s => { s["USA_SEMPARAR"] = 1; s["CodigoEstabelecimento"] = "42"; s["x_api_key"] = "CHAVE"; s["Hash"] = "HASH"; });
+            new Helpers.SemPararHelper().GetSemParar().Wait();
+            Grava("http://parking-api.example", "Sequencial", s => s["SEQUENCIAL_EXTRA_3"] = 500);
+            var carro = Entra(90);
+            string placa = (string)carro["PLACA"];
+            Recebe(carro, "15,00");
+            _menu.Tela.Send("tap Sem Parar");
+            Responde("Placa sem TAG SemParar", "OK");
+
+            SemParar("tag", "{\"placaVeiculo\":\"" + placa + "\",\"sticker\":\"SP00000001\",\"cpfCliente\":\"12345678909\",\"saldo\":100}");
+            var token = (string)SemParar("autoriza", "{\"placaVeiculo\":\"" + placa + "\"}")["dados"]["token"];
+            var outro = SemParar("recebe", "{\"cdNSU\":\"000421000500\",\"token\":\"" + token + "\",\"placaVeiculo\":\"" + placa + "\",\"sticker\":\"SP00000001\",\"valorTransacao\":1}");
+            Assert.Equal(0, (int)outro["dados"]["codigoRetorno"]);
+            _menu.Tela.Send("tap Sem Parar");
+            Responde("Pagamento AUTORIZADO. Confirma ?", "Sim");
+            _menu.Espera("[ Limpar ] (disabled)\n  [ Finalizar ]\n");
+            _menu.Tela.Send("tap Finalizar");
+            var caixa = Conclui(carro);
+            Valores(caixa, ("SEM_PARAR", 15), ("DINHEIRO", 0));
+            Assert.Equal(12, ((string)caixa["COD_AUTORIZACAO_CONECTCAR_SEMPARAR"]).Length);
+            Valores(JsonNode.Parse(Loja.Pede("http://parking-api.example/GetAllSequencial", DaLoja + "}")), ("SEQUENCIAL_EXTRA_3", 502));
+        }
+            [Fact]
+        public void ConectCar_refuses_a_wrong_token_and_captures_the_bill_with_the_holders_token()
+        {
+            Grava("https://api.parking.example", "ConectCar", c => { c["USA_CONECTCAR"] = true; c["USUARIO"] = "LOJA"; c["SENHA"] = "SEGREDO"; c["CODIGOCONVENIADO"] = 77; });
+            App.ConectCar = new Helpers.ConectCarHelper().GetConectCar().Result;
+            var carro = Entra(90, ",\"CONECTCAR_TEM\":true,\"CONECTCAR_NOME\":\"CLIENTE TAG\"");
+            Loja.Grava("https://conectcarapigateway-qa.azure-api.net/autorizador/estacionamento/api/v1/clientes",
+                "{\"Placa\":\"" + (string)carro["PLACA"] + "\",\"NomeCliente\":\"CLIENTE TAG\",\"Token\":\"4321\"}");
+            Recebe(carro, "15,00");
+            _menu.Tela.Send("tap ConectCar");
+            Responde("Digite TOKEN do Veículo", "1111");
+            Responde("Recusado", "OK");
+            _menu.Tela.Send("tap ConectCar");
+            Responde("Digite TOKEN do Veículo", "4321");
+            _menu.Espera("[ ConectCar ]\n  15,00");
+            _menu.Tela.Send("tap Finalizar");
+            var caixa = Conclui(carro);
+            Valores(caixa, ("CONECT_CAR", 15), ("DINHEIRO", 0));
+            Assert.False(string.IsNullOrEmpty((string)caixa["COD_AUTORIZACAO_CONECTCAR_SEMPARAR"]));
         }
     }
 }

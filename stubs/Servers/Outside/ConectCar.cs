@@ -6,6 +6,9 @@
 //   GET  pagamentosPorPlaca?data=dd/MM/yyyy&...
 // Tag holders are the gateway's own list (entity CONECTCAR_CLIENTES, {Placa, NomeCliente}): a
 // POST to clientes adds one, as the tag operator's sign-up would. Paths not written yet answer 501.
+// A payment is authorised for a holder's plate with the token its holder shows (Token, given at
+// sign-up) and kept (entity CONECTCAR_AUTORIZACOES, status 1 authorised, 2 captured) until its
+// capture by code, plate and ticket; a wrong token or plate is refused (Sucesso false).
 // The store's ConectCar settings row (api.parking.example/*ConectCar) is in Backend/Crud.cs.
 using System.Text.Json.Nodes;
 
@@ -21,6 +24,13 @@ public static class ConectCar
         NotYet.Hosts(rt, "ConectCar", Hosts);
         for (int i = 0; i < Hosts.Length; i++)
             rt.Add(Hosts[i], Bases[i] + "clientes", r => Clientes(s, r));
+        for (int i = 0; i < Hosts.Length; i++)
+        {
+            string b = Bases[i];
+            rt.Add(Hosts[i], b + "pagamentosPorPlaca/solicitarAutorizacao", r => Autoriza(s, r));
+            rt.AddHost(Hosts[i], r => r.Path.StartsWith(b + "pagamentosPorPlaca/") && r.Path.EndsWith("/Capturar")
+                ? Captura(s, r, r.Path.Split('/')[^2]) : NotYet.For("ConectCar")(r));
+        }
     }
 
     /// <summary>The gateway answers only a caller with its credentials.</summary>
@@ -44,5 +54,40 @@ public static class ConectCar
             ["Dados"] = new JsonObject { ["NomeCliente"] = J.Str(cliente, "NomeCliente"), ["CodigoRetorno"] = 0, ["Identificador"] = r.Q("identificador") },
             ["Notificacoes"] = new JsonArray(),
         };
+    }
+
+    static JsonObject Resposta(bool ok, JsonObject dados, string nota) => new()
+    {
+        ["Sucesso"] = ok, ["Dados"] = dados, ["Notificacoes"] = nota == null ? new JsonArray() : new JsonArray(nota),
+    };
+
+    static object Autoriza(Store s, Req r)
+    {
+        if (!Credenciado(r))
+            return new Reply(401, "{\"Sucesso\":false,\"Notificacoes\":[\"Usuario ou Senha invalidos\"]}");
+        string placa = J.Str(r.Obj, "PLACA");
+        var cliente = s.Query("CONECTCAR_CLIENTES", anyTenant: true).Select(x => x.Obj).LastOrDefault(o => J.Same(o, "Placa", placa));
+        if (cliente == null)
+            return Resposta(false, new JsonObject { ["CodigoRetorno"] = 1 }, "Placa sem TAG ativa");
+        if (string.IsNullOrEmpty(J.Str(r.Obj, "Token")) || !J.Same(cliente, "Token", J.Str(r.Obj, "Token")))
+            return Resposta(false, new JsonObject { ["CodigoRetorno"] = 2 }, "Token invalido");
+        var aut = J.Clone(r.Obj);
+        aut["CodigoAutorizacao"] = Random.Shared.NextInt64(100000000, 999999999).ToString();
+        aut["Status"] = 1;
+        s.Insert("CONECTCAR_AUTORIZACOES", aut, "", 0);
+        return Resposta(true, new JsonObject { ["CodigoAutorizacao"] = J.Str(aut, "CodigoAutorizacao"), ["CodigoRetorno"] = 0, ["Identificador"] = J.Str(r.Obj, "Identificador") }, null);
+    }
+
+    static object Captura(Store s, Req r, string codigo)
+    {
+        if (!Credenciado(r))
+            return new Reply(401, "{\"Sucesso\":false,\"Notificacoes\":[\"Usuario ou Senha invalidos\"]}");
+        var aut = s.Query("CONECTCAR_AUTORIZACOES", anyTenant: true).LastOrDefault(x => J.Same(x.Obj, "CodigoAutorizacao", codigo)
+                      && J.Same(x.Obj, "PLACA", J.Str(r.Obj, "Placa")) && J.Same(x.Obj, "Ticket", J.Str(r.Obj, "Ticket")) && J.Int(x.Obj, "Status") == 1);
+        if (aut == null)
+            return Resposta(false, new JsonObject { ["CodigoRetorno"] = 3 }, "Autorizacao nao encontrada");
+        aut.Obj["Status"] = 2;
+        s.Update(aut.Id, aut.Obj, "", 0);
+        return Resposta(true, new JsonObject { ["CodigoRetorno"] = 0, ["Identificador"] = J.Str(r.Obj, "Identificador") }, null);
     }
 }

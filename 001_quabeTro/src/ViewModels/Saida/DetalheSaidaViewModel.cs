@@ -800,10 +800,8 @@ namespace quabeTro.ViewModels.Saida
                             IsBusy = true;
                             await Task.Delay(App.DelayIsBusy);
 
-                            // Single throws when the list holds no service, or more than one, with
-                            // this code. That goes to the catch, and nothing is deleted in that
-                            // case.
-                            EntradaServicosList.Remove(EntradaServicosList.Single(x => (x.CODIGO_SERVICO == ((TAB_ENTRADA_SERVICOS)e).CODIGO_SERVICO)));
+                            // The same service may be launched twice; one of them is removed.
+                            EntradaServicosList.Remove(EntradaServicosList.First(x => (x.CODIGO_SERVICO == ((TAB_ENTRADA_SERVICOS)e).CODIGO_SERVICO)));
                           
                             // The removal is logged as occurrence 27, with the service value, only
                             // when the repository confirms the delete.
