@@ -15,11 +15,12 @@ namespace quabeTro.Tests
         public ProgramacaoTests(MenuLogado menu) { _menu = menu; _menu.VoltaAoMenu(); }
 
         /// <summary>The Programação list as a granted licence shows it, then one of its entries.</summary>
-        private void Abre(string entrada, string pagina)
+        private void Abre(string entrada, string pagina, bool senha = false)
         {
             App.AUTORIZADO.ATIVO = true;
             _menu.AbreAtrasDoPortao(() => new Page_Programacao(), "Page_Programacao");
             Faz("tap " + entrada);
+            if (senha) Faz(App.SENHAS.SENHA_MESTRE);
             _menu.Espera("[" + pagina + "]");
         }
 
@@ -173,6 +174,83 @@ namespace quabeTro.Tests
             Faz("tap MARIA SILVA", "tap Apagar", "OK");
             _menu.Espera("[ListaMensalistaView]");
             Assert.DoesNotContain("MARIA", _menu.Tela.Render());
+        }
+
+        [Fact]
+        public void Messages_and_passwords_start_from_their_defaults_and_keep_what_is_saved_behind_the_master_password()
+        {
+            Abre("Altera Todas as Mensagens", "DetalheMensagemView");
+            Faz("type Mensagem 1 para Cabeçalho PARK SÃO JOÃO", "tap Atualizar");
+            _menu.Espera("[Page_Programacao]");
+            Faz("tap Altera Todas as Mensagens");
+            _menu.Espera("Mensagem 1 para Cabeçalho\n  entry = PARK SAO JOAO");
+
+            // With no password row on the backend the screen creates the defaults.
+            var senhas = System.Text.Json.Nodes.JsonNode.Parse(Loja.Pede("http://parking-api.example/GetAllSenha", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}"));
+            Loja.Grava("http://parking-api.example/DeleteSenha", senhas.ToJsonString());
+            Faz("back", "tap Cadastra Senha Mestre", App.SENHAS.SENHA_MESTRE);
+            _menu.Espera("Senha Supervisor 6 (0 a 8 dígitos)\n  entry = 6");
+            Faz("type Senha Mestre 654321", "tap Supervisor", "tap Atualizar");
+            _menu.Espera("[Page_Programacao]");
+            Faz("tap Cadastra Senha Mestre", "123456");
+            _menu.Espera("Senha INVÁLIDA");
+            Faz("OK", "tap Cadastra Senha Mestre", "654321");
+            _menu.Espera("Senha para Excluir Veículo / Serviço\n  ( ) Nenhuma Senha\n  (o) Supervisor");
+            Faz("type Senha Mestre 123456", "tap Atualizar");
+            _menu.Espera("[Page_Programacao]");
+            Assert.Equal("123456", App.SENHAS.SENHA_MESTRE);
+        }
+
+        [Fact]
+        public void The_download_replaces_the_stores_makers_and_models_with_the_clouds()
+        {
+            Loja.Grava("http://parkapi.example/InsertFabricante", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"NOME_FABRICANTE\":\"DKW\",\"ORDEM_MOSTRAR\":1}");
+            Abre("Download dos Fabricantes e Modelos", "DownloadFabricanteModelo", senha: true);
+            Faz("tap Download Fabricantes e Modelos", "Sim");
+            _menu.Espera("[Page_Programacao]");
+            Faz("tap Cadastra e Altera Fabricantes");
+            _menu.Espera("VOLKSWAGEN");
+            Assert.DoesNotContain("DKW", _menu.Tela.Render());
+            Faz("back", "tap Cadastra e Altera Modelos", "type procurar gol");
+            _menu.Espera("VOLKSWAGEN | GOL");
+            Assert.DoesNotContain("FIAT | UNO", _menu.Tela.Render());
+        }
+
+        [Fact]
+        public void ConectCar_and_SemParar_users_are_checked_saved_and_dial_their_sales()
+        {
+            Abre("Cadastra Usuário ConectCar", "DetalheClienteCONECTCARView", senha: true);
+            Faz("tap Atualizar");
+            _menu.Espera("Nome do Usuário não pode ser vazio.");
+            Faz("Ok", "check Usa ConectCar on", "type Nome do USUÁRIO loja1", "type SENHA do USUÁRIO segredo", "type Código do CONVENIADO 123", "tap Atualizar");
+            _menu.Espera("[Page_Programacao]");
+            Faz("tap Cadastra Usuário ConectCar", App.SENHAS.SENHA_MESTRE, "tap Ligar para ConectCar");
+            _menu.Espera("[phone] dial 1140001334");
+            Assert.Contains("entry = loja1", _menu.Tela.Render());
+
+            Faz("back", "tap Cadastra Usuário SemParar", App.SENHAS.SENHA_MESTRE);
+            _menu.Espera("entry = YOUR_ESTABLISHMENT_CODE");
+            Faz("type Código do Estabelecimento ", "tap Atualizar");
+            _menu.Espera("Código do Estabelecimento não pode ser vazio.");
+            Faz("Ok", "type Código do Estabelecimento 999", "tap Atualizar");
+            _menu.Espera("[Page_Programacao]");
+            Faz("tap Cadastra Usuário SemParar", App.SENHAS.SENHA_MESTRE, "tap Ligar para SemParar");
+            _menu.Espera("[phone] dial 1155550100");
+            Assert.Contains("entry = 999", _menu.Tela.Render());
+        }
+
+        [Fact]
+        public void The_RPS_series_and_number_are_saved_and_the_series_print_offered()
+        {
+            Abre("Configurar Série e Número RPS", "ReprogramarRPSView", senha: true);
+            Faz("tap Limpar", "tap Gravar");
+            _menu.Espera("Informar SÉRIE e SEQUENCIAL");
+            Faz("OK", "type Série A", "type Sequencial 100", "tap Gravar");
+            _menu.Espera("Deseja imprimir o Recibo ?");
+            Faz("Não");
+            _menu.Espera("[MainPage]");
+            Abre("Configurar Série e Número RPS", "ReprogramarRPSView", senha: true);
+            _menu.Espera("entry (Série) = A\n  Próximo número do RPS\n  entry (Sequencial) = 100");
         }
     }
 }
