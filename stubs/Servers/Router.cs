@@ -42,6 +42,7 @@ public sealed class Router
         // Later maps override earlier ones for the same host/path (Special replaces a few generic ones).
         Crud.Map(this, store);
         Special.Map(this, store, dataDir);
+        Relatorios.Map(this, store);
         Lookups.Map(this, store);
         Licence.Map(this, store);
         SemParar.Map(this, store);

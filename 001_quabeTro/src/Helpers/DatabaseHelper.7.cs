@@ -57,8 +57,8 @@ namespace quabeTro.Helpers
 
             #region DATA
 
-            String atual = ANO_ATUAL.ToString() + "/" + MES_ATUAL.ToString() + "/" + "'" + DIA_ATUAL.ToString();
-            String ultima = ANO_ANTECIPADO.ToString() + "/" + MES_VENCIMENTO_ANTECIPADO.ToString() + "/" + "'" + DIA_VENCIMENTO_CADASTRADO.ToString();
+            String atual = ANO_ATUAL.ToString() + "/" + MES_ATUAL.ToString() + "/" + DIA_ATUAL.ToString();
+            String ultima = ANO_ANTECIPADO.ToString() + "/" + MES_VENCIMENTO_ANTECIPADO.ToString() + "/" + DIA_VENCIMENTO_CADASTRADO.ToString();
 
             DateTime DATA_ATUAL = Convert.ToDateTime(atual);
             DateTime DATA_ANTECIPADO = Convert.ToDateTime(ultima);
@@ -357,8 +357,8 @@ namespace quabeTro.Helpers
 
             #region DATA
 
-            String atual = ANO_ATUAL.ToString() + "/" + MES_ATUAL.ToString() + "/" + "'" + DIA_ATUAL.ToString();
-            String ultima = ANO_ANTECIPADO.ToString() + "/" + MES_VENCIMENTO_ANTECIPADO.ToString() + "/" + "'" + DIA_VENCIMENTO_CADASTRADO.ToString();
+            String atual = ANO_ATUAL.ToString() + "/" + MES_ATUAL.ToString() + "/" + DIA_ATUAL.ToString();
+            String ultima = ANO_ANTECIPADO.ToString() + "/" + MES_VENCIMENTO_ANTECIPADO.ToString() + "/" + DIA_VENCIMENTO_CADASTRADO.ToString();
 
             DateTime DATA_ATUAL = Convert.ToDateTime(atual);
             DateTime DATA_ANTECIPADO = Convert.ToDateTime(ultima);

@@ -25,6 +25,26 @@ namespace quabeTro.Helpers
         }
 
         /// <summary>
+        /// Linhas de um relatório no intervalo, como o servidor as agrupa pelo código (COD_PROG):
+        /// uma por dia e tipo, com os valores somados (com PLACA, os movimentos dessa placa).
+        /// </summary>
+        public async Task<List<T>> Lista_Relatorio<T>(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
+        {
+            string resposta = await Posta("http://parkserver.example/ListaRelatorio", Pedido(COD_PROG, DATA_INICIO, DATA_FINAL, PLACA)).ConfigureAwait(true);
+            if (resposta == null)
+                return new List<T>();
+            return JsonConvert.DeserializeObject<List<T>>(resposta);
+        }
+
+        /// <summary>
+        /// Pede ao servidor um zeramento ou recuperação da loja (COD_PROG) no intervalo; false se recusou.
+        /// </summary>
+        public async Task<bool> Executa_Servidor(string url, int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL)
+        {
+            return await Posta(url, Pedido(COD_PROG, DATA_INICIO, DATA_FINAL, "")).ConfigureAwait(true) != null;
+        }
+
+        /// <summary>
         /// Placas lidas pela foto (ALPR) no intervalo, gravadas pelo GravaLOG.
         /// </summary>
         public async Task<List<TAB_ALPR>> Lista_ALPR(DateTime DATA_INICIO, DateTime DATA_FINAL)

@@ -72,11 +72,11 @@ public static class Special
         rt.Add(AP, "GetEmailClienteRPS", r =>
             s.Query("TAB_CLIENTE_RPS", anyTenant: true).FirstOrDefault(x => x.Ident == (r.Q("CNPJ") ?? "").Trim())?.Obj ?? new JsonObject());
 
-        // ---- Monthly payments whose validity falls in [DATA_INICIO, DATA_FINAL].
+        // ---- Monthly payments made in [DATA_INICIO, DATA_FINAL].
         Handler Paid(string entity) => r =>
         {
             DateTime from = (J.Date(r.Obj, "DATA_INICIO") ?? DateTime.MinValue).Date, to = (J.Date(r.Obj, "DATA_FINAL") ?? DateTime.MaxValue.AddDays(-1)).Date.AddDays(1);
-            return J.Arr(Rows(entity, r).Where(o => J.Date(o, "DATA_VALIDO_ATE") is DateTime d && d >= from && d < to));
+            return J.Arr(Rows(entity, r).Where(o => J.Date(o, "DATA_PAGAMENTO") is DateTime d && d >= from && d < to));
         };
         rt.Add(PK, "Pega_Mensalidade_Paga", Paid("TAB_MENSALIDADE_PAGA"));
         rt.Add(PK, "Pega_Mensalidade_Sala_Paga", Paid("TAB_MENSAL_SALA_PAGA"));
@@ -112,6 +112,7 @@ public static class Special
                     s.Update(row.Id, row.Obj);
                     if (entity == "TAB_CAIXA") closed.Add(row.Obj);
                 }
+            s.Insert("TAB_RZ", new JsonObject { ["IDENTIFICADOR"] = r.Ident, ["NUMERO_LOJA"] = r.Loja, ["RZ"] = rz, ["DATA"] = J.DateTimeString(until.AddDays(-1)) });
             return J.Arr(closed);
         });
         // Damage photos: the store's movements of that plate on that day, with their photos.

@@ -50,11 +50,12 @@ namespace quabeTro.Services.Relatorios
         Task<List<TAB_RELATORIO>> MontaAutorizacoesConectCar(ModelConectCar.ConectCar_Transacoes RetAutorizacoes);
 
         /// <summary>
-        /// Server reads for the reports: the last closing (RZ), the cash movements of a period and
-        /// the plates read by photo (ALPR).
+        /// Server reads for the reports: the last closing (RZ), the rows of a report's period and
+        /// the plates read by photo (ALPR); and the deletions and the RPS recovery, run on the server.
         /// </summary>
         Task<TAB_RZ> GetLastRZ();
-        Task<List<TAB_CAIXA>> Lista_Movimentos(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA);
+        Task<List<T>> Lista_Relatorio<T>(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA);
         Task<List<TAB_ALPR>> Lista_ALPR(DateTime DATA_INICIO, DateTime DATA_FINAL);
+        Task<bool> Executa_Servidor(string url, int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL);
     }
 }

@@ -165,9 +165,14 @@ namespace quabeTro.Services.Relatorios
             return await _databaseRelatorios.GetLastRZ().ConfigureAwait(true);
         }
 
-        public async Task<List<TAB_CAIXA>> Lista_Movimentos(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
+        public async Task<List<T>> Lista_Relatorio<T>(int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL, string PLACA)
         {
-            return await _databaseRelatorios.Lista_Movimentos(COD_PROG, DATA_INICIO, DATA_FINAL, PLACA).ConfigureAwait(true);
+            return await _databaseRelatorios.Lista_Relatorio<T>(COD_PROG, DATA_INICIO, DATA_FINAL, PLACA).ConfigureAwait(true);
+        }
+
+        public async Task<bool> Executa_Servidor(string url, int COD_PROG, DateTime DATA_INICIO, DateTime DATA_FINAL)
+        {
+            return await _databaseRelatorios.Executa_Servidor(url, COD_PROG, DATA_INICIO, DATA_FINAL).ConfigureAwait(true);
         }
 
         public async Task<List<TAB_ALPR>> Lista_ALPR(DateTime DATA_INICIO, DateTime DATA_FINAL)

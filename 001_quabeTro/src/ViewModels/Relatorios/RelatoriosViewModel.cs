@@ -494,7 +494,9 @@ namespace quabeTro.ViewModels.Relatorios
         /// </summary>
         public async Task GeraRelatorio(int COD_PROG)
         {
-            switch (COD_PROG)
+            // Os relatórios do período (21–29) são os do dia (1–9) sobre o intervalo; o fechamento
+            // do dia (90) é o movimento do caixa (1) com o RZ.
+            switch (COD_PROG == 90 ? 1 : (COD_PROG > 20 && COD_PROG < 30 ? COD_PROG - 20 : COD_PROG))
             {
                 case 1: // FECHAMENTO
                     {
@@ -527,7 +529,7 @@ namespace quabeTro.ViewModels.Relatorios
                                     if (SEQUENCIAL_RZ.GUARDA_SEQUENCIAL > 1 && SEQUENCIAL_RZ.GUARDA_SEQUENCIAL_ANT == 0)
                                         SEQUENCIAL_RZ.GUARDA_SEQUENCIAL_ANT = SEQUENCIAL_RZ.GUARDA_SEQUENCIAL - 1;
 
-                                    bool c = await Application.Current.MainPage.DisplayAlert("RELATÓRIO !!!",
+                                    bool c = COD_PROG != 21 && await Application.Current.MainPage.DisplayAlert("RELATÓRIO !!!",
                                        "Executar Fechamento Efetivo ? " + Environment.NewLine +
                                        "Seq. última RZ : " + SEQUENCIAL_RZ.GUARDA_SEQUENCIAL_ANT.ToString() + Environment.NewLine +
                                        "PLACAS", "Sim", "Não").ConfigureAwait(true);
@@ -559,7 +561,7 @@ namespace quabeTro.ViewModels.Relatorios
                                     // CASO TENHA FEITO RZ MAIS DE UMA VEZ NO MESMO DIA, CAI NA REGRA DE POSTERIORMENTE DE NAO PODER FECHAR COM MAIS DE 24H DE RZ 
                                     // COM CAIXA ABERTO OU PENDENCIAS
                                     var last = await _relatorioRepository.GetLastRZ().ConfigureAwait(true);
-                                    if (last != null)
+                                    if (last != null && COD_PROG != 21)
                                     {
                                         if (last.DATA != null)
                                             DATA_INICIAL = last.DATA.Value.AddDays(1);
@@ -1131,6 +1133,7 @@ namespace quabeTro.ViewModels.Relatorios
                         break;
                     }
                 case 43: // MENSALISTAS - PAGAMENTOS MENSALIDADE
+                case 44:
                     {
                         IsBusy = true;
                         LoadingMessage = "Gerando";
@@ -1186,6 +1189,7 @@ namespace quabeTro.ViewModels.Relatorios
                         break;
                     }
                 case 45: // MENSALISTAS SALAS - PAGAMENTOS MENSALIDADE
+                case 46:
                     {
                         IsBusy = true;
                         LoadingMessage = "Gerando";
@@ -1440,10 +1444,20 @@ namespace quabeTro.ViewModels.Relatorios
                         break;
                     }
 
+                case 61: // RECUPERA RPS
+                case 70: // APAGA DEBITOS DOS CONVENIOS
+                case 96: // APAGA OCORRENCIAS
+                case 97: // APAGA MOVIMENTOS COM MAIS DE 6 MESES
+                case 98: // APAGA MOVIMENTOS
+                case 99: // APAGA TUDO
+                    await Apaga(COD_PROG).ConfigureAwait(true);
+                    break;
+
                 // An unknown code does nothing: no busy state, no password prompt.
                 default:
                     break;
             }
+            await MontaRelatorio(COD_PROG).ConfigureAwait(true);
         }
     }
 }
