@@ -56,13 +56,13 @@ namespace quabeTro.Tests
         }
 
         /// <summary>A car entered <paramref name="minutos"/> minutes ago, as the entry screen saves it; its row.</summary>
-        private JsonNode Entra(int minutos, string extra = "")
+        private JsonNode Entra(int minutos, string extra = "", int como = 1)
         {
             int n = System.Threading.Interlocked.Increment(ref _placas);
             var data = DateTime.Now.AddMinutes(-minutos).ToString("yyyy-MM-ddTHH:mm:ss");
             return JsonNode.Parse(Loja.Pede("http://parking-api.example/InsertEntrada", DaLoja +
                 ",\"NUMERO_TERMINAL\":1,\"SEQUENCIAL_ENTRADA\":" + (100 + n) + ",\"PLACA\":\"TST" + (1000 + n) +
-                "\",\"ENTROU_COMO\":1,\"COBRA_QUE_TABELA\":1,\"DATA_ENTRADA\":\"" + data + "\",\"DATA_HORA_VALIDADO\":\"" + data +
+                "\",\"ENTROU_COMO\":" + como + ",\"COBRA_QUE_TABELA\":1,\"DATA_ENTRADA\":\"" + data + "\",\"DATA_HORA_VALIDADO\":\"" + data +
                 "\",\"CPF_CNPJ_CLIENTE\":\"\",\"DECLARACAO_OBJETOS\":\"\"" + extra + "}"));
         }
 
@@ -93,12 +93,11 @@ namespace quabeTro.Tests
             _menu.Tela.Send(resposta);
         }
 
-        /// <summary>After Finalizar: the receipt (printed or not), no RPS, back on the menu; the till row.</summary>
-        private JsonNode Conclui(JsonNode carro, bool imprime = false)
+        /// <summary>After Finalizar: no receipt (unless answered already), no RPS, back on the menu; the till row.</summary>
+        private JsonNode Conclui(JsonNode carro, bool recibo = true)
         {
-            Responde("Deseja imprimir o Recibo ?", imprime ? "Sim" : "Não");
-            if (imprime)
-                _menu.Espera("[printer] Troco");
+            if (recibo)
+                Responde("Deseja imprimir o Recibo ?", "Não");
             Responde("Deseja emitir RPS ?", "Não");
             _menu.Espera("[MainPage]");
             Assert.False(NoPatio(carro));
@@ -118,15 +117,22 @@ namespace quabeTro.Tests
         }
 
         [Fact]
-        public void A_car_found_by_plate_leaves_paid_in_cash_with_change()
+        public void A_car_found_by_plate_leaves_paid_in_cash_with_change_two_receipts_and_its_make_kept()
         {
-            var carro = Entra(90);
+            Parametros(p => { p["EMITE_2_RECIBOS"] = 1; p["ENTRADA_POR_PLACA"] = 1; p["CONTROLA_MARCA_MODELO"] = 1; });
+            var carro = Entra(90, ",\"FABRICANTE_CARRO\":\"FIAT\",\"MODELO_CARRO\":\"UNO\"");
             Recebe(carro, "15,00");
             _menu.Tela.Send("type Valor em Dinheiro 20");
             _menu.Tela.Send("tap Dinheiro");
             _menu.Espera("5,00");
             _menu.Tela.Send("tap Finalizar");
-            Valores(Conclui(carro, imprime: true), ("A_RECEBER", 15), ("DINHEIRO", 20), ("TROCO", 5));
+            Responde("Deseja imprimir o Recibo ?", "Sim");
+            _menu.Espera("[printer] Troco");
+            Responde("Deseja o segundo Recibo ?", "Sim");
+            _menu.Espera("[printer] Troco");
+            Valores(Conclui(carro, recibo: false), ("A_RECEBER", 15), ("DINHEIRO", 20), ("TROCO", 5));
+            var historico = JsonNode.Parse(Loja.Pede("http://cadastro.example/GetCarroCliente?PLACA=" + (string)carro["PLACA"], "{}"));
+            Assert.Equal("UNO", (string)historico["NOME_MODELO"]);
         }
 
         [Fact]
@@ -189,15 +195,36 @@ namespace quabeTro.Tests
         }
 
         [Fact]
-        public void A_car_leaving_within_the_tolerance_is_booked_at_once_with_a_zero_bill()
+        public void Tolerance_room_and_monthly_customer_exits_are_booked_at_once_and_the_customers_stay_becomes_a_debt()
         {
             Parametros(p => p["TOLERANCIA_ENTRADA"] = 15);
-            var carro = Entra(5);
+            int hora = (DateTime.Now.Hour + 3) % 24;
+            Loja.Grava("https://api.parking.example/InsertMensalista", DaLoja + ",\"CPF_CNPJ\":\"11144477735\",\"NOME\":\"MENSAL\",\"HORA_ENTRADA\":" + hora +
+                ",\"HORA_SAIDA\":" + Math.Min(hora + 1, 23) + ",\"TOL_ENTRADA_SAIDA\":0,\"SERVICO_E_EXCED_PAGA_MENS\":1}");
+            foreach (var (carro, tipo) in new[] { (Entra(5), 7), (Entra(90, ",\"COD_SALA\":3,\"NOME_SALA\":\"SALA 3\"", 5), 5),
+                                                  (Entra(90, ",\"CPF_CNPJ_MENSALISTA\":\"11144477735\"", 2), 2) })
+            {
+                Localiza(carro);
+                Responde("Deseja imprimir o Recibo ?", "Não");
+                _menu.Espera("[MainPage]");
+                Assert.False(NoPatio(carro));
+                Valores(Caixa(carro), ("TIPO_OPERACAO", tipo), ("DINHEIRO", 0));
+            }
+            var debito = JsonNode.Parse(Loja.Pede("http://parkapi.example/GetAllMensalistaDebito", DaLoja + ",\"CPF_CNPJ_MENSALISTA\":\"11144477735\"}")).AsArray().Single();
+            Valores(debito, ("VALOR_ESTADIA", 15));
+        }
+
+        [Fact]
+        public void An_event_entry_pays_the_event_price()
+        {
+            var carro = Entra(90, ",\"COD_EVENTO\":4,\"NOME_EVENTO\":\"SHOW\",\"VALOR_EVENTO\":25", 4);
             Localiza(carro);
-            Responde("Deseja imprimir o Recibo ?", "Não");
-            _menu.Espera("[MainPage]");
-            Assert.False(NoPatio(carro));
-            Valores(Caixa(carro), ("A_RECEBER", 0), ("TIPO_OPERACAO", 7));
+            _menu.Tela.Send("tap Receber");
+            _menu.Espera("[RecebimentoView]");
+            _menu.Espera("25,00");
+            _menu.Tela.Send("type Valor em Dinheiro 30");
+            _menu.Tela.Send("tap Finalizar");
+            Valores(Conclui(carro), ("EVENTO", 25), ("DINHEIRO", 30), ("TROCO", 5));
         }
 
         [Fact]
