@@ -228,22 +228,26 @@ namespace quabeTro.Tests
         }
 
         [Fact]
-        public void A_short_payment_is_refused_then_cash_and_card_together_pay_the_bill()
+        public void A_short_payment_is_refused_and_cleared_then_cash_pix_and_card_together_pay_the_bill()
         {
             if (Lista("http://parking-api.example/GetAllCartao").Count == 0)
                 Loja.Grava("http://parking-api.example/InsertCartao", DaLoja + ",\"COD_CARTAO\":3,\"NOME_CARTAO\":\"VISA\"}");
             var carro = Entra(90);
             Recebe(carro, "15,00");
-            _menu.Tela.Send("type Valor em Dinheiro 5");
+            _menu.Tela.Send("type Valor em Dinheiro 12");
             _menu.Tela.Send("tap Finalizar");
             Responde("Valor INCOMPLETO", "OK");
             Assert.True(NoPatio(carro));
+            _menu.Tela.Send("tap Limpar");
+            _menu.Espera("entry (Valor em Dinheiro) = 0");
+            _menu.Tela.Send("type Valor em Dinheiro 5");
+            _menu.Tela.Send("type Valor em Pix 4");
             _menu.Tela.Send("tap Cartão");
             _menu.Tela.Send("tap Finalizar");
             Responde("Selecionar QUAL CARTÃO", "OK");
             _menu.Tela.Send("pick Selecione o Cartão VISA");
             _menu.Tela.Send("tap Finalizar");
-            Valores(Conclui(carro), ("DINHEIRO", 5), ("CARTAO", 10), ("COD_CARTAO", 3));
+            Valores(Conclui(carro), ("DINHEIRO", 5), ("CHEQUE", 4), ("CARTAO", 6), ("COD_CARTAO", 3));
         }
 
         [Fact]
