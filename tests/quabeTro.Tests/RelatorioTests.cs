@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using quabeTro.Models;
+using Xamarin.Forms;
 using Xunit;
 
 namespace quabeTro.Tests
@@ -45,24 +47,24 @@ namespace quabeTro.Tests
         }
 
         /// <summary>Opens a report row and gives the supervisor password (and the closing's answer).</summary>
-        private void Relatorio(int codigo, string fechamento = null)
+        public static void Relatorio(MenuLogado m, int codigo, string fechamento = null)
         {
-            _m.Licencia();
-            _m.AbreAtrasDoPortao(() => new Page_Relatorio(), "Page_Relatorio");
-            _m.Tela.Send("row " + Regex.Match(_m.Tela.Render(), @"\[(\d+)\]\s*" + codigo + @"\b").Groups[1].Value);
-            _m.Espera("Digite a Senha de Supervisor");
-            _m.Tela.Send("1");
+            m.Licencia();
+            m.AbreAtrasDoPortao(() => new Page_Relatorio(), "Page_Relatorio");
+            m.Tela.Send("row " + Regex.Match(m.Tela.Render(), @"\[(\d+)\]\s*" + codigo + @"\b").Groups[1].Value);
+            m.Espera("Digite a Senha de Supervisor");
+            m.Tela.Send("1");
             if (fechamento != null)
             {
-                _m.Espera("Fechamento Efetivo");
-                _m.Tela.Send(fechamento);
+                m.Espera("Fechamento Efetivo");
+                m.Tela.Send(fechamento);
             }
         }
 
         /// <summary>The report's grid shows each line.</summary>
         private void Mostra(int codigo, params string[] linhas)
         {
-            Relatorio(codigo, codigo == 1 ? "Não" : null);
+            Relatorio(_m, codigo, codigo == 1 ? "Não" : null);
             foreach (var l in linhas) _m.Espera("] " + l);
             _m.VoltaAoMenu();
         }
@@ -81,6 +83,45 @@ namespace quabeTro.Tests
             Mostra(6, "VISA | 1 | 15,00", "Total Cartão | 15,00");
             Mostra(27, "ACME | 1 | 12,00", "Total Convênio | 12,00");
             Mostra(8, "Contas Avulso | 3");
+        }
+    }
+
+    /// <summary>The day's closing (90) on a store of its own: printed, closed on the server, sequences moved.</summary>
+    public class RelatorioFechamentoTests : IClassFixture<MenuLogado>
+    {
+        private const string Loja1 = "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}";
+        private readonly MenuLogado _m;
+        public RelatorioFechamentoTests(MenuLogado m) { _m = m; _m.VoltaAoMenu(); }
+
+        private JsonNode Pede(string url) => JsonNode.Parse(_m.Loja.Pede(url, Loja1));
+
+        [Fact]
+        public void Closing_prints_the_till_sets_the_RZ_advances_it_resets_the_entry_sequence_and_the_next_starts_the_day_after()
+        {
+            new Services.Caixa.CaixaRepository().InsertCaixa(new TAB_CAIXA { DATA_MOVIMENTO = DateTime.Now, TIPO_OPERACAO = 1, DINHEIRO = 30, CARTAO = 12, A_RECEBER = 42 }).Wait();
+            var seq = Pede("http://parking-api.example/GetAllSequencial");
+            seq["SEQUENCIAL"] = 57;
+            _m.Loja.Grava("http://parking-api.example/UpdateSequencial", seq.ToJsonString());
+            int rz = (int)seq["SEQUENCIAL_RZ"];
+            // As the parameters screen leaves it: reset the entry sequence at the closing.
+            Device.InvokeOnMainThreadAsync(() => App.PARAMETROS.ZERA_SEQ_ENTRADA = 1).Wait();
+
+            RelatorioTests.Relatorio(_m, 90, "Sim");
+            _m.Espera("] FECHAMENTO");
+            _m.Espera("] Total Geral | 42,00");
+            _m.Tela.Send("tap Imprimir");
+            _m.Espera("[printer] Cartão                               12,00");
+            _m.Espera("[printer] Total Geral                          42,00");
+            _m.Espera("[Page_Relatorio]");
+            Assert.All(Pede("http://parking-api.example/GetAllCaixa").AsArray(), c => Assert.Equal(1, (int)c["RZ"]));
+            seq = Pede("http://parking-api.example/GetAllSequencial");
+            Assert.Equal(rz + 1, (int)seq["SEQUENCIAL_RZ"]);
+            Assert.Equal(1, (int)seq["SEQUENCIAL"]);
+            _m.VoltaAoMenu();
+
+            RelatorioTests.Relatorio(_m, 90, "Não");
+            _m.Espera(DateTime.Today.AddDays(1).ToString("dd/MM/yyyy"));
+            Assert.DoesNotContain("Total Geral", _m.Tela.Render());
         }
     }
 }

@@ -155,6 +155,12 @@ namespace quabeTro.ViewModels.Relatorios
             int COD = COD_PROG == 90 ? 1 : COD_PROG - 20 * DIA_PER;
             var R = _relatorioRepository;
             List<TAB_RELATORIO> LINHAS = null;
+            if (REL != null)
+            {
+                // O impresso sai como a grade: dia ou período, desde o início já movido pelo RZ.
+                REL.DIA_PER = DIA_PER;
+                REL.DATA_INICIO = DATA_INICIAL;
+            }
             try
             {
                 switch (COD)
