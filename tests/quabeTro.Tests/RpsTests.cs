@@ -35,6 +35,7 @@ namespace quabeTro.Tests
             _menu.Loja.Grava("https://api.parking.example/UpdateClienteRPS", cliente.ToJsonString());
             App.CLIENTERPS = new ClienteRPSRepository().GetClienteRPS().Result;
             Parametros(nfse ? 0 : 1, nfse ? 1 : 0);
+            _menu.Licencia();
             _menu.AbreAtrasDoPortao(() => new Views.RPS.EmiteRPSView(), "EmiteRPSView");
         }
 
