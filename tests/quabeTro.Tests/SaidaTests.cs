@@ -148,6 +148,11 @@ namespace quabeTro.Tests
             _menu.Espera("15,00");
             _menu.Tela.Send("tap Limpar");
             Assert.DoesNotContain((string)carro["PLACA"], _menu.Tela.Render());
+            var antigo = Entra(1500);
+            _menu.Tela.Send("type Digite Placa " + (string)antigo["PLACA"]);
+            _menu.Tela.Send("tap Localizar");
+            _menu.Espera("25:00");
+            _menu.Tela.Send("tap Limpar");
             _menu.Tela.Send("tap Ler QR Code");
             _menu.Tela.Send("scan " + (string)carro["Id"]);
             _menu.Espera("15,00");
@@ -224,7 +229,7 @@ namespace quabeTro.Tests
             _menu.Espera("25,00");
             _menu.Tela.Send("type Valor em Dinheiro 30");
             _menu.Tela.Send("tap Finalizar");
-            Valores(Conclui(carro), ("EVENTO", 25), ("DINHEIRO", 30), ("TROCO", 5));
+            Valores(Conclui(carro), ("EVENTO", 25), ("A_RECEBER", 25), ("DINHEIRO", 30), ("TROCO", 5));
         }
 
         [Fact]

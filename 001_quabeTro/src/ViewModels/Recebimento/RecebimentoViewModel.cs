@@ -142,10 +142,10 @@ namespace quabeTro.ViewModels.Recebimento
                 await ExecuteLoadConvenioCommandAsync().ConfigureAwait(true);
                 if (_entrada.COD_EVENTO > 0)
                 {
-                    // Event entries return before A_RECEBER is updated, so it keeps the value set
-                    // in the constructor.
+                    // Event entries are charged the event price, with no recalculation.
                     TOTAL_DA_CONTA = _entrada.VALOR_EVENTO;
                     TOTAL_DA_CONTA_ORIGINAL = this.TOTAL_DA_CONTA;
+                    _caixa.A_RECEBER = TOTAL_DA_CONTA;
                     return;
                 }
                 else

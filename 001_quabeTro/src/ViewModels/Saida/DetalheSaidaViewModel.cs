@@ -178,10 +178,10 @@ namespace quabeTro.ViewModels.Saida
                 // record built below stores the receivable as services plus stay, with the
                 // discount in its own field.
                 TOTAL_DA_CONTA = _entrada.TOTAL_ESTADIA + _entrada.TOTAL_SERVICO - _entrada.TOTAL_DESC_PROMOCAO;
-                // TOTAL_TEMPO_UTILIZADO holds minutes. The "hh" format shows only the hours within
-                // a day, so 1500 minutes (one day and one hour) shows as "01:00", not "25:00".
+                // TOTAL_TEMPO_UTILIZADO holds minutes, shown as whole hours and minutes (1500
+                // minutes is "25:00").
                 TimeSpan TEMPOSHOW = TimeSpan.FromMinutes((double)_entrada.TOTAL_TEMPO_UTILIZADO);
-                String TOTALTEMPOR = TEMPOSHOW.ToString(@"hh\:mm");
+                String TOTALTEMPOR = ((int)TEMPOSHOW.TotalHours).ToString("00") + TEMPOSHOW.ToString(@"\:mm");
 
                 TOTAL_TEMPO_UTILIZADO = TOTALTEMPOR;
                 TOTAL_PERIODO_UTILIZADO = _entrada.TOTAL_PERIODO_UTILIZADO;
@@ -609,7 +609,7 @@ namespace quabeTro.ViewModels.Saida
 
                             TOTAL_DA_CONTA = _entrada.TOTAL_ESTADIA + _entrada.TOTAL_SERVICO - _entrada.TOTAL_DESC_PROMOCAO;
                             TimeSpan TEMPOSHOW = TimeSpan.FromMinutes((double)_entrada.TOTAL_TEMPO_UTILIZADO);
-                            String TOTALTEMPOR = TEMPOSHOW.ToString(@"hh\:mm");
+                            String TOTALTEMPOR = ((int)TEMPOSHOW.TotalHours).ToString("00") + TEMPOSHOW.ToString(@"\:mm");
                             TOTAL_TEMPO_UTILIZADO = TOTALTEMPOR;
                             TOTAL_PERIODO_UTILIZADO = _entrada.TOTAL_PERIODO_UTILIZADO;
                             // Marking the entry as validated after a manual table choice travels
