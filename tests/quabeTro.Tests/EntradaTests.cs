@@ -117,6 +117,10 @@ namespace quabeTro.Tests
             string cupom = _menu.Tela.Transcript;
             Assert.Contains("[printer] Tabela: DO DIA", cupom);
             Assert.Contains("[printer] Box: 12", cupom);
+            _menu.AbreAtrasDoPortao(() => new Views.ConsultaPatio.ConsultaPatioView(), "ConsultaPatioView");
+            _menu.Tela.Send("");
+            Assert.Contains(placa, _menu.Tela.Render());
+            _menu.VoltaAoMenu();
 
             AbreEntrada();
             _menu.Tela.Send("type Digite o Box 13");
