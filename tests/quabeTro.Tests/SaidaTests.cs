@@ -66,8 +66,12 @@ namespace quabeTro.Tests
                 "\",\"CPF_CNPJ_CLIENTE\":\"\",\"DECLARACAO_OBJETOS\":\"\"" + extra + "}"));
         }
 
-        private void AbreSaida() =>
+        /// <summary>The exit screen as the menu's exit command opens it once its gate lets the licence through.</summary>
+        private void AbreSaida()
+        {
+            _menu.Licencia();
             _menu.AbreAtrasDoPortao(() => new Views.Saida.DetalheSaidaView(null), "DetalheSaidaView");
+        }
 
         private void Localiza(JsonNode carro)
         {
