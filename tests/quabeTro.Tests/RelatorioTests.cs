@@ -32,7 +32,7 @@ namespace quabeTro.Tests
                 caixa.InsertCaixa(new TAB_CAIXA { DATA_MOVIMENTO = DateTime.Now, DATA_ENTRADA = DateTime.Now.AddHours(-2), TIPO_OPERACAO = tipo, DINHEIRO = din, TROCO = troco,
                     CARTAO = crt, COD_CARTAO = crt > 0 ? 7 : 0, NOME_CARTAO = crt > 0 ? "VISA" : null, CHEQUE = pix, CONVENIO = conv, NOME_CONVENIO = conv > 0 ? "ACME" : null,
                     COD_CONVENIO = conv > 0 ? "3" : null, A_RECEBER = din - troco + crt + pix + conv, ESTADIA = tipo < 30 ? din - troco + crt + pix + conv : 0, PLACA = placa,
-                    TABELA_COBRADA = tipo == 1 ? 1 : 0, NOME_TABELA = "T1", OPERADOR = 1, NOME_OPERADOR = "OPERADOR" }).Wait();
+                    TABELA_COBRADA = tipo == 1 ? 1 : 0, TOTAL_TEMPO_UTILIZADO = tipo == 1 ? 25 * 60 : 0, NOME_TABELA = "T1", OPERADOR = 1, NOME_OPERADOR = "OPERADOR" }).Wait();
             C(1, din: 50, troco: 30, placa: "REL1A11");
             C(1, crt: 15, placa: "REL2B22");
             C(1, pix: 10, placa: "REL3C33");
@@ -83,6 +83,36 @@ namespace quabeTro.Tests
             Mostra(6, "VISA | 1 | 15,00", "Total Cartão | 15,00");
             Mostra(27, "ACME | 1 | 12,00", "Total Convênio | 12,00");
             Mostra(8, "Contas Avulso | 3");
+        }
+            private void Grava(string url, string campos) =>
+            _m.Loja.Grava(url, "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1," + campos + "}");
+
+        [Fact]
+        public void Histories_payments_and_overdue_lists_show_the_stored_records()
+        {
+            Dia();
+            string hoje = DateTime.Now.ToString("s"), atraso = DateTime.Today.AddDays(-10).ToString("s");
+            Grava("http://parking-api.example/InsertMensalidadePaga", $"\"CPF_CNPJ_MENSALISTA\":\"52998224725\",\"NOME\":\"JOAO PAGOU\",\"DATA_PAGAMENTO\":\"{hoje}\",\"VALOR_PAGO\":200,\"DATA_VALIDO_ATE\":\"{DateTime.Today.AddMonths(1):s}\"");
+            Grava("http://parkapi.example/InsertMensalSalaPaga", $"\"NUMERO_SALA\":12,\"NOME_SALA\":\"SALA PAGOU\",\"DATA_PAGAMENTO\":\"{hoje}\",\"VALOR_PAGO\":300");
+            Grava("http://parkapi.example/InsertConvenioPago", $"\"CPF_CNPJ_CONVENIO\":\"11222333000181\",\"NOME\":\"ACME PAGOU\",\"DATA_PAGAMENTO\":\"{hoje}\",\"VALOR_PAGO\":25");
+            Grava("https://api.parking.example/InsertMensalista", $"\"CPF_CNPJ\":\"11144477735\",\"NOME\":\"MARIA ATRASADA\",\"VALOR_MENSALIDADE\":90,\"DATA_VALIDO_ATE\":\"{atraso}\"");
+            Grava("http://parking-api.example/InsertSala", $"\"NUMERO_SALA\":13,\"NOME_SALA\":\"SALA ATRASADA\",\"MENSALIDADE_SALA\":150,\"DATA_VALIDO_ATE\":\"{atraso}\"");
+            Grava("http://parkapi.example/InsertConvenioDebito", $"\"CPF_CNPJ_CODIGO_CONV\":\"11222333000181\",\"NOME\":\"ACME DEVE\",\"PLACA\":\"REL4D44\",\"VALOR_DEBITO\":12.5,\"DATA_HORA\":\"{hoje}\"");
+            Grava("https://parking-api.example/GravaLOG", $"\"SERIAL_APARELHO\":\"X\",\"DATA\":\"{hoje}\",\"PLACA\":\"FOT0A12\",\"FABRICANTE\":\"FIAT\",\"MODELO\":\"UNO\",\"COR\":\"AZUL\"");
+            Relatorio(_m, 40);
+            _m.Espera("Digite a placa desejada");
+            _m.Tela.Send("REL1A11");
+            _m.Espera("] HISTÓRICO DA PLACA REL1A11");
+            _m.Espera(" | 25:00 | 20,00");
+            _m.VoltaAoMenu();
+            Mostra(41, "Total | 3 | 260,00");
+            Mostra(42, "FOT0A12 | " + DateTime.Today.ToString("dd/MM/yyyy") + " | FIAT | UNO", "Total | 1");
+            Mostra(44, "529.982.247-25 | JOAO PAGOU | ", "Total | 1 | 200,00");
+            Mostra(46, "12 | SALA PAGOU | ", "Total | 1 | 300,00");
+            Mostra(47, "11.222.333/0001-81 | ACME PAGOU | ", "Total | 1 | 25,00");
+            Mostra(50, "111.444.777-35 | MARIA ATRASADA | " + DateTime.Today.AddDays(-10).ToString("dd/MM/yyyy"));
+            Mostra(51, "13 | SALA ATRASADA | 150,00");
+            Mostra(52, "ACME DEVE | 0 | REL4D44 | ", "Total | 1 | 12,50");
         }
     }
 

@@ -80,11 +80,10 @@ namespace quabeTro.Helpers
                     }
 
 
-                    // TOTAL_TEMPO_UTILIZADO is taken as minutes. With "hh\:mm" only the hours and
-                    // minutes parts of the TimeSpan are shown. For example, 95 minutes prints as
-                    // "01:35".
+                    // TOTAL_TEMPO_UTILIZADO is taken as minutes, shown as whole hours and minutes:
+                    // 95 minutes prints as "01:35", 25 hours as "25:00".
                     TimeSpan t = TimeSpan.FromMinutes(item.TOTAL_TEMPO_UTILIZADO);
-                    string answer = t.ToString(@"hh\:mm");
+                    string answer = ((int)t.TotalHours).ToString("00") + t.ToString(@"\:mm");
 
 
                     // One row per visit. Entry date and time share the two-column cell. The amount
@@ -203,7 +202,7 @@ namespace quabeTro.Helpers
 
 
                     TimeSpan t = TimeSpan.FromMinutes(item.TOTAL_TEMPO_UTILIZADO);
-                    string answer = t.ToString(@"hh\:mm");
+                    string answer = ((int)t.TotalHours).ToString("00") + t.ToString(@"\:mm");
 
                     // Data rows use Micro text, while the headers and the Total row use Small.
                     RELATORIO.Add(new TAB_RELATORIO
