@@ -154,4 +154,62 @@ namespace quabeTro.Tests
             Assert.DoesNotContain("Total Geral", _m.Tela.Render());
         }
     }
+
+    /// <summary>The deletions and the RPS recovery, on a store of their own: each removes only its rows.</summary>
+    public class RelatorioApagaTests : IClassFixture<MenuLogado>
+    {
+        private const string PA = "http://parking-api.example/", PK = "http://parkapi.example/", AP = "https://api.parking.example/";
+        private readonly MenuLogado _m;
+        public RelatorioApagaTests(MenuLogado m) { _m = m; _m.VoltaAoMenu(); }
+
+        private JsonArray Linhas(string url) => JsonNode.Parse(_m.Loja.Pede(url, "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}")).AsArray();
+
+        private void Grava(string url, string campos) =>
+            _m.Loja.Grava(url, "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1," + campos + "}");
+
+        /// <summary>Runs a deletion row: its confirmation, the master password, the answer.</summary>
+        private void Apaga(int codigo)
+        {
+            _m.Licencia();
+            _m.AbreAtrasDoPortao(() => new Page_Relatorio(), "Page_Relatorio");
+            _m.Tela.Send("row " + Regex.Match(_m.Tela.Render(), @"\[(\d+)\]\s*" + codigo + @"\b").Groups[1].Value);
+            _m.Espera("Executar o programa " + codigo);
+            _m.Tela.Send("Sim");
+            _m.Espera("Digite a Senha Mestre");
+            _m.Tela.Send("123456");
+            _m.Espera("Executado !");
+            _m.Tela.Send("OK");
+            _m.VoltaAoMenu();
+        }
+
+        [Fact]
+        public void Each_deletion_removes_only_its_rows()
+        {
+            string hoje = DateTime.Now.ToString("s");
+            Grava(PK + "InsertConvenioDebito", $"\"CPF_CNPJ_CODIGO_CONV\":\"11222333000181\",\"NOME\":\"ACME\",\"VALOR_DEBITO\":5,\"DATA_HORA\":\"{hoje}\"");
+            Grava(PK + "InsertConvenioPago", $"\"CPF_CNPJ_CONVENIO\":\"11222333000181\",\"NOME\":\"ACME\",\"VALOR_PAGO\":5,\"DATA_PAGAMENTO\":\"{hoje}\"");
+            Grava(PA + "InsertCaixa", $"\"TIPO_OPERACAO\":1,\"DINHEIRO\":10,\"DATA_MOVIMENTO\":\"{hoje}\"");
+            Grava(PA + "InsertCaixa", $"\"TIPO_OPERACAO\":1,\"DINHEIRO\":20,\"DATA_MOVIMENTO\":\"{DateTime.Now.AddMonths(-7):s}\"");
+            Grava(PA + "InsertOcorrencia", $"\"DATA_OCORRENCIA\":\"{hoje}\",\"N_CONTA_AVULSO\":2");
+            Grava(PK + "InsertRPS", $"\"NUMERO\":1,\"GERADO\":1,\"VALOR\":5,\"DATA_RPS\":\"{hoje}\"");
+            Grava(PK + "InsertRPS", $"\"NUMERO\":2,\"GERADO\":1,\"VALOR\":5,\"DATA_RPS\":\"{DateTime.Now.AddYears(-1):s}\"");
+            Grava(AP + "InsertMensalista", "\"CPF_CNPJ\":\"11144477735\",\"NOME\":\"MARIA\"");
+
+            Apaga(61);
+            Assert.Equal(new[] { 0, 1 }, Linhas(PK + "GetAllRPS").OrderBy(r => (int)r["NUMERO"]).Select(r => (int)r["GERADO"]));
+            Apaga(70);
+            Assert.Empty(Linhas(PK + "GetAllConvenioDebito"));
+            Assert.Single(Linhas(PK + "GetAllConvenioPago"));
+            Apaga(96);
+            Assert.Empty(Linhas(PA + "GetAllOcorrencia"));
+            Apaga(97);
+            Assert.Equal(10m, Linhas(PA + "GetAllCaixa").Single()["DINHEIRO"].GetValue<decimal>());
+            Apaga(98);
+            Assert.Empty(Linhas(PA + "GetAllCaixa"));
+            Assert.Single(Linhas(AP + "GetAllMensalista"));
+            Apaga(99);
+            Assert.Empty(Linhas(AP + "GetAllMensalista"));
+            Assert.Empty(Linhas(PK + "GetAllRPS"));
+        }
+    }
 }
