@@ -214,6 +214,31 @@ namespace quabeTro.Tests
         }
 
         [Fact]
+        public void Maker_only_mode_asks_the_maker_and_a_car_seen_before_brings_its_maker_and_photo_to_the_ticket()
+        {
+            Parametros(("PEDE_SO_FABRICANTE", 1), ("TIRA_FOTO", 1), ("IMPRIME_FOTO_CUPOM", 1));
+            Grava("http://parkapi.example/InsertFabricante", "\"NOME_FABRICANTE\":\"FIAT\"");
+            string novo = NovaPlaca(), visto = NovaPlaca();
+            string foto = Convert.ToBase64String(System.IO.File.ReadAllBytes(System.IO.Path.Combine(AppContext.BaseDirectory, "foto.jpg")));
+            Grava("http://parking-api.example/InsertCarroCliente", $"\"PLACA\":\"{visto}\",\"NOME_FABRICANTE\":\"FORD\",\"NOME_MODELO\":\"KA\",\"FOTO_1\":\"{foto}\"");
+            AbreEntrada();
+            Entra(novo);
+            Responde("Favor informar Fabricante", "OK");
+            _menu.Tela.Send("pick Selecione Fabricante FIAT");
+            Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+            _menu.Tela.Send("tap Gravar Entrada");
+            Assert.Equal("FIAT", (string)Entrou(novo)["FABRICANTE_CARRO"]);
+
+            AbreEntrada();
+            Entra(visto);
+            var carro = Entrou(visto);
+            Assert.Equal(("FORD", foto), ((string)carro["FABRICANTE_CARRO"], (string)carro["FOTO_1"]));
+            Assert.True(string.IsNullOrEmpty((string)carro["MODELO_CARRO"]));
+            string cupom = _menu.Tela.Transcript;
+            Assert.Contains("[printer] [image 384x", cupom.Substring(cupom.LastIndexOf("[printer] " + visto)));
+        }
+
+        [Fact]
         public void Room_entry_asks_when_the_room_is_full_with_objects_declared_two_copies_asked_and_the_screen_kept()
         {
             Parametros(("CONTROLA_VAGA_SALA", 1), ("PEDE_DECLARACAO_OBJETOS", 1), ("EMITE_2_ENTRADAS", 1), ("PERGUNTA_IMPRIME", 1), ("VOLTA_INICIO_ENTRADA", 1));
