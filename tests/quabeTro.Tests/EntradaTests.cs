@@ -73,7 +73,6 @@ namespace quabeTro.Tests
             _menu.Tela.Send(resposta);
         }
 
-
         private string Grava(string url, string campos) =>
             Loja.Pede(url, DaLoja + "," + campos + "}");
 
@@ -101,8 +100,7 @@ namespace quabeTro.Tests
             AbreEntrada();
             foreach (var ruim in new[] { "ABC123", "1BC1234" })
             {
-                _menu.Tela.Send("type Digite Placa " + ruim);
-                _menu.Tela.Send("tap Gravar Entrada");
+                Entra(ruim);
                 Responde("Favor informar a PLACA no formato correto", "OK");
             }
 
