@@ -252,5 +252,40 @@ namespace quabeTro.Tests
             Abre("Configurar Série e Número RPS", "ReprogramarRPSView", senha: true);
             _menu.Espera("entry (Série) = A\n  Próximo número do RPS\n  entry (Sequencial) = 100");
         }
+
+        [Fact]
+        public void A_reseller_lists_searches_and_changes_its_clients_and_the_site_login_service_refuses()
+        {
+            // A client this reseller unlocked, as the licence server keeps it, with its company data.
+            string cliente = Loja.NovoCnpj();
+            Loja.Grava("http://cadastro.example/InsertAutorizado", "{\"CPF_CNPJ\":\"" + cliente + "\",\"NUMERO_LOJA\":1,\"SERIAL_APARELHO\":\"S" + cliente +
+                "\",\"NOME_LOJA\":\"CLIENTE UM\",\"SOLICITADO_POR\":\"BELTRANO\",\"DESBLOQUEADO_PELO_CNPJ\":\"$CNPJ\"}");
+            Loja.Grava("https://api.parking.example/InsertClienteRPS", "{\"IDENTIFICADOR\":\"" + cliente + "\",\"NUMERO_LOJA\":1,\"NOME\":\"CLIENTE UM\",\"CPF_CNPJ\":\"" +
+                cliente + "\",\"EMAIL_CONTATO\":\"cliente@example.com\"}");
+            App.AUTORIZADO.SOU_REVENDA = true;
+            Abre("Gerenciar meus Clientes", "ListaMeusClientesView", senha: true);
+            _menu.Espera("CLIENTE UM");
+            Faz("type procurar xyz");
+            Assert.DoesNotContain("CLIENTE UM", _menu.Tela.Render());
+            Faz("type procurar cliente", "tap CLIENTE UM");
+            _menu.Espera("cliente@example.com");
+
+            Faz("tap Criar Login");
+            _menu.Espera("Informe uma SENHA");
+            Faz("OK", "type Senha do Login para o site 1234", "tap Criar Login");
+            _menu.Espera("Erro ao cadastrar Login");
+            Faz("OK", "tap Bloquear");
+            _menu.Espera("Esse EMAIL não existe");
+            Faz("OK", "type Nome da Loja que aparecerá LOJA UM", "tap Cadastrar este CNPJ");
+            _menu.Espera("Esse EMAIL de LOGIN ainda não existe");
+            Faz("OK", "date SelData 2027-01-31", "tap Atualizar");
+            _menu.Espera("[ListaMeusClientesView]");
+
+            Faz("tap CLIENTE UM", "tap REMOVER DOS MEUS CLIENTES", "OK");
+            _menu.Espera("Este Cliente e seus dados foram excluidos.");
+            Faz("OK");
+            _menu.Espera("[MainPage]");
+            Assert.Equal("[]", Loja.Pede("http://cadastro.example/GetClientesRevenda", "{\"DESBLOQUEADO_PELO_CNPJ\":\"$CNPJ\"}"));
+        }
     }
 }

@@ -2,7 +2,8 @@
 // It keeps the registration the app sends (TAB_AUTORIZADO: CNPJ, store, names, serial,
 // versions...) but ALWAYS refuses the licence: every TAB_AUTORIZADO it returns has ATIVO=false,
 // BLOQUEADO_PAGAMENTO=true, SOU_REVENDA=false, an empty FRAUDE and DATA_VALIDADE the start of the day
-// before its own clock, whatever the app wrote. No reseller is ever recognised, no site login is ever valid,
+// before its own clock, whatever the app wrote. No reseller is ever recognised (the records naming a
+// CNPJ as their unlocker are listed, refused), no site login is ever valid,
 // no CNPJ authorisation is ever granted. The clock (PegaHoraLocal) is the real current time.
 // Hosts: cadastro.example (licence record), api.example/GetAutorizado, 203.0.113.10:90 (older
 // client), login-api.example (resellers), webservice.example (site logins), cobranca.example.
@@ -77,8 +78,8 @@ public static class Licence
         rt.Add(Cadastro, "ExcluirAutorizado", r => Stored(r.Obj) is Row row && s.Delete(row.Id) ? Refuse(row.Obj) : new JsonObject());
         // The company's stores: every record of that CNPJ.
         rt.Add(Cadastro, "GetFiliais", r => J.Arr(All().Where(x => J.Same(x.Obj, "CPF_CNPJ", Cnpj(r.Obj) ?? "")).Select(x => Refuse(x.Obj))));
-        // A reseller's clients: nobody is a reseller.
-        rt.Add(Cadastro, "GetClientesRevenda", r => new JsonArray());
+        // A reseller's clients: the records that name its CNPJ as the one that unlocked them (each refused).
+        rt.Add(Cadastro, "GetClientesRevenda", r => J.Arr(All().Where(x => J.Same(x.Obj, "DESBLOQUEADO_PELO_CNPJ", J.Str(r.Obj, "DESBLOQUEADO_PELO_CNPJ") ?? "")).Select(x => Refuse(x.Obj))));
 
         // Looked up by CNPJ (the caller sends the CNPJ as serial too).
         rt.Add(ApiExample, "GetAutorizado", r =>
