@@ -28,20 +28,30 @@ namespace quabeTro.Tests
             if (_dia) return;
             _dia = true;
             var caixa = new Services.Caixa.CaixaRepository();
-            void C(int tipo, decimal din = 0, decimal troco = 0, decimal crt = 0, decimal pix = 0, decimal conv = 0, string placa = "") =>
+            void C(int tipo, decimal din = 0, decimal troco = 0, decimal crt = 0, decimal pix = 0, decimal conv = 0, string placa = "", decimal evento = 0) =>
                 caixa.InsertCaixa(new TAB_CAIXA { DATA_MOVIMENTO = DateTime.Now, DATA_ENTRADA = DateTime.Now.AddHours(-2), TIPO_OPERACAO = tipo, DINHEIRO = din, TROCO = troco,
                     CARTAO = crt, COD_CARTAO = crt > 0 ? 7 : 0, NOME_CARTAO = crt > 0 ? "VISA" : null, CHEQUE = pix, CONVENIO = conv, NOME_CONVENIO = conv > 0 ? "ACME" : null,
                     COD_CONVENIO = conv > 0 ? "3" : null, A_RECEBER = din - troco + crt + pix + conv, ESTADIA = tipo < 30 ? din - troco + crt + pix + conv : 0, PLACA = placa,
-                    TABELA_COBRADA = tipo == 1 ? 1 : 0, TOTAL_TEMPO_UTILIZADO = tipo == 1 ? 25 * 60 : 0, NOME_TABELA = "T1", OPERADOR = 1, NOME_OPERADOR = "OPERADOR" }).Wait();
+                    TABELA_COBRADA = tipo == 1 ? 1 : 0, TOTAL_TEMPO_UTILIZADO = tipo == 1 ? 25 * 60 : 0, NOME_TABELA = "T1", OPERADOR = 1, NOME_OPERADOR = "OPERADOR",
+                    EVENTO = evento, COD_EVENTO = evento > 0 ? 5 : 0, NOME_EVENTO = evento > 0 ? "SHOW" : null }).Wait();
             C(1, din: 50, troco: 30, placa: "REL1A11");
             C(1, crt: 15, placa: "REL2B22");
             C(1, pix: 10, placa: "REL3C33");
             C(8, conv: 12, placa: "REL4D44");
+            C(4, din: 30, evento: 30, placa: "REL5E55");
+            C(4, pix: 30, evento: 30, placa: "REL6F66");
             C(32, din: 100);
             C(31, din: -40);
             C(33, din: 200);
             new Services.ServicosVendidos.ServicoVendidoRepository().InsertServicoVendido(new TAB_SERVICOS_VENDIDOS
                 { DATA_SERVICO = DateTime.Now, CODIGO_SERVICO = 1, DESCRICAO_SERVICO = "LAVAGEM", QTE_SERVICO = 2, VALOR_SERVICO = 25, TOTAL_SERVICO = 50 }).Wait();
+            // A ConectCar holder's car paid at the exit with its tag.
+            var cc = new Helpers.ConectCarHelper();
+            App.ConectCar = cc.GetConectCar().Result;
+            (App.ConectCar.USA_CONECTCAR, App.ConectCar.USUARIO, App.ConectCar.SENHA, App.ConectCar.CODIGOCONVENIADO) = (true, "LOJA", "S", 77);
+            if (App.ConectCar.IDENTIFICADOR == null) cc.InsertConectCar(App.ConectCar).Wait(); else cc.UpdateConectCar(App.ConectCar).Wait();
+            _m.Loja.Grava("https://conectcarapigateway-qa.azure-api.net/autorizador/estacionamento/api/v1/clientes", "{\"Placa\":\"TAG7G77\",\"Token\":\"4321\"}");
+            new Helpers.ConectCarHelper().SolicitarAutorizacao(new TAB_ENTRADA { PLACA = "TAG7G77", SEQUENCIAL_ENTRADA = 88, DATA_ENTRADA = DateTime.Now.AddHours(-1) }, 4321).Wait();
             for (int i = 0; i < 3; i++) Utils.GravaOcorrencia.Grava_Ocorrencia(1, 10).Wait();
             new Services.RPS.RPSRepository().InsertRPS(new TAB_RPS { DATA_RPS = DateTime.Now, SERIE = "A", NUMERO = 7, CPF_CNPJ = "52998224725", VALOR = 50 }).Wait();
         }
@@ -74,15 +84,17 @@ namespace quabeTro.Tests
         {
             Dia();
             Mostra(1, "POSICAO DO DIA", "Carros Avulso: 3", "Total | 45,00", "Carros em Convenio: 1", "Dinheiro | -40,00",
-                   "Dinheiro | 280,00", "Pix | 10,00", "Cartao | 15,00", "Total Geral | 305,00", "Total Estadia | 57,00", "Convenio quitou | 12,00");
-            Mostra(21, "POSICAO DO PERIODO", "Total Geral | 305,00", "Total | 7 | 50,00");
+                   "Dinheiro | 310,00", "Pix | 40,00", "Cartao | 15,00", "Total Geral | 365,00", "Total Estadia | 117,00", "Convenio quitou | 12,00");
+            Mostra(21, "POSICAO DO PERIODO", "Total Geral | 365,00", "Total | 7 | 50,00");
             Mostra(2, "1 | LAVAGEM | 2 | 50,00", "Total Servicos | 50,00");
-            Mostra(23, "Carros Avulso: 3 | 45,00", "Sangria de Caixa: 1 | -40,00", "Total | 305,00");
+            Mostra(23, "Carros Avulso: 3 | 45,00", "Sangria de Caixa: 1 | -40,00", "Total | 365,00");
             Mostra(4, "Total Tabelas | 45,00");
             Mostra(25, "A | 7 | 529.982.247-25 | 50,00", "Total RPS | 50,00");
             Mostra(6, "VISA | 1 | 15,00", "Total Cartão | 15,00");
             Mostra(27, "ACME | 1 | 12,00", "Total Convênio | 12,00");
             Mostra(8, "Contas Avulso | 3");
+            Mostra(10, "TAG7G77 | 88 | ", "Total | 1");
+            Mostra(29, "POSICAO DO PERIODO", "SHOW | 2 | 60,00", "Total Listado | 2 | 60,00");
         }
             private void Grava(string url, string campos) =>
             _m.Loja.Grava(url, "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1," + campos + "}");

@@ -267,7 +267,7 @@ namespace quabeTro.Helpers
 
             // The date is written day first. The '/' in a custom format string is replaced by the
             // current culture's date separator.
-            urlApi = urlApi + "/pagamentosPorPlaca?data=" + string.Format("{0:dd/MM/yyyy}", _data) + "&Identificador=" + App.AUTORIZADO.CPF_CNPJ + "&codigoConveniado=" +App.ConectCar.CODIGOCONVENIADO.ToString();
+            urlApi = urlApi + "pagamentosPorPlaca?data=" + string.Format("{0:dd/MM/yyyy}", _data) + "&Identificador=" + App.AUTORIZADO.CPF_CNPJ + "&codigoConveniado=" +App.ConectCar.CODIGOCONVENIADO.ToString();
 
             try
             {

@@ -193,11 +193,11 @@ namespace quabeTro.Helpers
                     }
 
 
-                    // TIPO_OPERACAO is used here as the car count for the row. Both the count and
-                    // the value accumulate over the whole list. Example: rows (2 cars, 40.00) and
-                    // (3 cars, 60.00) give Total Listado 5 and 100.00.
+                    // QTE_TIPO_OPERACAO is the row's car count. Both the count and the value
+                    // accumulate over the whole list. Example: rows (2 cars, 40.00) and (3 cars,
+                    // 60.00) give Total Listado 5 and 100.00.
                     TT_EVENTO += SQ.EVENTO;
-                    TT_QTE_EVENTO += SQ.TIPO_OPERACAO;
+                    TT_QTE_EVENTO += SQ.QTE_TIPO_OPERACAO;
 
                     if (impresso_cabecalho == 0)
                     {
@@ -226,7 +226,7 @@ namespace quabeTro.Helpers
                         impresso_data = 1;
                         RELATORIO.Add(new TAB_RELATORIO { COL0 = "Evento", ColumnSpan_col0 = "3", FontAttributes_col0 = FontAttributes.Bold, FontSize_col0 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col0 = TextAlignment.Start, TextColor_col0 = "Black", COL3 = "Qte", FontAttributes_col3 = FontAttributes.Bold, FontSize_col3 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col3 = TextAlignment.Center, TextColor_col3 = "Black", COL4 = "Total", FontAttributes_col4 = FontAttributes.Bold, FontSize_col4 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col4 = TextAlignment.End, TextColor_col4 = "Black" });
                     }
-                    RELATORIO.Add(new TAB_RELATORIO { COL0 = SQ.NOME_EVENTO,  ColumnSpan_col0 = "2", FontAttributes_col0 = FontAttributes.None, FontSize_col0 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col0 = TextAlignment.Start, TextColor_col0 = "Black", COL3 = SQ.TIPO_OPERACAO.ToString(), FontAttributes_col3 = FontAttributes.None, FontSize_col3 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col3 = TextAlignment.Center, TextColor_col3 = "Black", COL4 = string.Format("{0:N2}", SQ.EVENTO), FontAttributes_col4 = FontAttributes.None, FontSize_col4 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col4 = TextAlignment.End, TextColor_col4 = "Black" });
+                    RELATORIO.Add(new TAB_RELATORIO { COL0 = SQ.NOME_EVENTO,  ColumnSpan_col0 = "2", FontAttributes_col0 = FontAttributes.None, FontSize_col0 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col0 = TextAlignment.Start, TextColor_col0 = "Black", COL3 = SQ.QTE_TIPO_OPERACAO.ToString(), FontAttributes_col3 = FontAttributes.None, FontSize_col3 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col3 = TextAlignment.Center, TextColor_col3 = "Black", COL4 = string.Format("{0:N2}", SQ.EVENTO), FontAttributes_col4 = FontAttributes.None, FontSize_col4 = Device.GetNamedSize(NamedSize.Small, typeof(Label)), HorizontalTextAlignment_col4 = TextAlignment.End, TextColor_col4 = "Black" });
 
                 }
 

@@ -10,7 +10,7 @@ namespace Servers.Backend;
 public static class Relatorios
 {
     static readonly string[] Valores = { "A_RECEBER", "SERVICOS", "ESTADIA", "DINHEIRO", "CHEQUE", "SEM_PARAR", "CONECT_CAR", "CARTAO",
-                                         "CORTESIA", "CONVENIO", "ACRESCIMO", "DESCONTO", "DESCONTO_PROMO", "TOTAL_PERIODO_UTILIZADO", "QTE_SERVICO", "TOTAL_SERVICO" };
+                                         "CORTESIA", "CONVENIO", "ACRESCIMO", "DESCONTO", "DESCONTO_PROMO", "TOTAL_PERIODO_UTILIZADO", "QTE_SERVICO", "TOTAL_SERVICO", "EVENTO" };
 
     public static void Map(Router rt, Store s)
     {
@@ -50,7 +50,7 @@ public static class Relatorios
                 5 => J.Arr(NoIntervalo("TAB_RPS", "DATA_RPS", r)),
                 6 => Agrupa(caixa.Where(o => J.Dec(o, "CARTAO") != 0), "DATA_MOVIMENTO", "COD_CARTAO"),
                 7 => Agrupa(caixa.Where(o => J.Dec(o, "CONVENIO") != 0 || J.Int(o, "TIPO_OPERACAO") == 8), "DATA_MOVIMENTO", "COD_CONVENIO"),
-                9 => J.Arr(caixa.Where(o => J.Int(o, "TIPO_OPERACAO") == 4)),
+                9 => Agrupa(caixa.Where(o => J.Int(o, "TIPO_OPERACAO") == 4), "DATA_MOVIMENTO", "COD_EVENTO"),
                 // 40: one plate's movements; "XXX" asks for the cars whose plate was not kept.
                 _ => J.Arr(caixa.Where(o => placa == "XXX" ? string.IsNullOrWhiteSpace(J.Str(o, "PLACA")) || J.Same(o, "PLACA", placa) : J.Same(o, "PLACA", placa))),
             };

@@ -28,6 +28,7 @@ public static class ConectCar
         {
             string b = Bases[i];
             rt.Add(Hosts[i], b + "pagamentosPorPlaca/solicitarAutorizacao", r => Autoriza(s, r));
+            rt.Add(Hosts[i], b + "pagamentosPorPlaca", r => Transacoes(s, r));
             rt.AddHost(Hosts[i], r => r.Path.StartsWith(b + "pagamentosPorPlaca/") && r.Path.EndsWith("/Capturar")
                 ? Captura(s, r, r.Path.Split('/')[^2]) : NotYet.For("ConectCar")(r));
         }
@@ -76,6 +77,19 @@ public static class ConectCar
         aut["Status"] = 1;
         s.Insert("CONECTCAR_AUTORIZACOES", aut, "", 0);
         return Resposta(true, new JsonObject { ["CodigoAutorizacao"] = J.Str(aut, "CodigoAutorizacao"), ["CodigoRetorno"] = 0, ["Identificador"] = J.Str(r.Obj, "Identificador") }, null);
+    }
+
+    /// <summary>The authorisations of a day (data=dd/MM/yyyy, by exit time) for the caller's Identificador.</summary>
+    static object Transacoes(Store s, Req r)
+    {
+        if (!Credenciado(r))
+            return new Reply(401, "{\"Sucesso\":false,\"Notificacoes\":[\"Usuario ou Senha invalidos\"]}");
+        DateTime.TryParseExact(r.Q("data"), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var dia);
+        var auts = s.Query("CONECTCAR_AUTORIZACOES", anyTenant: true).Select(x => x.Obj)
+            .Where(o => J.Same(o, "Identificador", r.Q("Identificador")) && J.Date(o, "DataHoraSaida")?.Date == dia.Date)
+            .Select(o => new JsonObject { ["CodigoAutorizacao"] = long.Parse(J.Str(o, "CodigoAutorizacao")), ["Placa"] = J.Str(o, "PLACA"),
+                                          ["Ticket"] = J.Str(o, "Ticket"), ["Status"] = J.Int(o, "Status") });
+        return Resposta(true, new JsonObject { ["CodigoRetorno"] = 0, ["Identificador"] = r.Q("Identificador"), ["Autorizacoes"] = J.Arr(auts) }, null);
     }
 
     static object Captura(Store s, Req r, string codigo)
