@@ -14,10 +14,11 @@ namespace quabeTro.Tests
 
         public ProgramacaoTests(MenuLogado menu) { _menu = menu; _menu.VoltaAoMenu(); }
 
-        /// <summary>The Programação list as a granted licence shows it, then one of its entries.</summary>
-        private void Abre(string entrada, string pagina, bool senha = false)
+        /// <summary>The Programação list as a granted (reseller) licence shows it, then one of its entries.</summary>
+        private void Abre(string entrada, string pagina, bool senha = false, bool revenda = false)
         {
-            App.AUTORIZADO.ATIVO = true;
+            _menu.Licencia();
+            App.AUTORIZADO.SOU_REVENDA = revenda;
             _menu.AbreAtrasDoPortao(() => new Page_Programacao(), "Page_Programacao");
             Faz("tap " + entrada);
             if (senha) Faz(App.SENHAS.SENHA_MESTRE);
@@ -262,8 +263,7 @@ namespace quabeTro.Tests
                 "\",\"NOME_LOJA\":\"CLIENTE UM\",\"SOLICITADO_POR\":\"BELTRANO\",\"DESBLOQUEADO_PELO_CNPJ\":\"$CNPJ\"}");
             Loja.Grava("https://api.parking.example/InsertClienteRPS", "{\"IDENTIFICADOR\":\"" + cliente + "\",\"NUMERO_LOJA\":1,\"NOME\":\"CLIENTE UM\",\"CPF_CNPJ\":\"" +
                 cliente + "\",\"EMAIL_CONTATO\":\"cliente@example.com\"}");
-            App.AUTORIZADO.SOU_REVENDA = true;
-            Abre("Gerenciar meus Clientes", "ListaMeusClientesView", senha: true);
+            Abre("Gerenciar meus Clientes", "ListaMeusClientesView", senha: true, revenda: true);
             _menu.Espera("CLIENTE UM");
             Faz("type procurar xyz");
             Assert.DoesNotContain("CLIENTE UM", _menu.Tela.Render());
