@@ -36,6 +36,10 @@ namespace quabeTro.Tests
             foreach (var c in campos) Faz("type " + c.Replace("=", " "));
         }
 
+        /// <summary>Deletes the store's one row of a singleton table (messages, passwords).</summary>
+        private void ApagaUnica(string get, string delete) =>
+            Loja.Grava(delete, Loja.Pede(get, "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}"));
+
         public static TheoryData<string, string, string, string, string, string[], string, string> Listas() => new TheoryData<string, string, string, string, string, string[], string, string>
         {
             { "Cadastra Operadores", "OperadorList", "addw96.png", "Salvar Operador", "Código deve ser maior que Zero.",
@@ -180,15 +184,15 @@ namespace quabeTro.Tests
         [Fact]
         public void Messages_and_passwords_start_from_their_defaults_and_keep_what_is_saved_behind_the_master_password()
         {
+            // With no messages or passwords on the backend the screens create the defaults.
+            ApagaUnica("http://parking-api.example/GetAllMensagem", "http://parking-api.example/DeleteMensagem");
+            ApagaUnica("http://parking-api.example/GetAllSenha", "http://parking-api.example/DeleteSenha");
             Abre("Altera Todas as Mensagens", "DetalheMensagemView");
             Faz("type Mensagem 1 para Cabeçalho PARK SÃO JOÃO", "tap Atualizar");
             _menu.Espera("[Page_Programacao]");
             Faz("tap Altera Todas as Mensagens");
             _menu.Espera("Mensagem 1 para Cabeçalho\n  entry = PARK SAO JOAO");
 
-            // With no password row on the backend the screen creates the defaults.
-            var senhas = System.Text.Json.Nodes.JsonNode.Parse(Loja.Pede("http://parking-api.example/GetAllSenha", "{\"IDENTIFICADOR\":\"$CNPJ\",\"NUMERO_LOJA\":1}"));
-            Loja.Grava("http://parking-api.example/DeleteSenha", senhas.ToJsonString());
             Faz("back", "tap Cadastra Senha Mestre", App.SENHAS.SENHA_MESTRE);
             _menu.Espera("Senha Supervisor 6 (0 a 8 dígitos)\n  entry = 6");
             Faz("type Senha Mestre 654321", "tap Supervisor", "tap Atualizar");
