@@ -163,7 +163,7 @@ namespace quabeTro.Tests
         [Fact]
         public void Monthly_customers_enter_as_such_only_within_their_hours_spots_and_payment()
         {
-            Parametros(("CONTROLA_MARCA_MODELO", 1));
+            Parametros(("CONTROLA_MARCA_MODELO", 1), ("TIRA_FOTO", 1));
             Grava("http://parkapi.example/InsertFabricante", "\"NOME_FABRICANTE\":\"FIAT\"");
             Grava("http://parkapi.example/InsertModelo", "\"FABRICANTE\":\"FIAT\",\"MODELO\":\"UNO\"");
             var placas = Enumerable.Range(0, 7).Select(_ => NovaPlaca()).ToArray();
@@ -181,8 +181,12 @@ namespace quabeTro.Tests
             Mensalista(ana, "ANA", 1, 10, DateTime.Now.Hour + 1, placas[5]);
 
             AbreEntrada();
+            _menu.Tela.Send("photo " + System.IO.Path.Combine(AppContext.BaseDirectory, "foto.jpg"));
+            _menu.Tela.Send("tap Tirar Foto");
+            Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
             Entra(placas[0]);
             Responde("Favor informar Fabricante e Modelo", "OK");
+            Assert.Empty(NoPatio(placas[0]));
             _menu.Tela.Send("pick Selecione Fabricante FIAT");
             _menu.Espera("{UNO}");
             _menu.Tela.Send("pick Selecione Modelo UNO");

@@ -274,7 +274,11 @@ namespace quabeTro.Tests
             _menu.Espera("15,50");
             _menu.Tela.Send("tap Dinheiro");
             _menu.Tela.Send("tap Finalizar");
-            Valores(Conclui(carro), ("DINHEIRO", 15.5m), ("DESCONTO", 1.5m), ("ACRESCIMO", 2));
+            Responde("Deseja imprimir o Recibo ?", "Sim");
+            _menu.Espera("[printer] TOTAL");
+            string recibo = _menu.Tela.Transcript;
+            Assert.Matches(@"\[printer\] TOTAL +15,50", recibo.Substring(recibo.LastIndexOf("[printer] Acrescimo")));
+            Valores(Conclui(carro, recibo: false), ("DINHEIRO", 15.5m), ("DESCONTO", 1.5m), ("ACRESCIMO", 2));
         }
 
         [Fact]

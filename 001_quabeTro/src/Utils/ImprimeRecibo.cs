@@ -253,7 +253,7 @@ namespace quabeTro.Utils
                 if (caixa.CONVENIO != 0) Valor("Convenio " + caixa.NOME_CONVENIO, caixa.CONVENIO);
                 if (caixa.QTE_SELO > 0) Campo("Selos: ", caixa.QTE_SELO.ToString());
                 if (caixa.CORTESIA != 0) Valor("Cortesia", caixa.CORTESIA);
-                Valor("TOTAL", caixa.A_RECEBER, true);
+                Valor("TOTAL", caixa.A_RECEBER - caixa.DESCONTO + caixa.ACRESCIMO, true);
             }
 
             if (mensalista != null && !string.IsNullOrEmpty(mensalista.NOME))

@@ -298,11 +298,11 @@ namespace quabeTro.ViewModels.Entrada
 
                 if (CONTROLA_MARCA == 1 || CONTROLA_MODELO == 1)
                 {
-                    if (FABRICANTE_CARRO == null || MODELO_CARRO == null)
+                    if (string.IsNullOrEmpty(FABRICANTE_CARRO) || string.IsNullOrEmpty(MODELO_CARRO))
                     {
                         if (CONTROLA_MARCA == 1 && CONTROLA_MODELO == 1)
                         {
-                            if (FABRICANTE_CARRO == null || MODELO_CARRO == null)
+                            if (string.IsNullOrEmpty(FABRICANTE_CARRO) || string.IsNullOrEmpty(MODELO_CARRO))
                             {
                                 await Application.Current.MainPage.DisplayAlert("Faltam Dados", "Favor informar Fabricante e Modelo", "OK");
                                 IsBusy = false;
@@ -310,14 +310,14 @@ namespace quabeTro.ViewModels.Entrada
                                 return;
                             }
                         }
-                        if (CONTROLA_MARCA == 1 && FABRICANTE_CARRO == null)
+                        if (CONTROLA_MARCA == 1 && string.IsNullOrEmpty(FABRICANTE_CARRO))
                         {
                             await Application.Current.MainPage.DisplayAlert("Faltam Dados", "Favor informar Fabricante", "OK");
                             IsBusy = false;
                             LoadingMessage = string.Empty;
                             return;
                         }
-                        if (CONTROLA_MODELO == 1 && MODELO_CARRO == null)
+                        if (CONTROLA_MODELO == 1 && string.IsNullOrEmpty(MODELO_CARRO))
                         {
                             await Application.Current.MainPage.DisplayAlert("Faltam Dados", "Favor informar Modelo", "OK");
                             IsBusy = false;
