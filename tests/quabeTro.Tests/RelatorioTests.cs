@@ -117,7 +117,8 @@ namespace quabeTro.Tests
             _m.Espera("] HISTÓRICO DA PLACA REL1A11");
             _m.Espera(" | 25:00 | 20,00");
             _m.VoltaAoMenu();
-            Mostra(41, "Total | 3 | 260,00");
+            // 41: every car of the range, not the float, payout and receipt rows.
+            Mostra(41, "REL1A11 | ", "REL6F66 | ", "Total | 6 | 117,00");
             Mostra(42, "FOT0A12 | " + DateTime.Today.ToString("dd/MM/yyyy") + " | FIAT | UNO", "Total | 1");
             Mostra(44, "529.982.247-25 | JOAO PAGOU | ", "Total | 1 | 200,00");
             Mostra(46, "12 | SALA PAGOU | ", "Total | 1 | 300,00");

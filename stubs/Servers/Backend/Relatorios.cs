@@ -51,8 +51,9 @@ public static class Relatorios
                 6 => Agrupa(caixa.Where(o => J.Dec(o, "CARTAO") != 0), "DATA_MOVIMENTO", "COD_CARTAO"),
                 7 => Agrupa(caixa.Where(o => J.Dec(o, "CONVENIO") != 0 || J.Int(o, "TIPO_OPERACAO") == 8), "DATA_MOVIMENTO", "COD_CONVENIO"),
                 9 => Agrupa(caixa.Where(o => J.Int(o, "TIPO_OPERACAO") == 4), "DATA_MOVIMENTO", "COD_EVENTO"),
-                // 40: one plate's movements; "XXX" asks for the cars whose plate was not kept.
-                _ => J.Arr(caixa.Where(o => placa == "XXX" ? string.IsNullOrWhiteSpace(J.Str(o, "PLACA")) || J.Same(o, "PLACA", placa) : J.Same(o, "PLACA", placa))),
+                // 40: one plate's movements; "XXX" (41) asks for every car's movement of the range
+                // (operations below 30: the float, payouts and receipts are no cars).
+                _ => J.Arr(caixa.Where(o => placa == "XXX" ? J.Int(o, "TIPO_OPERACAO") < 30 : J.Same(o, "PLACA", placa))),
             };
         });
         // The last closing: SETA_RZ keeps one TAB_RZ row (number, last day closed) per closing.
