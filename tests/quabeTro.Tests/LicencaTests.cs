@@ -65,12 +65,11 @@ namespace quabeTro.Tests
             Faz("tap Atualizar");
             _menu.Espera("[Page_Programacao]");
 
-            // The reseller the company data saved is looked up on opening: no reseller is recognised.
+            // The reseller the company data saved (the maker's) is looked up on opening and named.
             Abre("Ver detalhes do LICENCIAMENTO", "DetalheAutorizadoView");
-            _menu.Espera("Este CNPJ não é de uma Revenda nossa.");
-            Faz("OK", "type Digite Cnpj da Revenda 11444777000161");
-            _menu.Espera("Este CNPJ não é de uma Revenda nossa.");
-            Faz("OK", "tap Pedir Liberação à Revenda");
+            _menu.Espera("Nome de quem te atende:\n  LORDAFEN");
+            Assert.DoesNotContain("Este CNPJ não é de uma Revenda nossa.", _menu.Tela.Transcript);
+            Faz("tap Pedir Liberação à Revenda");
             _menu.Espera("Email enviado");
             string correio = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("SERVERS_DATA"), "mail.txt"));
             Assert.Contains("revenda@example.com", correio);
@@ -82,12 +81,19 @@ namespace quabeTro.Tests
             Faz("OK", "Cancelar", "type Número da Loja 1", "type Nome da Loja LOJA NOVA", "tap Atualizar", "OK");
             _menu.Espera("[Page_Programacao]");
             string serial = "{\"CPF_CNPJ\":\"$CNPJ\",\"NUMERO_LOJA\":1,\"SERIAL_APARELHO\":\"" + App.AUTORIZADO.SERIAL_APARELHO + "\"}";
-            Assert.Equal("LOJA NOVA", (string)JsonNode.Parse(Loja.Pede("http://cadastro.example/GetAutorizado", serial))["NOME_LOJA"]);
+            var gravado = JsonNode.Parse(Loja.Pede("http://cadastro.example/GetAutorizado", serial));
+            Assert.Equal("LOJA NOVA", (string)gravado["NOME_LOJA"]);
+            Assert.Equal("11222333000181", (string)gravado["DESBLOQUEADO_PELO_CNPJ"]);
+            Assert.Equal("LORDAFEN", (string)gravado["NOME_REVENDA_DESBLOQUEOU"]);
 
             Faz("tap Ver detalhes do LICENCIAMENTO", App.SENHAS.SENHA_MESTRE, "tap backhome96.png");
             _menu.Espera("[MainPage]");
             Abre("Ver detalhes do LICENCIAMENTO", "DetalheAutorizadoView");
-            Faz("tap Apagar Cadastro deste Celular", "OK");
+            _menu.Espera("Nome de quem te atende:\n  LORDAFEN");
+            // A valid CNPJ that is no reseller is refused.
+            Faz("type Digite Cnpj da Revenda 11444777000161");
+            _menu.Espera("Este CNPJ não é de uma Revenda nossa.");
+            Faz("OK", "tap Apagar Cadastro deste Celular", "OK");
             _menu.Espera("[Page_Programacao]");
             Assert.Null(JsonNode.Parse(Loja.Pede("http://cadastro.example/GetAutorizado", serial))["CPF_CNPJ"]);
         }

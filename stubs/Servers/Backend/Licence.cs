@@ -2,8 +2,9 @@
 // It keeps the registration the app sends (TAB_AUTORIZADO: CNPJ, store, names, serial,
 // versions...) but ALWAYS refuses the licence: every TAB_AUTORIZADO it returns has ATIVO=false,
 // BLOQUEADO_PAGAMENTO=true, SOU_REVENDA=false, an empty FRAUDE and DATA_VALIDADE the start of the day
-// before its own clock, whatever the app wrote. No reseller is ever recognised (the records naming a
-// CNPJ as their unlocker are listed, refused), no site login is ever valid,
+// before its own clock, whatever the app wrote. The resellers are the maker's data, not a licence:
+// kept as TAB_REVENDA rows (Data/revendas.json puts the maker's own in an empty table), the records
+// naming a CNPJ as their unlocker are listed, refused. No site login is ever valid,
 // no CNPJ authorisation is ever granted. The clock (PegaHoraLocal) is the real current time.
 // Hosts: cadastro.example (licence record), api.example/GetAutorizado, 203.0.113.10:90 (older
 // client), login-api.example (resellers), webservice.example (site logins), cobranca.example.
@@ -14,9 +15,9 @@ namespace Servers.Backend;
 
 public static class Licence
 {
-    public const string Entity = "TAB_AUTORIZADO";
+    public const string Entity = "TAB_AUTORIZADO", Revendas = "TAB_REVENDA";
     /// <summary>Entities that belong to the licence server, not to a store's data.</summary>
-    public static readonly string[] Entities = { Entity };
+    public static readonly string[] Entities = { Entity, Revendas };
     const string Cadastro = Crud.Cadastro, ApiExample = "api.example", OldApi = "203.0.113.10", LoginApi = "login-api.example",
                  WebService = "webservice.example", Cobranca = "cobranca.example";
 
@@ -97,11 +98,21 @@ public static class Licence
             return DateTime.Now;
         });
 
-        // Resellers: none is ever recognised, none can be added.
-        rt.Add(LoginApi, "GetAllRevenda", r => new JsonArray());
-        rt.Add(LoginApi, "GetRevendaByCNPJ", r => new JsonObject());
-        rt.Add(LoginApi, "GetRevenda", r => new JsonObject());
-        foreach (var p in new[] { "IncluirRevenda", "UpdateRevenda", "DeleteRevenda" }) rt.Add(LoginApi, p, r => false);
+        // Resellers (TAB_REVENDA, keyed by ID), found by the CNPJ's digits (formatted or not) or by name; {} when none is.
+        if (s.Query(Revendas, anyTenant: true).Count == 0)
+            foreach (var o in ((JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "revendas.json"))))[Revendas].AsArray())
+                s.Insert(Revendas, J.Clone(o.AsObject()));
+        JsonObject Revenda(Row x) { var o = J.Clone(x.Obj); o.Remove("Id"); o["ID"] = x.Id; return o; }
+        string Digitos(string t) => new string((t ?? "").Where(char.IsDigit).ToArray());
+        List<Row> Todas() => s.Query(Revendas, anyTenant: true);
+        Row DaRevenda(Req r) => Todas().FirstOrDefault(x => x.Id == J.Str(r.Obj, "ID"));
+        rt.Add(LoginApi, "GetAllRevenda", r => J.Arr(Todas().Select(Revenda)));
+        rt.Add(LoginApi, "GetRevendaByCNPJ", r =>
+            Todas().FirstOrDefault(x => Digitos(J.Str(x.Obj, "CPF_CNPJ")) is string d && d != "" && d == Digitos(r.Q("CNPJ"))) is Row x ? Revenda(x) : new JsonObject());
+        rt.Add(LoginApi, "GetRevenda", r => Todas().FirstOrDefault(x => J.Same(x.Obj, "NOME", r.Q("NOME_REVENDA") ?? "")) is Row x ? Revenda(x) : new JsonObject());
+        rt.Add(LoginApi, "IncluirRevenda", r => { s.Insert(Revendas, J.Clone(r.Obj)); return true; });
+        rt.Add(LoginApi, "UpdateRevenda", r => DaRevenda(r) is Row x && s.Update(x.Id, J.Clone(r.Obj)));
+        rt.Add(LoginApi, "DeleteRevenda", r => DaRevenda(r) is Row x && s.Delete(x.Id));
 
         // Site logins and CNPJ authorisations: never valid, never granted.
         rt.Add(WebService, "LoginExiste", r => new JsonObject());
