@@ -99,13 +99,13 @@ public static class Licence
         });
 
         // Resellers (TAB_REVENDA, keyed by ID), found by the CNPJ's digits (formatted or not) or by name; {} when none is.
-        if (s.Query(Revendas, anyTenant: true).Count == 0)
-            foreach (var o in ((JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "revendas.json"))))[Revendas].AsArray())
+        if (Todas().Count == 0)
+            foreach (var o in Lookups.Load("revendas.json")[Revendas].AsArray())
                 s.Insert(Revendas, J.Clone(o.AsObject()));
         JsonObject Revenda(Row x) { var o = J.Clone(x.Obj); o.Remove("Id"); o["ID"] = x.Id; return o; }
         string Digitos(string t) => new string((t ?? "").Where(char.IsDigit).ToArray());
         List<Row> Todas() => s.Query(Revendas, anyTenant: true);
-        Row DaRevenda(Req r) => Todas().FirstOrDefault(x => x.Id == J.Str(r.Obj, "ID"));
+        Row DaRevenda(Req r) => s.ById(J.Str(r.Obj, "ID")) is Row x && x.Entity == Revendas ? x : null;
         rt.Add(LoginApi, "GetAllRevenda", r => J.Arr(Todas().Select(Revenda)));
         rt.Add(LoginApi, "GetRevendaByCNPJ", r =>
             Todas().FirstOrDefault(x => Digitos(J.Str(x.Obj, "CPF_CNPJ")) is string d && d != "" && d == Digitos(r.Q("CNPJ"))) is Row x ? Revenda(x) : new JsonObject());
@@ -123,7 +123,7 @@ public static class Licence
 
         // The server clock and the licence price list.
         rt.Add(Cobranca, "PegaHoraLocal", r => DateTime.Now);
-        var prices = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "precos.json")));
+        var prices = Lookups.Load("precos.json");
         rt.Add(Cobranca, "GetPrecos", r => prices[(r.Q("APLICATIVO") ?? "").ToUpperInvariant()] is JsonObject p ? J.Clone(p) : new JsonObject());
     }
 }
