@@ -90,7 +90,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Convenio, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content).ConfigureAwait(true);
 
             if (response.IsSuccessStatusCode)
             {
@@ -126,7 +126,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Convenio, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -164,7 +164,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Convenio, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -193,7 +193,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Convenio, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -222,7 +222,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Convenio, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -255,7 +255,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Eventos, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -290,7 +290,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Evento, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -322,7 +322,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Evento, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -351,7 +351,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Evento, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -380,7 +380,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Evento, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -412,7 +412,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Mensagens, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -444,7 +444,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Mensagem, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -473,7 +473,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Mensagem, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -502,7 +502,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Mensagem, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -570,7 +570,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Senha, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -602,7 +602,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Senha, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -631,7 +631,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Senha, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -660,7 +660,7 @@ namespace quabeTro.Helpers
 
             var content = new StringContent(_Senha, Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(URL_WS, content).Result;
+            var response = await client.PostAsync(URL_WS, content);
 
             if (response.IsSuccessStatusCode)
             {
