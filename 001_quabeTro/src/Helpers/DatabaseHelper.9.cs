@@ -39,7 +39,7 @@ namespace quabeTro.Helpers
             HttpClient client = new HttpClient();
             // The request is sent before the try block, so a network failure or timeout reaches
             // the caller as an exception instead of the blank default.
-            var response = client.PostAsync(uri, stringContent).Result;
+            var response = await client.PostAsync(uri, stringContent);
             try
             {
                 if (response.IsSuccessStatusCode)
@@ -79,7 +79,7 @@ namespace quabeTro.Helpers
 
             var stringContent = new StringContent(jsonString, Encoding.UTF8, "application/json");
             HttpClient client = new HttpClient();
-            var response = client.PostAsync(uri, stringContent).Result;
+            var response = await client.PostAsync(uri, stringContent);
             try
             {
                 if (response.IsSuccessStatusCode)
@@ -116,7 +116,7 @@ namespace quabeTro.Helpers
 
             var stringContent = new StringContent(jsonString, Encoding.UTF8, "application/json");
             HttpClient client = new HttpClient();
-            var response = client.PostAsync(uri, stringContent).Result;
+            var response = await client.PostAsync(uri, stringContent);
             try
             {
                 if (response.IsSuccessStatusCode)
@@ -156,7 +156,7 @@ namespace quabeTro.Helpers
 
             var stringContent = new StringContent(jsonString, Encoding.UTF8, "application/json");
             HttpClient client = new HttpClient();
-            var response = client.PostAsync(uri, stringContent).Result;
+            var response = await client.PostAsync(uri, stringContent);
             if (response.IsSuccessStatusCode)
             {
                 var result = response.Content.ReadAsStringAsync();
@@ -189,7 +189,7 @@ namespace quabeTro.Helpers
 
             var stringContent = new StringContent(jsonString, Encoding.UTF8, "application/json");
             HttpClient client = new HttpClient();
-            var response = client.PostAsync(uri, stringContent).Result;
+            var response = await client.PostAsync(uri, stringContent);
             if (response.IsSuccessStatusCode)
             {
                 var result = response.Content.ReadAsStringAsync();
