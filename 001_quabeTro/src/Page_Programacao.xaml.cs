@@ -179,8 +179,6 @@ namespace quabeTro
                 #region case 91:
                 case 91:            // GERENCIAR MEUS CLIENTES
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     // Both arguments to the dialog are the same in every prompt below. The method
                     // returns null when the user cancels, and a cancel shows nothing.
                     String newText_91 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
@@ -311,8 +309,6 @@ namespace quabeTro
                 // each of them.
                 case 12:        // Senhas
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_12 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_12 != null)
                     {
@@ -342,8 +338,6 @@ namespace quabeTro
                 #region case 14:        // Download Fabricantes/Modelos
                 case 14:        // Download Fabricantes/Modelos
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_14 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_14 != null)
                     {
@@ -374,8 +368,6 @@ namespace quabeTro
                 // that flag is 1.
                 case 16:        // Configurar o NÚMERO do CUPOM RPS 
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_16 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_16 != null)
                     {
@@ -395,8 +387,6 @@ namespace quabeTro
                 case 17:        // cadastro do usuário do conectcar
                     // precisa de senha
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_17 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_17 != null)
                     {
@@ -416,8 +406,6 @@ namespace quabeTro
                 case 20:        // cadastro do usuário do SEMPARAR
                     // precisa de senha
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_20 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_20 != null)
                     {
@@ -437,8 +425,6 @@ namespace quabeTro
                 case 18:        // cadastro do usuário do NFS-e
                     // precisa de senha
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_18 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_18 != null)
                     {
@@ -461,8 +447,6 @@ namespace quabeTro
                 case 19:        
                     // Licence details need the master password both offline and online.
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_19 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_19 != null)
                     {
@@ -486,8 +470,6 @@ namespace quabeTro
                     // second answer only has to be non-null, so any text, including an empty
                     // string, confirms the deletion.
                     DIG_PADRAO = "";
-                    if (App.SENHAS.SENHA_MESTRE == "123456") DIG_PADRAO = "123456";
-                    else DIG_PADRAO = "";
                     String newText_220 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_220 != null)
                     {
