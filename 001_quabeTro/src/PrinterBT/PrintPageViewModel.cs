@@ -268,13 +268,16 @@ namespace quabeTro.PrinterBT {
                     PartialPaperCut();
 
 
+                    try
+                    {
                     // The outer check limits the name to the four network entries, so one branch
                     // below always connects.
                     if (this.SelectedDevice == Epson_WIFI || this.SelectedDevice == Epson || this.SelectedDevice == TANCA || this.SelectedDevice == BEMA)
                     {
                         // Port 9100 below is the raw printing port. The buffer is written as is,
                         // with no framing.
-                        Socket s = new Socket(SocketType.Stream, ProtocolType.IP);
+                        using (Socket s = new Socket(SocketType.Stream, ProtocolType.IP))
+                        {
 
                         if (this.SelectedDevice == Epson)
                         {
@@ -298,12 +301,17 @@ namespace quabeTro.PrinterBT {
                         }
                         s.Send(_buffer);
                         s.Close();
+                        }
                     }
                     else
                     {
                         // Any name not among the network entries is passed as a Bluetooth device
                         // name.
                         await _blueToothService.Print(this.SelectedDevice, _buffer);
+                    }
+                    }
+                    catch (Exception)
+                    {
                     }
                     this.IsBusy = false;
                     // Assigning the field rather than the property skips the LoadingMessage
@@ -371,12 +379,12 @@ namespace quabeTro.PrinterBT {
                     await dbHelper_lordaFen_WebApi.Verifica_Atualizando_Servidor();
                     string url = "https://photo-api.example/api/Foto";
                     StringContent stringContent = new StringContent(JsonConvert.SerializeObject(pa), Encoding.UTF8, "application/json");
-                    // .Result blocks this handler until the post completes.
-                    HttpResponseMessage resp = client.PostAsync(url, stringContent).Result;
+                    // Awaited so the post completes before the status is checked.
+                    HttpResponseMessage resp = await client.PostAsync(url, stringContent);
 
                     if (resp.IsSuccessStatusCode)
                     {
-                        string respData = resp.Content.ReadAsStringAsync().Result;
+                        string respData = await resp.Content.ReadAsStringAsync();
                         // The response reuses the request type. Its BIN_EPSON_API bytes are sent
                         // to the printer unchanged.
                         Interface_App_WebAPI dados_foto = JsonConvert.DeserializeObject<Interface_App_WebAPI>(respData);
@@ -386,7 +394,8 @@ namespace quabeTro.PrinterBT {
                         // order. Each name still maps to its own address.
                         if (this.SelectedDevice == Epson_WIFI || this.SelectedDevice == Epson || this.SelectedDevice == TANCA || this.SelectedDevice == BEMA)
                         {
-                            Socket s = new Socket(SocketType.Stream, ProtocolType.IP);
+                            using (Socket s = new Socket(SocketType.Stream, ProtocolType.IP))
+                            {
 
                             if (this.SelectedDevice == Epson)
                             {
@@ -410,6 +419,7 @@ namespace quabeTro.PrinterBT {
                             }
                             s.Send(dados_foto.BIN_EPSON_API);
                             s.Close();
+                            }
                         }
                         else
                         {
@@ -511,9 +521,12 @@ namespace quabeTro.PrinterBT {
                     // breaks.
                     PartialPaperCut();
 
+                    try
+                    {
                     if (this.SelectedDevice == Epson_WIFI || this.SelectedDevice == Epson || this.SelectedDevice == TANCA || this.SelectedDevice == BEMA)
                     {
-                        Socket s = new Socket(SocketType.Stream, ProtocolType.IP);
+                        using (Socket s = new Socket(SocketType.Stream, ProtocolType.IP))
+                        {
 
                         if (this.SelectedDevice == Epson)
                         {
@@ -537,10 +550,15 @@ namespace quabeTro.PrinterBT {
                         }
                         s.Send(_buffer);
                         s.Close();
+                        }
                     }
                     else
                     {
                         await _blueToothService.Print(this.SelectedDevice, _buffer);
+                    }
+                    }
+                    catch (Exception)
+                    {
                     }
                     this.IsBusy = false;
                     this.loadingMessage = "";
@@ -591,6 +609,8 @@ namespace quabeTro.PrinterBT {
                         // is sent.
                         if (file == null)
                         {
+                            this.IsBusy = false;
+                            this.loadingMessage = "";
                             return;
                         }
                         var AlbumPath = file.AlbumPath;
@@ -622,18 +642,19 @@ namespace quabeTro.PrinterBT {
                         string url = "https://photo-api.example/api/Foto";
                         StringContent stringContent = new StringContent(JsonConvert.SerializeObject(pa), Encoding.UTF8, "application/json");
 
-                        HttpResponseMessage resp = client.PostAsync(url, stringContent).Result;
+                        HttpResponseMessage resp = await client.PostAsync(url, stringContent);
 
                         if (resp.IsSuccessStatusCode)
                         {
                             var response = resp.Content.ReadAsStringAsync();
-                            String respData = response.Result;
+                            String respData = await response;
 
                             Interface_App_WebAPI dados_foto = JsonConvert.DeserializeObject<Interface_App_WebAPI>(respData);
                             this.loadingMessage = "Imprimindo Imagem";
                             if (this.SelectedDevice == Epson_WIFI || this.SelectedDevice == Epson || this.SelectedDevice == TANCA || this.SelectedDevice == BEMA)
                             {
-                                Socket s = new Socket(SocketType.Stream, ProtocolType.IP);
+                                using (Socket s = new Socket(SocketType.Stream, ProtocolType.IP))
+                                {
 
                                 if (this.SelectedDevice == Epson)
                                 {
@@ -657,6 +678,7 @@ namespace quabeTro.PrinterBT {
                                 }
                                 s.Send(dados_foto.BIN_EPSON_API);
                                 s.Close();
+                                }
                             }
                             else
                             {
