@@ -42,11 +42,12 @@ namespace quabeTro.Services.Downloader
         }
 
         /// <summary>
-        /// Any failure, cancellation included, is caught below and not rethrown, so callers always
-        /// see the task complete normally.
+        /// Any failure, cancellation included, removes the partly written file and is rethrown to
+        /// the caller.
         /// </summary>
         public async Task DownloadFileAsync(string url, IProgress<double> progress, CancellationToken token)
         {
+            string partialFile = null;
             try
             {
                 // ResponseHeadersRead returns once headers arrive, so the body is streamed instead
@@ -70,6 +71,7 @@ namespace quabeTro.Services.Downloader
                 // FileMode.Create overwrites an existing file of the same name.
                 using (var fileStream = OpenStream(file))
                 {
+                    partialFile = file;
                     using (var stream = await response.Content.ReadAsStreamAsync())
                     {
                         var totalRead = 0L;
@@ -106,6 +108,11 @@ namespace quabeTro.Services.Downloader
             }
             catch (Exception)
             {
+                if (partialFile != null)
+                {
+                    try { File.Delete(partialFile); } catch (Exception) { }
+                }
+                throw;
             }
 
 
