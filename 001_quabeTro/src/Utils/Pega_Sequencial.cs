@@ -102,8 +102,8 @@ namespace quabeTro.Utils
         }
 
         /// <summary>
-        /// Unlike the other counters, the five-digit limit here returns the wrapped value 1 rather
-        /// than the old one. Example: 99999 returns 1 and stores 1.
+        /// Returns the old value like the other counters. Past the five-digit limit the next number
+        /// is 1 in the next series. Example: 99999 in series "E" returns 99999 and stores 1 in "E1".
         /// </summary>
         public static async Task<int> Pega_SEQUENCIAL_RPS(bool INCREMENTAR)
         {
@@ -121,10 +121,10 @@ namespace quabeTro.Utils
                 if (_sequencial.SEQUENCIAL_RPS > 99999)
                 {
                     _sequencial.SEQUENCIAL_RPS = 1;
-                    // This call re-reads the row on its own and does not persist anything, and the
-                    // update below writes _sequencial, which holds the old series.
+                    // This call re-reads the row on its own and does not persist anything, so the
+                    // next series is set on _sequencial before the update below.
                     string NOVA_SERIE = await Pega_SERIE_RPS(true);
-                    RETORNO = _sequencial.SEQUENCIAL_RPS;
+                    _sequencial.SERIE_RPS = NOVA_SERIE + "1";
                 }
                 await _sequencialRepository.UpdateSequencial(_sequencial);
             }
