@@ -295,12 +295,12 @@ namespace quabeTro.ViewModels.Avaria
                                             {
                                                 DateTimeZoneHandling = DateTimeZoneHandling.RoundtripKind
                                             }), Encoding.UTF8, "application/json");
-                    // .Result blocks the calling thread until the response arrives.
-                    HttpResponseMessage response2 = c2.PostAsync(url, content).Result;
+                    // Awaited so the calling thread stays free until the response arrives.
+                    HttpResponseMessage response2 = await c2.PostAsync(url, content).ConfigureAwait(true);
 
                     if (response2.IsSuccessStatusCode == true)
                     {
-                        var responseString = response2.Content.ReadAsStringAsync().Result;
+                        var responseString = await response2.Content.ReadAsStringAsync().ConfigureAwait(true);
                         var Caixa = JsonConvert.DeserializeObject<List<TAB_CAIXA>>(responseString);
 
                         // No match clears old photos, so a previous search's images are not left
