@@ -94,8 +94,9 @@ namespace quabeTro.ViewModels.Cartoes
           await Application.Current.MainPage.DisplayAlert("Adiciona Cartao", result, "Ok").ConfigureAwait(true);
         }
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        await Device.InvokeOnMainThreadAsync(() => Application.Current.MainPage.DisplayAlert("Adiciona Cartao", "Não foi possível salvar o cartão: " + ex.Message, "OK")).ConfigureAwait(true);
         return;
       }
       finally
