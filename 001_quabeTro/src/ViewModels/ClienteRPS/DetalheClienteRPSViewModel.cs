@@ -243,9 +243,10 @@ namespace quabeTro.ViewModels.ClienteRPS
 
     private async Task UpdateClienteRPS()
     {
+      if (IsBusy) { return; }
+      IsBusy = true;
       try
       {
-        if (IsBusy) { return; }
         _clienterps.NOME = formatar_string.RemoverAcentuacao(_clienterps.NOME).Trim();
         _clienterps.MUNICIPIO = formatar_string.RemoverAcentuacao(_clienterps.MUNICIPIO).Trim();
         _clienterps.DESCRICAO_SERVICO = formatar_string.RemoverAcentuacao(_clienterps.DESCRICAO_SERVICO).Trim();
