@@ -34,7 +34,7 @@ namespace quabeTro.ViewModels.ConsultaPatio
         public IEntradaRepository _entradaRepository;
         /// <summary>
         /// Holds the last full result of a load. It is null until the first load finishes, so
-        /// searching before then throws.
+        /// searching before then leaves the list unset.
         /// </summary>
         private List<TAB_ENTRADA> PATIO_TEMP;
 
@@ -492,8 +492,8 @@ namespace quabeTro.ViewModels.ConsultaPatio
             string searchPhrase = text.ToLower().Trim();
             if (searchPhrase.Length > 0)
             {
-                // Any car with a null PLACA throws here once a search term is given.
-                PatioList = PATIO_TEMP.Where(x => x.PLACA.ToLower().Contains(searchPhrase)).ToList();
+                // Cars with a null PLACA never match a search term.
+                PatioList = PATIO_TEMP?.Where(x => x.PLACA != null && x.PLACA.ToLower().Contains(searchPhrase)).ToList();
             }
             else
             {
