@@ -133,8 +133,8 @@ namespace quabeTro.ViewModels.Convenios
         }
 
         /// <summary>
-        /// async void: callers cannot await it and an exception thrown here is not caught by any
-        /// caller.
+        /// async void: callers cannot await it, so a lookup that fails (e.g. offline) is caught
+        /// here and reported as a postal code not found.
         /// </summary>
         public async void ProcuraCEP(string BCEP)
         {
@@ -145,6 +145,8 @@ namespace quabeTro.ViewModels.Convenios
 
             IsBusy = true;
             LoadingMessage = "Pesquisando";
+            try
+            {
             await System.Threading.Tasks.Task.Delay(App.DelayIsBusy);
 
             TAB_CEP cEP = new TAB_CEP();
@@ -172,8 +174,16 @@ namespace quabeTro.ViewModels.Convenios
                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Aviso!", "CEP não localizado.", "OK").ConfigureAwait(true);
             }
 
-            IsBusy = false;
-            LoadingMessage = string.Empty;
+            }
+            catch (Exception)
+            {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Aviso!", "CEP não localizado.", "OK").ConfigureAwait(true);
+            }
+            finally
+            {
+                IsBusy = false;
+                LoadingMessage = string.Empty;
+            }
         }
 
         public string TELEFONE
