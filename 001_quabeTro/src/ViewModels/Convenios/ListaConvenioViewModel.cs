@@ -111,11 +111,13 @@ namespace quabeTro.ViewModels.Convenios
 
         /// <summary>
         /// Case-insensitive match on any part of the name; a blank or whitespace-only phrase
-        /// restores the full list. Throws if text is null, or if the search runs before the first
-        /// load has filled CONVENIO_TEMP.
+        /// restores the full list. Throws if text is null; before the first load has filled
+        /// CONVENIO_TEMP the search does nothing.
         /// </summary>
         public void SearchUserText(string text)
         {
+            if (CONVENIO_TEMP == null)
+                return;
             string searchPhrase = text.ToLower().Trim();
             if (searchPhrase.Length > 0)
                 ConvenioList = CONVENIO_TEMP.Where
