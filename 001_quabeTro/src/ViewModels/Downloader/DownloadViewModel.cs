@@ -139,6 +139,7 @@ namespace quabeTro.ViewModels.Downloader
         /// </summary>
         private async System.Threading.Tasks.Task ExecuteAPIFabricanteCommandAsync()
         {
+            bool started = false;
             try
             {
                 bool resp = await Application.Current.MainPage.DisplayAlert("Download", "Esta operação APAGA os Fabricantes e Modelos cadastrados e SUBSTITUI pelo ARQUIVOS na NUVEM. Continua ?", "Sim", "Não").ConfigureAwait(true);
@@ -156,6 +157,7 @@ namespace quabeTro.ViewModels.Downloader
 
                 LoadingMessage = "Aguarde NUVEM...";
                 this.IsBusy = true;
+                started = true;
                 await System.Threading.Tasks.Task.Delay(App.DelayIsBusy);
                 // Extra short pause after the busy delay, giving the loading message time to
                 // render before the repository call.
@@ -175,8 +177,11 @@ namespace quabeTro.ViewModels.Downloader
             }
             finally
             {
-                LoadingMessage = string.Empty;
-                this.IsBusy = false;
+                if (started)
+                {
+                    LoadingMessage = string.Empty;
+                    this.IsBusy = false;
+                }
             }
         }
 
