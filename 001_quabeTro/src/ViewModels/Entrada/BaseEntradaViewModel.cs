@@ -32,6 +32,11 @@ namespace quabeTro.ViewModels.Entrada
 		public Services.Servicos.IServicoRepository _servicoRepository;
 		public Services.Mensalista.IMensalistaRepository _carromensalistaRepository;
         public byte[] FOTO_IMPRIMIR;
+        /// <summary>
+        /// The receipt image the plate lookup last put in FOTO_IMPRIMIR, so that a later plate can
+        /// drop it without dropping a photo taken on this screen.
+        /// </summary>
+        private byte[] FOTO_IMPRIMIR_HISTORICO;
 
         public string loadingMessage;
         private bool isbusy;
@@ -330,6 +335,8 @@ namespace quabeTro.ViewModels.Entrada
                     // That matters because the property setters below raise PropertyChanged for
                     // bound views.
                     _carrocliente = await _carroclienteRepository.GetCarroCliente(PLACA).ConfigureAwait(true);
+                    if (FOTO_IMPRIMIR == FOTO_IMPRIMIR_HISTORICO)
+                        FOTO_IMPRIMIR = null;
 
                     // A history row counts only when it has an identifier and non-empty model and
                     // maker names. A row missing either name contributes nothing, not even the
@@ -397,14 +404,14 @@ namespace quabeTro.ViewModels.Entrada
                                 await _data.Verifica_Atualizando_Servidor().ConfigureAwait(true);
                                 string desURI = "http://photo-api.example/api/Foto";
                                 var json = new StringContent(JsonConvert.SerializeObject(TIPO), Encoding.UTF8, "application/json");
-                                var result = client.PostAsync(desURI, json).Result;
+                                var result = await client.PostAsync(desURI, json).ConfigureAwait(true);
                                 if (result.IsSuccessStatusCode)
                                 {
                                     // On success, the response body is read as the same
                                     // Interface_App_WebAPI shape, and the converted printer bytes
                                     // are taken from BIN_EPSON_API.
-                                    var result2 = JsonConvert.DeserializeObject<Interface_App_WebAPI>(result.Content.ReadAsStringAsync().Result);
-                                    FOTO_IMPRIMIR = result2.BIN_EPSON_API;
+                                    var result2 = JsonConvert.DeserializeObject<Interface_App_WebAPI>(await result.Content.ReadAsStringAsync().ConfigureAwait(true));
+                                    FOTO_IMPRIMIR = FOTO_IMPRIMIR_HISTORICO = result2.BIN_EPSON_API;
                                 }
                                 result.Dispose();
                             }
