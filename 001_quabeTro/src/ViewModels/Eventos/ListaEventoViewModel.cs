@@ -135,10 +135,15 @@ namespace quabeTro.ViewModels.Eventos
 
         /// <summary>
         /// Case-insensitive substring match on the event name; blank text shows the full list.
-        /// Throws if called before the first load.
+        /// Does nothing if called before a successful load.
         /// </summary>
         public void SearchUserText(string text)
         {
+            if (EVENTOS_TEMP == null)
+            {
+                return;
+            }
+
             string searchPhrase = text.ToLower().Trim();
 
             if (searchPhrase.Length > 0)
