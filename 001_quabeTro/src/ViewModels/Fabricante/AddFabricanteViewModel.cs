@@ -38,7 +38,7 @@ namespace quabeTro.ViewModels.Fabricante
                     LoadingMessage = "Consultando...";
                     IsBusy = true;
                     await System.Threading.Tasks.Task.Delay(App.DelayIsBusy);
-                    if (await _fabricanteRepository.GetFabricantePorNome(_fabricante.NOME_FABRICANTE).ConfigureAwait(true))
+                    if (await _fabricanteRepository.GetFabricantePorNome(formatar_string.RemoverAcentuacao(_fabricante.NOME_FABRICANTE)).ConfigureAwait(true))
                     {
                         LoadingMessage = string.Empty;
                         IsBusy = false;
