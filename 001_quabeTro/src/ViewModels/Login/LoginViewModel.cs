@@ -229,10 +229,10 @@ namespace quabeTro.ViewModels.Login
 
                 using (var newHttpClient = new HttpClient())
                 {
-                    var result = newHttpClient.PostAsync(urlxx, content).Result;
+                    var result = await newHttpClient.PostAsync(urlxx, content).ConfigureAwait(true);
                     if (result.IsSuccessStatusCode)
                     {
-                        JsonConvert.DeserializeObject<List<TAB_CAIXA>>(result.Content.ReadAsStringAsync().Result);
+                        JsonConvert.DeserializeObject<List<TAB_CAIXA>>(await result.Content.ReadAsStringAsync().ConfigureAwait(true));
                     }
                 }
 
@@ -338,10 +338,10 @@ namespace quabeTro.ViewModels.Login
 
                                 using (var newHttpClient = new HttpClient())
                                 {
-                                    var result = newHttpClient.PostAsync(urlxx, content).Result;
+                                    var result = await newHttpClient.PostAsync(urlxx, content).ConfigureAwait(true);
                                     if (result.IsSuccessStatusCode)
                                     {
-                                        _gerCaixa = JsonConvert.DeserializeObject<List<TAB_RPS>>(result.Content.ReadAsStringAsync().Result);
+                                        _gerCaixa = JsonConvert.DeserializeObject<List<TAB_RPS>>(await result.Content.ReadAsStringAsync().ConfigureAwait(true));
                                         if (_gerCaixa.Count > 0)
                                         {
                                             if ((DateTime.Now - _gerCaixa[0].DATA_RPS).TotalDays >= 6)
