@@ -229,7 +229,7 @@ namespace quabeTro.ViewModels.Main
             // can parse differently or throw depending on the device locale. Versions compare as
             // decimals, so "5.10" ranks below "5.9".
             decimal nversao = Convert.ToDecimal(AppInfo.VersionString);
-            decimal vserv = Convert.ToDecimal(novaverrepository.VERSAO_IPARK);
+            decimal vserv = novaverrepository != null ? Convert.ToDecimal(novaverrepository.VERSAO_IPARK) : nversao;
             if (nversao < vserv)
             {
                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Nova Versão",
@@ -454,10 +454,10 @@ namespace quabeTro.ViewModels.Main
                 ISequencialRepository sequencialRepository = new Services.Sequencial.SequencialRepository();
                 TAB_SEQUENCIAL pset = new TAB_SEQUENCIAL();
                 pset = await sequencialRepository.GetAllSequencial().ConfigureAwait(true);
-                // DATA_1 holds a date at midnight, so any time later the same day is already
-                // greater. The reset therefore runs on every till opening, not only the first of a
-                // new day, and this part uses the device clock rather than PegaHoraLocal.
-                if (DateTime.Now > Convert.ToDateTime(pset.DATA_1))
+                // DATA_1 holds a date at midnight, so dates are compared without the time of day.
+                // The reset runs only on the first till opening of a new day, and this part uses
+                // the device clock rather than PegaHoraLocal.
+                if (DateTime.Now.Date > Convert.ToDateTime(pset.DATA_1).Date)
                 {
                     pset.DATA_1 = DateTime.Now.Date;  // Atualiza data
                     pset.SEQUENCIAL_0 = 0;            // Atualiza para começar do inicio
