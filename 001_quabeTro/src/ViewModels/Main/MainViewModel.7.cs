@@ -111,7 +111,7 @@ namespace quabeTro.ViewModels.Main
             {
                 string key = string.Empty;
 
-                switch (App.SENHAS.SENHA_FECHAMENTO)
+                switch (App.SENHAS.SENHA_TECLA_PAG)
                 {
                     case 1:
                         key = "Digite a Senha de Supervisor";
@@ -132,7 +132,7 @@ namespace quabeTro.ViewModels.Main
                 if (s!=null)
                 {
                     var senha_ok = false;
-                    switch (App.SENHAS.SENHA_TECLA_RECEBE)
+                    switch (App.SENHAS.SENHA_TECLA_PAG)
                     {
                         case 1:
                             if (s == App.SENHAS.SENHA_SUPERVISOR_1 ||
