@@ -218,6 +218,8 @@ namespace quabeTro.ViewModels.Main
             {
                     IsBusy = true;
                     LoadingMessage = "Aguarde...";
+                    try
+                    {
 
                     await Task.Delay(App.DelayIsBusy).ConfigureAwait(true);
                     // Runs before the cash query so the request goes out after the local data has
@@ -245,12 +247,12 @@ namespace quabeTro.ViewModels.Main
                     // them as local dates.
                     var httpContent = new StringContent(JsonConvert.SerializeObject(_REL_CAIXA_T, Formatting.Indented,
                                     new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
-                    // .Result blocks the calling thread until the response arrives.
-                    var httpResponse = httpClient.PostAsync(baseUrl, httpContent).Result;
+                    // Awaits the response without blocking the calling thread.
+                    var httpResponse = await httpClient.PostAsync(baseUrl, httpContent).ConfigureAwait(true);
 
                     if (httpResponse.IsSuccessStatusCode)
                     {
-                        teste = JsonConvert.DeserializeObject<List<TAB_CAIXA>>(httpResponse.Content.ReadAsStringAsync().Result);
+                        teste = JsonConvert.DeserializeObject<List<TAB_CAIXA>>(await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(true));
                         
                         // A non-empty list means there are cash records; an empty list means none,
                         // and only then is today stored as checked.
@@ -291,8 +293,12 @@ namespace quabeTro.ViewModels.Main
                         }
                     }
 
+                    }
+                    finally
+                    {
                     IsBusy = false;
                 LoadingMessage = "";
+                    }
             }
         }
         #endregion
