@@ -775,7 +775,7 @@ namespace quabeTro.ViewModels.Main
                         {
                             var configure_page = new Pg_consulta_Veiculo();
                             configure_page.BindingContext = _checoncaixa;
-                            await _navigation.PushModalAsync(configure_page);
+                            await Device.InvokeOnMainThreadAsync(() => _navigation.PushModalAsync(configure_page));
                         }
                     }
 
@@ -940,7 +940,7 @@ namespace quabeTro.ViewModels.Main
             }
             catch (Exception e)
             {
-                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erro na Nuvem", $"Usar Botão SAIR para desconectar.{RESULT}.{e}", "Ok").ConfigureAwait(true);
+                await Device.InvokeOnMainThreadAsync(() => Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erro na Nuvem", $"Usar Botão SAIR para desconectar.{RESULT}.{e}", "Ok")).ConfigureAwait(true);
             }
         }
 
