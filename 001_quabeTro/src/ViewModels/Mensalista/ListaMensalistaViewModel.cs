@@ -112,6 +112,8 @@ namespace quabeTro.ViewModels.Mensalista
 
         public void SearchUserText(string text)
         {
+            if (MENSALISTA_TEMP == null) return;
+
             // Lower-cased and trimmed so "  ANA " matches "Ana"; a whitespace-only search shows
             // the full list.
             string searchPhrase = text.ToLower().Trim();
