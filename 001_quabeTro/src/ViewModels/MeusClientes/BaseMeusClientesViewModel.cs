@@ -378,7 +378,7 @@ namespace quabeTro.ViewModels.MeusClientes
                     {
                         if(APP_USER.app_usuario == 1)
                         {
-                            await Application.Current.MainPage.DisplayAlert("Aviso !", "Esse EMAIL já está cadastrado. Senha: " + APP_USER.senha, "OK").ConfigureAwait(true);
+                            await Application.Current.MainPage.DisplayAlert("Aviso !", "Esse EMAIL já está cadastrado.", "OK").ConfigureAwait(true);
                         } else
                         {
                             await Application.Current.MainPage.DisplayAlert("Aviso !", "Esse EMAIL já está cadastrado e é de REVENDA", "OK").ConfigureAwait(true);
@@ -550,6 +550,7 @@ namespace quabeTro.ViewModels.MeusClientes
                 catch
                 {
                     await Application.Current.MainPage.DisplayAlert("Erro !", "RemoverCliente", "OK").ConfigureAwait(true);
+                    return;
                 }
                 finally
                 {
