@@ -95,6 +95,7 @@ namespace quabeTro.ViewModels.MeusClientes
         }
         public void SearchUserText(string text)
         {
+            if (AUTORIZADO_TEMP == null) return;
             string searchPhrase = text.ToLower().Trim();
 
             if (searchPhrase.Length > 0)
