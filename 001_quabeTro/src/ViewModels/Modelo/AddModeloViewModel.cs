@@ -70,6 +70,8 @@ namespace quabeTro.ViewModels.Modelo
                     IsBusy = true;
                     await Task.Delay(App.DelayIsBusy);
                     #region Verifica se o Modelo já existe não deixa incluir
+                    // Names are stored without accents, so "CAMIÃO" is looked up as "CAMIAO".
+                    _modelo.MODELO = formatar_string.RemoverAcentuacao(_modelo.MODELO);
                     // Read without a null check, so an absent model must come back with
                     // IDENTIFICADOR null.
                     TAB_MODELO modelo = await _modeloRepository.GetModeloPorNome(_modelo).ConfigureAwait(true);
@@ -89,9 +91,6 @@ namespace quabeTro.ViewModels.Modelo
                             LoadingMessage = "Incluindo...";
                             IsBusy = true;
                             await Task.Delay(App.DelayIsBusy);
-                            // Accents are stripped only after the duplicate check, so "CAMIÃO" is
-                            // compared before it is stored as "CAMIAO".
-                            _modelo.MODELO = formatar_string.RemoverAcentuacao(_modelo.MODELO);
                             await _modeloRepository.InsertModelo(_modelo).ConfigureAwait(true);
                             await _navigation.PopAsync().ConfigureAwait(true);
                         }
