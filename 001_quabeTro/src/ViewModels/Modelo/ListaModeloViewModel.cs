@@ -102,8 +102,9 @@ namespace quabeTro.ViewModels.Modelo
         /// </summary>
         public void SearchUserText(string text)
         {
-            // A null text, or searching before the list loads, throws here or below and is not
-            // caught.
+            // A null text throws here; searching before the list loads does nothing.
+            if (MODELOS_TEMP == null)
+                return;
             string searchPhrase = text.ToLower().Trim();
             if (searchPhrase.Length > 0)
             {
