@@ -58,6 +58,7 @@ namespace quabeTro.ViewModels.PagRecDiversos
 
         public async Task ExecuteFinalizarCommand()
         {
+            if (IsBusy) { return; }
             try
             {
 
