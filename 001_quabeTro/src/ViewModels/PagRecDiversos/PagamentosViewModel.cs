@@ -83,9 +83,8 @@ namespace quabeTro.ViewModels.PagRecDiversos
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 HttpClient httpClient = new HttpClient();
-                // Blocks on .Result, so the await above has already returned control, and this
-                // thread then waits for the response.
-                HttpResponseMessage resp = httpClient.PostAsync(url, content).Result;
+                // Awaits the response, so this thread is not held while the server answers.
+                HttpResponseMessage resp = await httpClient.PostAsync(url, content).ConfigureAwait(true);
 
                 if (resp.IsSuccessStatusCode)
                 {
