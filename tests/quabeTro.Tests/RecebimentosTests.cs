@@ -206,7 +206,7 @@ namespace quabeTro.Tests
 
             var caixa = Caixa(35).Single();
             Assert.Equal(new[] { 20m, 25m }, new[] { "A_RECEBER", "DINHEIRO" }.Select(c => D(caixa[c])));
-            Assert.Equal(25m, D(Linhas(ParkApi + "GetAllConvenioPago").Single()["VALOR_PAGO"]));
+            Assert.Equal(20m, D(Linhas(ParkApi + "GetAllConvenioPago").Single()["VALOR_PAGO"]));
             Assert.Empty(Linhas(ParkApi + "GetAllConvenioDebitoCPFCNPJ", $",\"CPF_CNPJ\":\"{cnpj}\""));
             Assert.Equal(recebidas + 1, Ocorrencias("N_RECEBS_DEBIT_CONVENIO"));
         }

@@ -212,8 +212,8 @@ namespace quabeTro.ViewModels.PagRecDiversos
                     if ((this.DINHEIRO + this.CHEQUE + this.CARTAO) <= this.TOTAL_DA_CONTA)
                     {
                         // This changes TOTAL_DA_CONTA, which is the A_RECEBER stored with the cash
-                        // record, so after this step the stored amount and the finalise check use
-                        // the reduced figure.
+                        // record, so after this step the stored amount uses the reduced figure. The
+                        // finalise check uses the charges themselves.
                         this.TOTAL_DA_CONTA -= (this.DINHEIRO + this.CHEQUE + this.CARTAO);
                     }
                 });
@@ -275,8 +275,10 @@ namespace quabeTro.ViewModels.PagRecDiversos
                 // The check uses the amounts held on _caixa, which the DINHEIRO, CHEQUE and CARTAO
                 // properties write through to, so what the operator typed is what is compared
                 // against the total. If the sum falls short, nothing is stored and the method
-                // still returns to the home screen.
-                if ((this._caixa.DINHEIRO + this._caixa.CHEQUE + this._caixa.CARTAO) >= this.TOTAL_DA_CONTA)
+                // still returns to the home screen. The sum is compared with the charges themselves,
+                // since the REPETE commands lower TOTAL_DA_CONTA to show what is left to receive.
+                var totalDebitos = this.DEBITOS_CONVENIO?.Sum(d => d.VALOR_DEBITO) ?? this.TOTAL_DA_CONTA;
+                if (this.SelectedConvenioItem != null && (this._caixa.DINHEIRO + this._caixa.CHEQUE + this._caixa.CARTAO) >= totalDebitos)
                 {
                     this.IsBusy = true;
                     this.LoadingMessage = "Armazenando...";
@@ -303,9 +305,9 @@ namespace quabeTro.ViewModels.PagRecDiversos
                     gg.OPERADOR = App.COD_OPERADOR;
                     gg.NOME_OPERADOR = App.NOME_OPERADOR;
                     gg.DATA_PAGAMENTO = DateTime.Now;
-                    // VALOR_PAGO is what was tendered, not TOTAL_DA_CONTA. With a total of 80 and
-                    // 100 in cash, 100 is recorded here while the receipt and note use 80.
-                    gg.VALOR_PAGO = this._caixa.DINHEIRO + this._caixa.CHEQUE + this._caixa.CARTAO;
+                    // VALOR_PAGO is what was tendered, capped at the charges owed. With charges of 80
+                    // and 100 in cash, 80 is recorded here.
+                    gg.VALOR_PAGO = Math.Min(this._caixa.DINHEIRO + this._caixa.CHEQUE + this._caixa.CARTAO, totalDebitos);
                     gg = await ((IConvenioRepository)cc).InsertConvenioPago(gg).ConfigureAwait(true);
 
                     await GravaOcorrencia.Grava_Ocorrencia(30, this.TOTAL_DA_CONTA).ConfigureAwait(true);
@@ -609,7 +611,7 @@ namespace quabeTro.ViewModels.PagRecDiversos
                 var itens = await this._convenioRepository.GetAllConvenioDebitoCPFCNPJ(SelectedConvenioItem.CPF_CNPJ).ConfigureAwait(true);
                 this.DEBITOS_CONVENIO = itens;
                 // When no charges come back, TOTAL_DA_CONTA, TEM_DEBITO and CONVENIO_SELECIONADO
-                // keep whatever they held for the previous partner.
+                // are cleared so nothing from the previous partner remains.
                 if (this.DEBITOS_CONVENIO.Count > 0)
                 {
                     this.TEM_DEBITO = true;
@@ -626,6 +628,9 @@ namespace quabeTro.ViewModels.PagRecDiversos
                 }
                 else
                 {
+                    this.TEM_DEBITO = false;
+                    this.TOTAL_DA_CONTA = 0;
+                    this.CONVENIO_SELECIONADO = false;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Sem Débitos", "Não existem débitos para este Convênio", "OK").ConfigureAwait(true);
                 }
             }
