@@ -206,8 +206,10 @@ namespace quabeTro.ViewModels.PagRecDiversos
                 // Payment is accepted only when cash, cheque and card together cover the amount
                 // due; overpaying is allowed and is the case where change applies. These read
                 // _caixa directly, which is the same store the DINHEIRO, CHEQUE and CARTAO
-                // properties use.
-                if ((_caixa.DINHEIRO + _caixa.CHEQUE + _caixa.CARTAO) >= TOTAL_DA_CONTA)
+                // properties use. The amount due is the fee plus the debts, not TOTAL_DA_CONTA,
+                // which the REPETE commands lower to show what is left to receive.
+                var totalDevido = (SelectedMensalistaItem?.VALOR_MENSALIDADE ?? 0) + (DEBITOS_MENSALISTA?.Sum(d => d.VALOR_ESTADIA + d.VALOR_SERVICO) ?? 0);
+                if (SelectedMensalistaItem != null && (_caixa.DINHEIRO + _caixa.CHEQUE + _caixa.CARTAO) >= totalDevido)
                 {
                     IsBusy = true;
                     LoadingMessage = "Armazenando...";
@@ -365,10 +367,10 @@ namespace quabeTro.ViewModels.PagRecDiversos
                         }
                         else
                         {
-                            // When the amounts do not exceed the total, the amount due is reduced
-                            // by what was entered and the entered values stay. For example, 150
-                            // due with 100 cash leaves 50 due. Tapping again subtracts the same
-                            // amounts a second time.
+                            // When the amounts do not exceed the total, the amount shown as due is
+                            // reduced by what was entered and the entered values stay. For example,
+                            // 150 due with 100 cash shows 50 due. Tapping again subtracts the same
+                            // amounts a second time. Finalize still checks the fee and debts.
                             if ((DINHEIRO + CHEQUE + CARTAO) <= TOTAL_DA_CONTA)
                             {
                                 TOTAL_DA_CONTA -= (DINHEIRO + CHEQUE + CARTAO);
