@@ -204,8 +204,8 @@ namespace quabeTro.ViewModels.PagamentoOnLineTransparenteViewModel
         };
         /// <summary>
         /// The raw text is stored as typed, and only its digits are validated. With 11 or 14 digits
-        /// the number is checked. Fewer than 10 digits counts as an error. With 10, 12 or 13 digits
-        /// the previous flag stays.
+        /// the number is checked. Any other length counts as an error, since no CPF or CNPJ has
+        /// it.
         /// </summary>
         public string TITULAR_CPF
         {
@@ -220,10 +220,7 @@ namespace quabeTro.ViewModels.PagamentoOnLineTransparenteViewModel
                 }
                 else
                 {
-                    if (numero.Length < 10)
-                    {
-                        TITULAR_CPF_HasError = true;
-                    }
+                    TITULAR_CPF_HasError = true;
                 }
             }
         }
