@@ -302,13 +302,16 @@ namespace quabeTro.ViewModels.Relatorios
                     // confirmation is shown. A failed print only shows an alert, so the closing
                     // still follows.
                     if (COD_PROG == 90)
+                    {
                         await NaoImprimeZera(false).ConfigureAwait(true);
+                        return;
+                    }
 
                     IsBusy = false;
                     LoadingMessage = "";
                     await Task.Delay(30).ConfigureAwait(true);
-                    // The page is popped only after a print case ran, and after the code-90
-                    // closing when that applies.
+                    // The page is popped only after a print case ran. For code 90 the closing
+                    // pops it itself.
                     await _navigation.PopAsync().ConfigureAwait(true);
                 }
             }
@@ -371,10 +374,10 @@ namespace quabeTro.ViewModels.Relatorios
                     var serialisedRECOP = JsonConvert.SerializeObject(REL);
                     string url = "http://parkserver.example/SETA_RZ";
                     var conteudoenvio = new StringContent(JsonConvert.SerializeObject(REL), Encoding.UTF8, "application/json");
-                    var resposta = client.PostAsync(url, conteudoenvio).Result;
-                    // The status code only chooses how the body is read. The RZ sequence step, the
-                    // entry-sequence reset and the page pop below run whether the post succeeded
-                    // or not.
+                    var resposta = await client.PostAsync(url, conteudoenvio).ConfigureAwait(true);
+                    // A failed post shows the server's message and stops here, so the RZ sequence
+                    // step, the entry-sequence reset and the page pop below run only after a
+                    // successful post.
                     if (resposta.IsSuccessStatusCode)
                     {
                         var servidorSQL = JsonConvert.DeserializeObject<List<TAB_CAIXA>>(await resposta.Content.ReadAsStringAsync().ConfigureAwait(true));
@@ -382,6 +385,8 @@ namespace quabeTro.ViewModels.Relatorios
                     else
                     {
                         string errString = await resposta.Content.ReadAsStringAsync().ConfigureAwait(true);
+                        await Application.Current.MainPage.DisplayAlert("Erro !!!", errString, "OK").ConfigureAwait(true);
+                        return;
                     }
 
                     // The RZ sequence is taken after the post. SEQ_RZ stays 0 until a closing
