@@ -121,8 +121,10 @@ namespace quabeTro.ViewModels.Salas
 
         public void SearchUserText(string text)
         {
-            // Matching is case-insensitive; a null text or a search before loading finishes would
-            // throw.
+            // Matching is case-insensitive; a null text would throw, and a search before loading
+            // finishes does nothing.
+            if (SALA_TEMP == null)
+                return;
             string searchPhrase = text.ToLower().Trim();
 
             // An all-space search counts as empty and shows every room again.
