@@ -31,6 +31,7 @@ namespace quabeTro.Views.Mensalista
         {
             base.OnAppearing();
             // connectivity
+            CrossConnectivity.Current.ConnectivityChanged -= ConnecitvityChanged;
             CrossConnectivity.Current.ConnectivityChanged += ConnecitvityChanged;
 
             if (CrossConnectivity.Current.IsConnected)
@@ -39,6 +40,12 @@ namespace quabeTro.Views.Mensalista
                 OfflineStack.IsVisible = true;
 
             vm.LoadCarroMensalistaCommand.Execute(null);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossConnectivity.Current.ConnectivityChanged -= ConnecitvityChanged;
         }
 
         // connectivity
