@@ -123,13 +123,12 @@ namespace quabeTro.Views
             if (!CrossConnectivity.Current.IsConnected)
             {
 
-                // The Windows offline panel is shown only while connected, because the else branch
-                // is skipped when there is no connection.
+                // On Windows the offline panel is also shown while there is no connection.
                 DialogHelper.ErrorMessage("Conectividade", new Exception("Sem conectividade com a internet"));
-            }
-            else if (DeviceInfo.Platform == DevicePlatform.UWP)
-            {
-                OfflineStack.IsVisible = true;
+                if (DeviceInfo.Platform == DevicePlatform.UWP)
+                {
+                    OfflineStack.IsVisible = true;
+                }
             }
         }
     }
