@@ -69,15 +69,6 @@ namespace quabeTro.ViewModels.Login
 
                     if (App.SENHAS != null)
                     {
-                        if (App.SENHAS.SENHA_MESTRE == "123456")
-                        {
-                            senha_atual = "123456";
-                        }
-                        else
-                        {
-                            senha_atual = "";
-                        }
-
                         var senhax = await new InputAlertDialogService()
                               .OpenCancellableTextInputAlertDialog(
                               "Digite a SENHA MESTRE para Acesso. " + senha_atual,
