@@ -245,6 +245,19 @@ namespace quabeTro.Tests
         }
 
         [Fact]
+        public void The_master_password_prompt_does_not_show_the_default_master_password()
+        {
+            Assert.Equal("123456", App.SENHAS.SENHA_MESTRE);
+            _menu.Licencia();
+            _menu.AbreAtrasDoPortao(() => new Page_Programacao(), "Page_Programacao");
+            Faz("tap Configurar Série e Número RPS");
+            _menu.Espera("[prompt] Digite a SENHA MESTRE para Acesso.");
+            Assert.DoesNotContain("Acesso. 123456", _menu.Tela.Transcript);
+            Faz("123456");
+            _menu.Espera("[ReprogramarRPSView]");
+        }
+
+        [Fact]
         public void The_RPS_series_and_number_are_saved_and_the_series_print_offered()
         {
             Abre("Configurar Série e Número RPS", "ReprogramarRPSView", senha: true);
