@@ -113,8 +113,9 @@ namespace quabeTro.ViewModels.Servicos
         public void SearchUserText(string text)
         {
             // Matching is case-insensitive and ignores leading and trailing spaces; for example "
-            // Lav " becomes "lav" and matches "LAVAGEM". A null text throws here, and searching
-            // before the first load throws because SERVICO_TEMP is null.
+            // Lav " becomes "lav" and matches "LAVAGEM". A null text throws here; searching
+            // before the first load does nothing.
+            if (SERVICO_TEMP == null) return;
             string searchPhrase = text.ToLower().Trim();
             // Whitespace-only input counts as empty and restores the full list.
             if (searchPhrase.Length > 0)
