@@ -143,15 +143,15 @@ namespace quabeTro.ViewModels.Fabricante
 
         /// <summary>
         /// Case-insensitive substring match on the maker name; whitespace-only text counts as empty
-        /// and shows the full list.
+        /// and shows the full list. Before the first load it does nothing.
         /// </summary>
         public void SearchUserText(string text)
         {
+            if (FABRICANTES_TEMP == null) return;
             string searchPhrase = text.ToLower().Trim();
 
             if (searchPhrase.Length > 0)
             {
-                // Throws if search runs before the first load has set FABRICANTES_TEMP.
                 FabricanteList = FABRICANTES_TEMP.Where(x =>
                    x.NOME_FABRICANTE.ToLower().Contains(searchPhrase)
                 ).ToList();
