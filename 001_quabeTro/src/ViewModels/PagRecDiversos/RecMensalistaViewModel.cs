@@ -651,11 +651,12 @@ namespace quabeTro.ViewModels.PagRecDiversos
         /// <summary>
         /// Matching is case-insensitive on a trimmed substring of the name. An empty or all-space
         /// text restores the full list held in MENSALISTA_TEMP, which is kept unfiltered so each
-        /// search starts from every subscriber. This needs the subscriber list to have been loaded
-        /// first.
+        /// search starts from every subscriber. Before the subscriber list has loaded it does
+        /// nothing.
         /// </summary>
         public void SearchUserText(string text)
         {
+            if (MENSALISTA_TEMP == null) return;
             // A null search text throws here, so SearchText must be set to a string.
             string searchPhrase = text.ToLower().Trim();
             if (searchPhrase.Length > 0)
