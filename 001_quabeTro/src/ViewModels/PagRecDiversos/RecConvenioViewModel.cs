@@ -701,7 +701,9 @@ namespace quabeTro.ViewModels.PagRecDiversos
         public void SearchUserText(string text)
         {
             // Matching ignores case and surrounding spaces. Blank text restores the full list
-            // loaded into CONVENIO_TEMP, and a null text throws.
+            // loaded into CONVENIO_TEMP, and a null text throws. Before that list has loaded the
+            // search does nothing.
+            if (this.CONVENIO_TEMP == null) return;
             var searchPhrase = text.ToLower().Trim();
             if (searchPhrase.Length > 0)
             {
