@@ -192,8 +192,8 @@ namespace quabeTro.ViewModels.Mensalista
         }
 
         /// <summary>
-        /// async void so it can be started from the CEP setter; exceptions here are not caught and
-        /// escape to the synchronization context.
+        /// async void so it can be started from the CEP setter; a lookup that fails (e.g. offline)
+        /// is caught here and reported as a postal code not found.
         /// </summary>
         public async void ProcuraCEP(String BCEP)
         {      
@@ -205,6 +205,8 @@ namespace quabeTro.ViewModels.Mensalista
            
             IsBusy = true;
             LoadingMessage = "Pesquisando";
+            try
+            {
             await Task.Delay(App.DelayIsBusy);
 
             TAB_CEP baseCep = new TAB_CEP();
@@ -235,8 +237,16 @@ namespace quabeTro.ViewModels.Mensalista
                 await Application.Current.MainPage.DisplayAlert("Aviso!", "CEP não localizado.", "OK").ConfigureAwait(true);
             }
 
-            IsBusy = false;
-            LoadingMessage = String.Empty;
+            }
+            catch (Exception)
+            {
+                await Application.Current.MainPage.DisplayAlert("Aviso!", "CEP não localizado.", "OK").ConfigureAwait(true);
+            }
+            finally
+            {
+                IsBusy = false;
+                LoadingMessage = String.Empty;
+            }
 
 
 
