@@ -359,6 +359,8 @@ namespace quabeTro.ViewModels.ClienteRPS
       HABILITA_CEP = true;
       IsBusy = true;
       LoadingMessage = "Pesquisando";
+      try
+      {
       await Task.Delay(App.DelayIsBusy);
       TAB_CEP _cep = new TAB_CEP();
       CEPRepository _clientecep = new CEPRepository();
@@ -390,8 +392,16 @@ namespace quabeTro.ViewModels.ClienteRPS
         }
       }
 
-      IsBusy = false;
-      LoadingMessage = string.Empty;
+      }
+      catch (Exception)
+      {
+        await Application.Current.MainPage.DisplayAlert("Aviso!", "CEP não localizado.", "OK").ConfigureAwait(true);
+      }
+      finally
+      {
+        IsBusy = false;
+        LoadingMessage = string.Empty;
+      }
     }
 
 
