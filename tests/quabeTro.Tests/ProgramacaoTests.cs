@@ -87,6 +87,37 @@ namespace quabeTro.Tests
             Assert.DoesNotContain(mudada, _menu.Tela.Render());
         }
 
+        public static TheoryData<string> ListasComBusca() => new TheoryData<string>
+        {
+            "ListaConvenioView", "ListaModeloView", "ListaSalaView", "ListaEventoView",
+            "ListaMensalistaView", "ListaMeusClientesView", "ListaServicoView", "ListaFabricanteView",
+        };
+
+        private static Xamarin.Forms.Page ListaComBusca(string nome)
+        {
+            switch (nome)
+            {
+                case "ListaConvenioView": return new Views.Convenios.ListaConvenioView();
+                case "ListaModeloView": return new Views.Modelo.ListaModeloView();
+                case "ListaSalaView": return new Views.Salas.ListaSalaView();
+                case "ListaEventoView": return new Views.Eventos.ListaEventoView();
+                case "ListaMensalistaView": return new Views.Mensalista.ListaMensalistaView();
+                case "ListaMeusClientesView": return new Views.MeusClientes.ListaMeusClientesView();
+                case "ListaServicoView": return new Views.Servicos.ListaServicoView();
+                default: return new Views.Fabricante.ListaFabricanteView();
+            }
+        }
+
+        [Theory]
+        [MemberData(nameof(ListasComBusca))]
+        public void A_search_typed_while_the_list_still_loads_is_no_error(string pagina)
+        {
+            int antes = _menu.Tela.Transcript.Length;
+            _menu.AbreAtrasDoPortao(() => ListaComBusca(pagina), pagina);
+            Faz("type procurar x");
+            Assert.DoesNotContain("[unhandled exception]", _menu.Tela.Transcript.Substring(antes));
+        }
+
         [Fact]
         public void An_agreement_gets_its_street_from_the_CEP_is_found_by_CPF_CNPJ_and_is_searched_changed_and_deleted()
         {

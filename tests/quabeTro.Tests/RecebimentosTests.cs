@@ -81,6 +81,17 @@ namespace quabeTro.Tests
 
         private void Cartao() => Grava(ParkingApi + "InsertCartao", ",\"COD_CARTAO\":7,\"NOME_CARTAO\":\"VISA\"");
 
+        [Theory]
+        [InlineData("RecMensalistaView")]
+        [InlineData("RecConvenioView")]
+        public void A_search_typed_while_the_list_still_loads_is_no_error(string pagina)
+        {
+            int antes = _menu.Tela.Transcript.Length;
+            _menu.AbreAtrasDoPortao(() => pagina == "RecConvenioView" ? new Views.RecDiversos.RecConvenioView() : new Views.RecDiversos.RecMensalistaView(), pagina);
+            Envia("type procurar x");
+            Assert.DoesNotContain("[unhandled exception]", _menu.Tela.Transcript.Substring(antes));
+        }
+
         [Fact]
         public void Fundo_de_caixa_refuses_zero_and_books_a_positive_float_with_its_receipt()
         {
