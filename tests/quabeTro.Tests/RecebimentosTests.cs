@@ -151,7 +151,7 @@ namespace quabeTro.Tests
             Assert.Equal(new[] { 215m, 250m, 10m, 5m, 35m }, new[] { "A_RECEBER", "DINHEIRO", "CARTAO", "CHEQUE", "TROCO" }.Select(c => D(caixa[c])));
             Assert.Equal(7, (int)caixa["COD_CARTAO"]);
             var paga = Linhas(ParkingApi + "GetAllMensalidadePaga").Single();
-            Assert.Equal(265m, D(paga["VALOR_PAGO"]));
+            Assert.Equal(215m, D(paga["VALOR_PAGO"]));
             Assert.Equal(Vencido.AddMonths(1), Data(paga["DATA_VALIDO_ATE"]));
             var mensalista = Linhas(ApiParking + "GetAllMensalista").Single(m => (string)m["CPF_CNPJ"] == cpf);
             Assert.Equal(Vencido.AddMonths(1), Data(mensalista["DATA_VALIDO_ATE"]));

@@ -243,7 +243,9 @@ namespace quabeTro.ViewModels.PagRecDiversos
                     mp_ret.OPERADOR = App.COD_OPERADOR;
                     mp_ret.NOME_OPERADOR = App.NOME_OPERADOR;
                     mp_ret.DATA_PAGAMENTO = System.DateTime.Now;
-                    mp_ret.VALOR_PAGO = _caixa.DINHEIRO + _caixa.CHEQUE + _caixa.CARTAO;
+                    // VALOR_PAGO is what was tendered, capped at the amount due, so change is not
+                    // counted.
+                    mp_ret.VALOR_PAGO = Math.Min(_caixa.DINHEIRO + _caixa.CHEQUE + _caixa.CARTAO, totalDevido);
                     mp_ret = await mp.InsertMensalidadePaga(mp_ret).ConfigureAwait(true);
 
                     if (ret != null)
