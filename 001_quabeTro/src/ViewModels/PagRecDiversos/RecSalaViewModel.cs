@@ -158,7 +158,7 @@ namespace quabeTro.ViewModels.PagRecDiversos
                     return;
                 }
 
-                if ((_caixa.DINHEIRO + _caixa.CHEQUE + _caixa.CARTAO) == TOTAL_DA_CONTA)
+                if (SelectedSalaItem != null && (_caixa.DINHEIRO + _caixa.CHEQUE + _caixa.CARTAO) == TOTAL_DA_CONTA)
                 {
                     IsBusy = true;
                     LoadingMessage = "Armazenando...";
