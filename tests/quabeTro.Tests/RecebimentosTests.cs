@@ -160,6 +160,24 @@ namespace quabeTro.Tests
         }
 
         [Fact]
+        public void Mensalidade_refuses_a_short_payment_after_a_repeat_tap()
+        {
+            string nome = Nome("MENSALISTA");
+            Grava(ApiParking + "InsertMensalista", $",\"CPF_CNPJ\":\"39053344705\",\"NOME\":\"{nome}\",\"VALOR_MENSALIDADE\":150,\"DATA_VALIDO_ATE\":\"{Json(Vencido)}\"");
+            Grava(ParkApi + "InsertMensalistaDebito", $",\"CPF_CNPJ_MENSALISTA\":\"39053344705\",\"NOME\":\"{nome}\",\"PLACA\":\"ABC1D23\",\"VALOR_ESTADIA\":10,\"DATA_QDO_FOI\":\"{Json(DateTime.Now)}\"");
+            int antes = Caixa(33).Length;
+
+            AbreRecebimento(2, "RecMensalistaView");
+            Escolhe(nome);
+            _menu.Espera(V(160));
+            Envia("type Dinheiro 100,00", "tap Dinheiro", "tap Finalizar");
+            Responde("Valor diferente ou não informado", "OK");
+            _menu.Espera("[MainPage]");
+            Assert.Equal(antes, Caixa(33).Length);
+            Assert.Equal(Vencido, Data(Linhas(ApiParking + "GetAllMensalista").Single(m => (string)m["NOME"] == nome)["DATA_VALIDO_ATE"]));
+        }
+
+        [Fact]
         public void Sala_takes_only_the_exact_fee_and_books_the_paid_month()
         {
             string nome = Nome("SALA");
@@ -220,6 +238,29 @@ namespace quabeTro.Tests
             Assert.Equal(20m, D(Linhas(ParkApi + "GetAllConvenioPago").Single()["VALOR_PAGO"]));
             Assert.Empty(Linhas(ParkApi + "GetAllConvenioDebitoCPFCNPJ", $",\"CPF_CNPJ\":\"{cnpj}\""));
             Assert.Equal(recebidas + 1, Ocorrencias("N_RECEBS_DEBIT_CONVENIO"));
+        }
+
+        [Fact]
+        public void Convenio_hides_the_payment_for_a_partner_without_debts_and_a_repeat_tap_takes_no_less()
+        {
+            string nome = Nome("CONVENIO"), cnpj = Loja.NovoCnpj(), quite = Nome("QUITE");
+            Grava(ParkingApi + "InsertConvenio", $",\"CPF_CNPJ\":\"{cnpj}\",\"NOME\":\"{nome}\"");
+            Grava(ParkingApi + "InsertConvenio", $",\"CPF_CNPJ\":\"{Loja.NovoCnpj()}\",\"NOME\":\"{quite}\"");
+            Grava(ParkApi + "InsertConvenioDebito", $",\"CPF_CNPJ_CODIGO_CONV\":\"{cnpj}\",\"NOME\":\"{nome}\",\"PLACA\":\"ABC1D23\",\"VALOR_DEBITO\":20,\"DATA_HORA\":\"{Json(DateTime.Now)}\"");
+            int antes = Caixa(35).Length;
+
+            AbreRecebimento(4, "RecConvenioView");
+            Escolhe(nome);
+            _menu.Espera(V(20));
+            Escolhe(quite);
+            Responde("Não existem débitos para este Convênio", "OK");
+            Assert.DoesNotContain("Finalizar", _menu.Tela.Render());
+            Escolhe(nome);
+            _menu.Espera(V(20));
+            Envia("type Dinheiro 10,00", "tap Dinheiro", "tap Finalizar");
+            _menu.Espera("[MainPage]");
+            Assert.Equal(antes, Caixa(35).Length);
+            Assert.Single(Linhas(ParkApi + "GetAllConvenioDebitoCPFCNPJ", $",\"CPF_CNPJ\":\"{cnpj}\""));
         }
 
         [Fact]
