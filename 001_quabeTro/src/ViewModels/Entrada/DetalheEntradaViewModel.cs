@@ -1095,7 +1095,7 @@ namespace quabeTro.ViewModels.Entrada
         {
             // Also drops the chosen services and box, so this resets the whole entry, not just the
             // photos.
-            FOTO_1 = null; FOTO_2 = null; FOTO_3 = null; FOTO_4 = null; EntradaServicosList = null; CONTA_QTE_SERVICO_LANCADO = 0;
+            FOTO_1 = null; FOTO_2 = null; FOTO_3 = null; FOTO_4 = null; FOTO_IMPRIMIR = null; EntradaServicosList = null; CONTA_QTE_SERVICO_LANCADO = 0;
             PLACA = "";FABRICANTE_CARRO = "";MODELO_CARRO = "";BOX = 0;
         }
         //*************************************************************************
