@@ -110,6 +110,26 @@ namespace quabeTro.Tests
         }
 
         [Fact]
+        public void Rps_sequence_past_99999_hands_out_99999_and_starts_the_next_series_at_1()
+        {
+            Utils.Pega_Sequencial.Pega_TODOS_SEQUENCIAIS().Wait();
+            string antes = _menu.Loja.Pede("http://parking-api.example/GetAllSequencial", Loja1);
+            var sequencia = JsonNode.Parse(antes);
+            sequencia["SEQUENCIAL_RPS"] = 99999;
+            _menu.Loja.Grava("http://parking-api.example/UpdateSequencial", sequencia.ToJsonString());
+            try
+            {
+                Assert.Equal(99999, Utils.Pega_Sequencial.Pega_SEQUENCIAL_RPS(true).Result);
+                sequencia = JsonNode.Parse(_menu.Loja.Pede("http://parking-api.example/GetAllSequencial", Loja1));
+                Assert.Equal(("E1", 1), ((string)sequencia["SERIE_RPS"], (int)sequencia["SEQUENCIAL_RPS"]));
+            }
+            finally
+            {
+                _menu.Loja.Grava("http://parking-api.example/UpdateSequencial", antes);
+            }
+        }
+
+        [Fact]
         public void Nfse_refused_for_a_missing_field_shows_its_message_and_accepted_keeps_id_and_links()
         {
             Configura(nfse: true, inscricaoMunicipal: null);
