@@ -241,6 +241,22 @@ namespace quabeTro.Tests
         }
 
         [Fact]
+        public void A_plate_corrected_after_a_car_seen_before_prints_no_photo_of_that_car()
+        {
+            Parametros(("TIRA_FOTO", 1), ("IMPRIME_FOTO_CUPOM", 1));
+            string visto = NovaPlaca(), novo = NovaPlaca();
+            string foto = Convert.ToBase64String(System.IO.File.ReadAllBytes(System.IO.Path.Combine(AppContext.BaseDirectory, "foto.jpg")));
+            Grava("http://parking-api.example/InsertCarroCliente", $"\"PLACA\":\"{visto}\",\"NOME_FABRICANTE\":\"FORD\",\"NOME_MODELO\":\"KA\",\"FOTO_1\":\"{foto}\"");
+            AbreEntrada();
+            _menu.Tela.Send("type Digite Placa " + visto);
+            Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+            Entra(novo);
+            Entrou(novo);
+            string cupom = _menu.Tela.Transcript;
+            Assert.DoesNotContain("[printer] [image", cupom.Substring(cupom.LastIndexOf("[printer] " + novo)));
+        }
+
+        [Fact]
         public void Room_entry_asks_when_the_room_is_full_with_objects_declared_two_copies_asked_and_the_screen_kept()
         {
             Parametros(("CONTROLA_VAGA_SALA", 1), ("PEDE_DECLARACAO_OBJETOS", 1), ("EMITE_2_ENTRADAS", 1), ("PERGUNTA_IMPRIME", 1), ("VOLTA_INICIO_ENTRADA", 1));
