@@ -54,7 +54,7 @@ namespace quabeTro.Helpers
                 client.DefaultRequestHeaders.Add("Senha", App.ConectCar.SENHA);
 
                 //Execuata RESTCLIENT
-                var response = client.GetAsync(urlApi).Result;
+                var response = await client.GetAsync(urlApi);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -154,7 +154,7 @@ namespace quabeTro.Helpers
                     }), System.Text.Encoding.UTF8, "application/json");
 
                 //Executar RESTCLIENT
-                var response = client.PostAsync(urlApi, content).Result;
+                var response = await client.PostAsync(urlApi, content);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -224,7 +224,7 @@ namespace quabeTro.Helpers
                     }), System.Text.Encoding.UTF8, "application/json");
 
                 //Executar RESTCLIENT
-                var response = client.PutAsync(urlApi, content).Result;
+                var response = await client.PutAsync(urlApi, content);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -278,7 +278,7 @@ namespace quabeTro.Helpers
                 client.DefaultRequestHeaders.Add("Senha", App.ConectCar.SENHA);
 
                 //Execuata RESTCLIENT
-                var response = client.GetAsync(urlApi).Result;
+                var response = await client.GetAsync(urlApi);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -333,7 +333,7 @@ namespace quabeTro.Helpers
                     }), System.Text.Encoding.UTF8, "application/json");
 
             //Executata RESTCLIENT
-            var response = client.PostAsync(urlApi, content).Result;
+            var response = await client.PostAsync(urlApi, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -381,7 +381,7 @@ namespace quabeTro.Helpers
                     }), System.Text.Encoding.UTF8, "application/json");
 
             //Executata RESTCLIENT
-            var response = client.PostAsync(urlApi, content).Result;
+            var response = await client.PostAsync(urlApi, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -420,7 +420,7 @@ namespace quabeTro.Helpers
                     }), System.Text.Encoding.UTF8, "application/json");
 
             //Executar RESTCLIENT
-            var response = client.PostAsync(urlApi, content).Result;
+            var response = await client.PostAsync(urlApi, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -468,7 +468,7 @@ namespace quabeTro.Helpers
                     }), System.Text.Encoding.UTF8, "application/json");
 
             //Executar RESTCLIENT
-            var response = client.PostAsync(urlApi, content).Result;
+            var response = await client.PostAsync(urlApi, content);
 
             if (response.IsSuccessStatusCode)
             {

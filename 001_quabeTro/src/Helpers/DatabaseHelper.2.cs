@@ -45,7 +45,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(cliente, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -80,7 +80,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(CARTAO, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -110,7 +110,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(CARTAO, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
 
             if (response.IsSuccessStatusCode)
@@ -150,7 +150,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(cartao, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -176,7 +176,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(cartao, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -202,7 +202,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(cartao, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -237,7 +237,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(SALA, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -271,7 +271,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(SALA, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -301,7 +301,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(sala, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -327,7 +327,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = Newtonsoft.Json.DateTimeZoneHandling.Utc
             };
             var content = new StringContent(JsonConvert.SerializeObject(sala, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -354,7 +354,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(sala, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -387,7 +387,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(OPER, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -418,7 +418,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(OPER, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -449,7 +449,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(OPER, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -480,7 +480,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(operador, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -506,7 +506,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = Newtonsoft.Json.DateTimeZoneHandling.Utc
             };
             var content = new StringContent(JsonConvert.SerializeObject(operador, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -531,7 +531,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = Newtonsoft.Json.DateTimeZoneHandling.Utc
             };
             var content = new StringContent(JsonConvert.SerializeObject(operador, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -563,7 +563,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = Newtonsoft.Json.DateTimeZoneHandling.Utc
             };
             var content = new StringContent(JsonConvert.SerializeObject(SERV, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -596,7 +596,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(SERV, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -635,7 +635,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(servico, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -661,7 +661,7 @@ namespace quabeTro.Helpers
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(servico, Formatting.Indented, settings), Encoding.UTF8, "application/json");
-            var response = client.PostAsync(_baseUri, content).Result;
+            var response = await client.PostAsync(_baseUri, content);
 
             if (response.IsSuccessStatusCode)
             {

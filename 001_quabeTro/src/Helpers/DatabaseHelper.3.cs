@@ -24,7 +24,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -54,7 +54,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -84,7 +84,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -114,7 +114,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -140,7 +140,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -166,7 +166,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -196,7 +196,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -227,7 +227,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -256,7 +256,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -282,7 +282,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -312,7 +312,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -338,7 +338,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -368,7 +368,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -399,7 +399,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -429,7 +429,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -455,7 +455,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -485,7 +485,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -511,7 +511,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -537,7 +537,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -567,7 +567,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -597,7 +597,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -627,7 +627,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -653,7 +653,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -679,7 +679,7 @@ namespace quabeTro.Helpers
             });
 
             var content = new StringContent(data, Encoding.UTF8, "application/json");
-            var response = client.PostAsync(path, content).Result;
+            var response = await client.PostAsync(path, content);
 
             if (response.IsSuccessStatusCode)
             {

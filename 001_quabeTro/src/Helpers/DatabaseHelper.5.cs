@@ -34,7 +34,7 @@ namespace quabeTro.Helpers
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
             // The response object is replaced by the deserialized one below only when the status
             // is a success code.
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -111,7 +111,7 @@ namespace quabeTro.Helpers
             CLIENTE.NUMERO_LOJA = App.LOJA_SELECIONADA;
             var Json_en = JsonConvert.SerializeObject(CLIENTE, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -269,7 +269,7 @@ namespace quabeTro.Helpers
 
             var Json_en = JsonConvert.SerializeObject(clienterps, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -295,7 +295,7 @@ namespace quabeTro.Helpers
             string URL = "https://api.parking.example/DeleteClienteRPS";
             var Json_en = JsonConvert.SerializeObject(clienterps, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -407,7 +407,7 @@ namespace quabeTro.Helpers
 
             var Json_en = JsonConvert.SerializeObject(clienterps, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -480,7 +480,7 @@ namespace quabeTro.Helpers
             TAB_MENSALISTAS.NUMERO_LOJA = App.LOJA_SELECIONADA;
             var Json_en = JsonConvert.SerializeObject(TAB_MENSALISTAS, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -514,7 +514,7 @@ namespace quabeTro.Helpers
 
             var Json_en = JsonConvert.SerializeObject(MENSALISTA, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -571,7 +571,7 @@ namespace quabeTro.Helpers
 
             var Json_en = JsonConvert.SerializeObject(mensalista, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -595,7 +595,7 @@ namespace quabeTro.Helpers
             string URL = "https://api.parking.example/DeleteMensalista";
             var Json_en = JsonConvert.SerializeObject(mensalista, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -621,7 +621,7 @@ namespace quabeTro.Helpers
             TAB_MENSALISTAS result = new TAB_MENSALISTAS();
             var Json_en = JsonConvert.SerializeObject(mensalista, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -649,7 +649,7 @@ namespace quabeTro.Helpers
             TAB_MENSALISTAS.NUMERO_LOJA = App.LOJA_SELECIONADA;
             var Json_en = JsonConvert.SerializeObject(TAB_MENSALISTAS, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -677,7 +677,7 @@ namespace quabeTro.Helpers
             TAB_MENSALISTAS.CPF_CNPJ_MENSALISTA = CPF_CNPJ_MENSALISTA;
             var Json_en = JsonConvert.SerializeObject(TAB_MENSALISTAS, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -705,7 +705,7 @@ namespace quabeTro.Helpers
             MENSALISTA.CPF_CNPJ_MENSALISTA = CPF_CNPJ_MENSALISTA;
             var Json_en = JsonConvert.SerializeObject(MENSALISTA, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -734,7 +734,7 @@ namespace quabeTro.Helpers
             MENSALISTA.CPF_CNPJ_MENSALISTA = CPF_CNPJ_MENSALISTA;
             var Json_en = JsonConvert.SerializeObject(MENSALISTA, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified });
             var c = new StringContent(Json_en, System.Text.Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(URL, c).Result;
+            HttpResponseMessage response = await client.PostAsync(URL, c);
 
             if (response.IsSuccessStatusCode)
             {

@@ -30,7 +30,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -74,7 +74,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -99,7 +99,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -124,7 +124,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -159,7 +159,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -226,7 +226,7 @@ namespace quabeTro.Helpers
                     DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
                 }), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(_url, content).Result;
+                HttpResponseMessage response = await client.PostAsync(_url, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -252,7 +252,7 @@ namespace quabeTro.Helpers
                     DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
                 }), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(_url, content).Result;
+                HttpResponseMessage response = await client.PostAsync(_url, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -278,7 +278,7 @@ namespace quabeTro.Helpers
                     DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
                 }), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(_url, content).Result;
+                HttpResponseMessage response = await client.PostAsync(_url, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -356,7 +356,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -384,7 +384,7 @@ namespace quabeTro.Helpers
                     DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
                 }), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(_url, content).Result;
+                HttpResponseMessage response = await client.PostAsync(_url, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -408,7 +408,7 @@ namespace quabeTro.Helpers
                     DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
                 }), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(_url, content).Result;
+                HttpResponseMessage response = await client.PostAsync(_url, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -459,7 +459,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -489,7 +489,7 @@ namespace quabeTro.Helpers
                     DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
                 }), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(_url, content).Result;
+                HttpResponseMessage response = await client.PostAsync(_url, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -515,7 +515,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -548,7 +548,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -574,7 +574,7 @@ namespace quabeTro.Helpers
 
 
 
-            HttpResponseMessage response = client.PostAsync(_url, null).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, null);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -613,7 +613,7 @@ namespace quabeTro.Helpers
                     DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
                 }), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = client.PostAsync(_url, content).Result;
+                HttpResponseMessage response = await client.PostAsync(_url, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -638,7 +638,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();
@@ -680,7 +680,7 @@ namespace quabeTro.Helpers
                 DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(_url, content).Result;
+            HttpResponseMessage response = await client.PostAsync(_url, content);
             if (response.IsSuccessStatusCode)
             {
                 Task<string> responseString = response.Content.ReadAsStringAsync();

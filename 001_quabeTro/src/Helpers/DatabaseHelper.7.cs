@@ -36,7 +36,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -92,7 +92,7 @@ namespace quabeTro.Helpers
                 Formatting.Indented,
                 new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -142,7 +142,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -207,7 +207,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -245,7 +245,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -300,7 +300,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -335,7 +335,7 @@ namespace quabeTro.Helpers
 
             string strWeb = "http://parkapi.example/TAB_MENSAL_SALA_PAGA";
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -392,7 +392,7 @@ namespace quabeTro.Helpers
                 Formatting.Indented,
                 new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -473,7 +473,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -523,7 +523,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -561,7 +561,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -609,7 +609,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -664,7 +664,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -702,7 +702,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -751,7 +751,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -799,7 +799,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -864,7 +864,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {
@@ -902,7 +902,7 @@ namespace quabeTro.Helpers
 
             #endregion
 
-            var response = client.PostAsync(strWeb, Conteudo).Result;
+            var response = await client.PostAsync(strWeb, Conteudo);
 
             if (response.IsSuccessStatusCode)
             {

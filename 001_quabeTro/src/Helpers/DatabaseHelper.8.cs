@@ -22,7 +22,7 @@ namespace quabeTro.Helpers
 
             string url = "http://parking-api.example/ZeraAllConvenioDebito";
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(CONV, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -80,7 +80,7 @@ namespace quabeTro.Helpers
 
             TAB_CAIXA RET = new TAB_CAIXA();
             StringContent insertcontent2 = new StringContent(JsonConvert.SerializeObject(caixa, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response2 = client.PostAsync(url, insertcontent2).Result;
+            HttpResponseMessage response2 = await client.PostAsync(url, insertcontent2);
             if (response2.IsSuccessStatusCode)
             {
                 var contents = response2.Content.ReadAsStringAsync();
@@ -105,7 +105,7 @@ namespace quabeTro.Helpers
 
             string url = "http://parking-api.example/DeleteAllCaixa";
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(ped, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -132,7 +132,7 @@ namespace quabeTro.Helpers
             ped.ORDENAR_PLACA = 0;
 
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(ped, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -170,7 +170,7 @@ namespace quabeTro.Helpers
             }
 
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(ped, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -214,7 +214,7 @@ namespace quabeTro.Helpers
             }
 
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(ped, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -233,7 +233,7 @@ namespace quabeTro.Helpers
             await Verifica_Atualizando_Servidor();
             string url = "http://parking-api.example/GetEntrada?ID=" + ID;
             TAB_ENTRADA LstEntrada = new TAB_ENTRADA();
-            HttpResponseMessage response = client.PostAsync(url, null).Result;
+            HttpResponseMessage response = await client.PostAsync(url, null);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -258,7 +258,7 @@ namespace quabeTro.Helpers
             ENTRADA.SEQUENCIAL_ENTRADA = SEQUENCIAL;
 
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(ENTRADA, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -316,7 +316,7 @@ namespace quabeTro.Helpers
 
             TAB_ENTRADA RET = new TAB_ENTRADA();
             StringContent insertcontent2 = new StringContent(JsonConvert.SerializeObject(entrada, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response2 = client.PostAsync(url, insertcontent2).Result;
+            HttpResponseMessage response2 = await client.PostAsync(url, insertcontent2);
             if (response2.IsSuccessStatusCode)
             {
                 var contents = response2.Content.ReadAsStringAsync();
@@ -336,7 +336,7 @@ namespace quabeTro.Helpers
             bool RET = false;
             string url = "http://parking-api.example/DeleteEntrada";
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(entrada, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -363,7 +363,7 @@ namespace quabeTro.Helpers
 
             string url = "http://parking-api.example/Pega_Qtos_Carros_Mensalista_Estacionados";
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(ped, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -382,7 +382,7 @@ namespace quabeTro.Helpers
             await Verifica_Atualizando_Servidor();
             bool RET = false;
             string url = "http://parking-api.example/VerificaEstacionado?PLACA=" + PLACA;
-            HttpResponseMessage response = client.PostAsync(url, null).Result;
+            HttpResponseMessage response = await client.PostAsync(url, null);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();
@@ -409,7 +409,7 @@ namespace quabeTro.Helpers
 
             string url = "http://parking-api.example/PegaQteCarrosNaSala";
             StringContent insertcontent = new StringContent(JsonConvert.SerializeObject(ped, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = client.PostAsync(url, insertcontent).Result;
+            HttpResponseMessage response = await client.PostAsync(url, insertcontent);
             if (response.IsSuccessStatusCode)
             {
                 var contents = response.Content.ReadAsStringAsync();

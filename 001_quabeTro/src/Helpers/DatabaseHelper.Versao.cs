@@ -125,7 +125,7 @@ namespace quabeTro.Helpers
             aviso.NUMERO_LOJA = App.LOJA_SELECIONADA;
 
             var content = new StringContent(JsonConvert.SerializeObject(aviso, Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc }), Encoding.UTF8, "application/json");
-            var response = client.PostAsync("http://parking-api.example/InsertWithConflictAvisos", content).Result;
+            var response = await client.PostAsync("http://parking-api.example/InsertWithConflictAvisos", content);
             if (!response.IsSuccessStatusCode)
                 return false;
             return JsonConvert.DeserializeObject<bool>(response.Content.ReadAsStringAsync().Result);

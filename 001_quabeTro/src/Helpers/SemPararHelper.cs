@@ -58,7 +58,7 @@ namespace quabeTro.Helpers
                                          new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
 
 
-                HttpResponseMessage response6 = client.PostAsync(apiUrl, c7).Result;
+                HttpResponseMessage response6 = await client.PostAsync(apiUrl, c7);
                 if (response6.IsSuccessStatusCode)
                  {
                     var resultado6 = response6.Content.ReadAsStringAsync();
@@ -126,7 +126,7 @@ namespace quabeTro.Helpers
                                        new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
 
-                HttpResponseMessage response7 = client.PostAsync(apiUrl, c1).Result;
+                HttpResponseMessage response7 = await client.PostAsync(apiUrl, c1);
 
                 if (response7.IsSuccessStatusCode)
                 {
@@ -187,7 +187,7 @@ namespace quabeTro.Helpers
                                        new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Local }), Encoding.UTF8, "application/json");
 
 
-                HttpResponseMessage response2 = client.PostAsync(apiUrl, c6).Result;
+                HttpResponseMessage response2 = await client.PostAsync(apiUrl, c6);
 
 
                 if (response2.IsSuccessStatusCode)
@@ -238,7 +238,7 @@ namespace quabeTro.Helpers
             var c = new StringContent(JsonConvert.SerializeObject(CLIENTE, Formatting.Indented,
                                  new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(apiUrl, c).Result;
+            HttpResponseMessage response = await client.PostAsync(apiUrl, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -298,7 +298,7 @@ namespace quabeTro.Helpers
             var c = new StringContent(JsonConvert.SerializeObject(SemParar, Formatting.Indented,
              new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(apiUrl, c).Result;
+            HttpResponseMessage response = await client.PostAsync(apiUrl, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -333,7 +333,7 @@ namespace quabeTro.Helpers
             var c = new StringContent(JsonConvert.SerializeObject(SemParar, Formatting.Indented,
              new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(apiUrl, c).Result;
+            HttpResponseMessage response = await client.PostAsync(apiUrl, c);
 
             if (response.IsSuccessStatusCode)
             {
@@ -387,7 +387,7 @@ namespace quabeTro.Helpers
             var c = new StringContent(JsonConvert.SerializeObject(SemParar, Formatting.Indented,
              new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = client.PostAsync(apiUrl, c).Result;
+            HttpResponseMessage response = await client.PostAsync(apiUrl, c);
 
             if (response.IsSuccessStatusCode)
             {

@@ -109,7 +109,7 @@ namespace quabeTro.Helpers
 
             try
             {
-                HttpResponseMessage response7 = client.PostAsync(apiUrl, c7).Result;
+                HttpResponseMessage response7 = await client.PostAsync(apiUrl, c7);
 
                 if (response7.IsSuccessStatusCode)
                 {
@@ -169,7 +169,7 @@ namespace quabeTro.Helpers
                 apiUrl = "https://api.plugnotas.com.br/nfse/consultar/" + ID;
             }
 
-            HttpResponseMessage response = client.GetAsync(apiUrl).Result;
+            HttpResponseMessage response = await client.GetAsync(apiUrl);
 
             if (response.IsSuccessStatusCode)
             {

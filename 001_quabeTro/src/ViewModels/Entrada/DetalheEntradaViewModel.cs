@@ -1187,7 +1187,7 @@ namespace quabeTro.ViewModels.Entrada
                         // .Result blocks the calling thread until the upload finishes; the photo
                         // bytes travel inside the JSON body, so the request grows with the photo
                         // size.
-                        var resp = client.PostAsync(url, contentt).Result;
+                        var resp = await client.PostAsync(url, contentt);
                         if (resp.IsSuccessStatusCode)
                         {
                             var result = resp.Content.ReadAsStringAsync();
@@ -1268,7 +1268,7 @@ namespace quabeTro.ViewModels.Entrada
 
                                     url = $"https://parking-api.example/GravaLOG";
                                     contentt = new StringContent(JsonConvert.SerializeObject(_gravaLOGAlpr), Encoding.UTF8, "application/json");
-                                    resp = client.PostAsync(url, contentt).Result;
+                                    resp = await client.PostAsync(url, contentt);
                                     if (resp.IsSuccessStatusCode)
                                     {
                                         result = resp.Content.ReadAsStringAsync();
