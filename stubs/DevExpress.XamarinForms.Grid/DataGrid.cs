@@ -1,7 +1,8 @@
 // Stand-in for the DevExpress.XamarinForms.Grid package (not served here): only the members the app calls.
 // The app's code has four CustomizeCellDisplayText handlers (Views/RelatorioView.xaml.cs) that read
 // e.Index.FieldName and e.Value and set e.DisplayText; the grids that raise them were in the
-// missing RelatorioView.xaml. `using DevExpress.XamarinForms.Grid;` (DatabaseHelper.9.cs) uses nothing.
+// missing RelatorioView.xaml. `using DevExpress.XamarinForms.Grid;` (DatabaseHelper.LoginCnpjAutorizados.cs)
+// uses nothing.
 using System;
 
 namespace DevExpress.XamarinForms.DataGrid

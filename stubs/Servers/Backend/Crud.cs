@@ -85,7 +85,8 @@ public static class Crud
             rt.Add(host, "Delete" + name, Ops.Delete(s));
         }
 
-        // http://parking-api.example (DatabaseHelper.2/.4/.6/.8)
+        // http://parking-api.example (DatabaseHelper.CartoesSalasOperadoresServicos,
+        // .ConveniosEventosMensagensSenhas, .ExtrasSequencialOcorrencias, .CaixaEntradasRevendas)
         Family(ParkingApi, "Cartao", "TAB_CARTOES", "COD_CARTAO");
         Family(ParkingApi, "Sala", "TAB_SALAS", "NUMERO_SALA");
         Family(ParkingApi, "Operador", "TAB_OPERADORES", "CODIGO_OPERADOR");
@@ -111,7 +112,7 @@ public static class Crud
         // One notice row per message: the same message sent again replaces the earlier one.
         rt.Add(ParkingApi, "InsertWithConflictAvisos", r => { Ops.DeleteAll(s, "TAB_AVISOS", "MENSAGEM")(r); return Ops.Insert(s, "TAB_AVISOS", answerBool: true)(r); });
 
-        // http://parkapi.example (DatabaseHelper.3/.7)
+        // http://parkapi.example (DatabaseHelper.TabelasFabricantesModelosParametros, .PagamentosDebitos)
         Family(ParkApi, "Tabela", "TAB_PRECOS_ESTADIA", "TABELA");
         Family(ParkApi, "Fabricante", "TAB_FABRICANTES", "NOME_FABRICANTE", insertBool: true);
         rt.Add(ParkApi, "GetFabricantePorNome", r => ((JsonObject)Ops.One(s, "TAB_FABRICANTES", "NOME_FABRICANTE")(r)).Count > 0);
@@ -137,7 +138,7 @@ public static class Crud
         rt.Add(ParkApi, "GetAllConvenioDebitoCPFCNPJ", Ops.ListBy(s, "TAB_CONVENIO_DEBITOS", "CPF_CNPJ_CODIGO_CONV", "CPF_CNPJ"));
         rt.Add(ParkApi, "DeleteAllConvenioDebito", Ops.DeleteAll(s, "TAB_CONVENIO_DEBITOS", "CPF_CNPJ_CODIGO_CONV"));
 
-        // https://api.parking.example (DatabaseHelper.5, ConectCarHelper)
+        // https://api.parking.example (DatabaseHelper.ClienteRPSMensalistas, ConectCarHelper)
         Singleton(ApiParking, "ClienteRPS", "TAB_CLIENTE_RPS");
         Family(ApiParking, "Mensalista", "TAB_MENSALISTAS", "CPF_CNPJ", updateRow: true);
         // The stored member comes back with OBS "OK" (the receipt screen clears the debts on it).
