@@ -73,7 +73,7 @@ namespace quabeTro.ViewModels.Recebimento
 
             _entrada = _veio_entrada;
             _servicos = EntradaServicosList;
-            TOTAL_DA_CONTA = (decimal)0;
+            TOTAL_DA_CONTA = 0;
             // A_RECEBER starts as stay plus services minus the promotional discount. It is updated
             // again after the bill is recalculated on load.
             _caixa.A_RECEBER = _entrada.TOTAL_ESTADIA + _entrada.TOTAL_SERVICO - _entrada.TOTAL_DESC_PROMOCAO;
@@ -214,7 +214,7 @@ namespace quabeTro.ViewModels.Recebimento
 
         public async Task ExecuteTRATA_CONECTCARCommandAsync()
         {
-            if (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO > (decimal)0)
+            if (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO > 0)
             {
                 await Application.Current.MainPage.DisplayAlert("Erro !", "Limpar os recebimentos e receber somente ConectCar", "OK").ConfigureAwait(true);
                 return;
@@ -285,7 +285,7 @@ namespace quabeTro.ViewModels.Recebimento
         {
             // Tag payments must cover the whole bill alone. Any other payment already entered
             // blocks the flow until it is cleared.
-            if (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO > (decimal)0)
+            if (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO > 0)
             {
                 await Application.Current.MainPage.DisplayAlert("Erro !", "Limpar os recebimentos e receber somente SemParar", "OK").ConfigureAwait(true);
                 return;
@@ -415,11 +415,11 @@ namespace quabeTro.ViewModels.Recebimento
             // Change is computed from cash alone, adjusted by surcharge and discount, against the
             // original total. For example, cash 50.00 on a 42.00 bill gives 8.00 change. When a
             // surcharge has been applied, no change is ever computed.
-            if (!DEU_ACRESCIMO && (DINHEIRO+ ACRESCIMO-DESCONTO) > (decimal)TOTAL_DA_CONTA_ORIGINAL)
+            if (!DEU_ACRESCIMO && (DINHEIRO+ ACRESCIMO-DESCONTO) > TOTAL_DA_CONTA_ORIGINAL)
             {
-                TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - (decimal)TOTAL_DA_CONTA_ORIGINAL;
+                TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - TOTAL_DA_CONTA_ORIGINAL;
             }
-            else { TROCO = (decimal)0; }
+            else { TROCO = 0; }
 
         }
 
@@ -452,11 +452,11 @@ namespace quabeTro.ViewModels.Recebimento
                         // With cash already entered, the tap recomputes change when cash alone
                         // exceeds the total. Otherwise it refreshes the remaining balance, but
                         // only while the payments do not exceed the original total.
-                        if (!DEU_ACRESCIMO && (DINHEIRO +ACRESCIMO-DESCONTO) > (decimal)TOTAL_DA_CONTA_ORIGINAL)
-                        { TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - (decimal)TOTAL_DA_CONTA_ORIGINAL; }
+                        if (!DEU_ACRESCIMO && (DINHEIRO +ACRESCIMO-DESCONTO) > TOTAL_DA_CONTA_ORIGINAL)
+                        { TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - TOTAL_DA_CONTA_ORIGINAL; }
                         else
                         {
-                            if ((DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                            if ((DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= TOTAL_DA_CONTA_ORIGINAL)
                             {
                                 TOTAL_DA_CONTA = TOTAL_DA_CONTA_ORIGINAL - ( DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR - ACRESCIMO + DESCONTO);
                             }
@@ -474,10 +474,10 @@ namespace quabeTro.ViewModels.Recebimento
                 {
                     // Cash, cheque and card together may not exceed the original total. The cheque
                     // field alone is reset when they do.
-                    if ((DINHEIRO + CHEQUE + CARTAO) > (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                    if ((DINHEIRO + CHEQUE + CARTAO) > TOTAL_DA_CONTA_ORIGINAL)
                     {
                         Application.Current.MainPage.DisplayAlert("Aviso !", "Valor informado superior ao total da estadia", "OK").ConfigureAwait(true);
-                        CHEQUE = (decimal)0;
+                        CHEQUE = 0;
                         return;
                     }
                     if (CHEQUE == 0)
@@ -494,13 +494,13 @@ namespace quabeTro.ViewModels.Recebimento
                     }
                     else
                     {
-                        if (!DEU_ACRESCIMO && (DINHEIRO + ACRESCIMO - DESCONTO) > (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                        if (!DEU_ACRESCIMO && (DINHEIRO + ACRESCIMO - DESCONTO) > TOTAL_DA_CONTA_ORIGINAL)
                         {
-                            TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - (decimal)TOTAL_DA_CONTA_ORIGINAL;
+                            TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - TOTAL_DA_CONTA_ORIGINAL;
                         }
                         else
                         {
-                            if ((DINHEIRO + CHEQUE + CARTAO + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                            if ((DINHEIRO + CHEQUE + CARTAO + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= TOTAL_DA_CONTA_ORIGINAL)
                             {
                                 TOTAL_DA_CONTA = TOTAL_DA_CONTA_ORIGINAL - (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR - ACRESCIMO + DESCONTO);
                             }
@@ -517,10 +517,10 @@ namespace quabeTro.ViewModels.Recebimento
                 return new Command(() =>
                 {
                     // Same cap as for cheque, but the card field is the one reset.
-                    if ((DINHEIRO + CHEQUE + CARTAO) > (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                    if ((DINHEIRO + CHEQUE + CARTAO) > TOTAL_DA_CONTA_ORIGINAL)
                     {
                         Application.Current.MainPage.DisplayAlert("Aviso !", "Valor informado superior ao total da estadia", "OK").ConfigureAwait(true);
-                        CARTAO = (decimal)0;
+                        CARTAO = 0;
                         return;
                     }
                     if (CARTAO == 0)
@@ -537,13 +537,13 @@ namespace quabeTro.ViewModels.Recebimento
                     }
                     else
                     {
-                        if (!DEU_ACRESCIMO && (DINHEIRO + ACRESCIMO - DESCONTO) > (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                        if (!DEU_ACRESCIMO && (DINHEIRO + ACRESCIMO - DESCONTO) > TOTAL_DA_CONTA_ORIGINAL)
                         {
-                            TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - (decimal)TOTAL_DA_CONTA_ORIGINAL;
+                            TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - TOTAL_DA_CONTA_ORIGINAL;
                         }
                         else
                         {
-                            if ((DINHEIRO + CHEQUE + CARTAO + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                            if ((DINHEIRO + CHEQUE + CARTAO + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= TOTAL_DA_CONTA_ORIGINAL)
                             { TOTAL_DA_CONTA = TOTAL_DA_CONTA_ORIGINAL - (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR - ACRESCIMO + DESCONTO); }
                         }
                     }
@@ -559,10 +559,10 @@ namespace quabeTro.ViewModels.Recebimento
                 {
                     // The convenio value alone is capped at the original total. Unlike the other
                     // fields, filling it leaves TOTAL_DA_CONTA unchanged.
-                    if (CONVENIO > (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                    if (CONVENIO > TOTAL_DA_CONTA_ORIGINAL)
                     {
                         Application.Current.MainPage.DisplayAlert("Aviso !", "Valor informado superior ao total da estadia", "OK").ConfigureAwait(true);
-                        CONVENIO = (decimal)0;
+                        CONVENIO = 0;
                         return;
                     }
                     if (CONVENIO == 0)
@@ -578,11 +578,11 @@ namespace quabeTro.ViewModels.Recebimento
                     }
                     else
                     {
-                        if (!DEU_ACRESCIMO && (DINHEIRO + ACRESCIMO - DESCONTO) > (decimal)TOTAL_DA_CONTA_ORIGINAL)
-                        { TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - (decimal)TOTAL_DA_CONTA_ORIGINAL; }
+                        if (!DEU_ACRESCIMO && (DINHEIRO + ACRESCIMO - DESCONTO) > TOTAL_DA_CONTA_ORIGINAL)
+                        { TROCO = (DINHEIRO + ACRESCIMO - DESCONTO) - TOTAL_DA_CONTA_ORIGINAL; }
                         else
                         {
-                            if ((DINHEIRO + CHEQUE + CARTAO + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= (decimal)TOTAL_DA_CONTA_ORIGINAL)
+                            if ((DINHEIRO + CHEQUE + CARTAO + CONVENIO + SEM_PARAR + CONECT_CAR + ACRESCIMO - DESCONTO) <= TOTAL_DA_CONTA_ORIGINAL)
                             { TOTAL_DA_CONTA = TOTAL_DA_CONTA_ORIGINAL - (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR - ACRESCIMO + DESCONTO); }
                         }
                     }
@@ -657,14 +657,14 @@ namespace quabeTro.ViewModels.Recebimento
                         // A courtesy must cover the whole bill. If any other payment, discount or
                         // surcharge is present, everything is cleared and the bill reloaded
                         // instead, and the operator has to tap again.
-                        if (DINHEIRO > (decimal)0 || CHEQUE > (decimal)0 || CARTAO > (decimal)0 || CONVENIO > (decimal)0 || DESCONTO > (decimal)0 || ACRESCIMO > (decimal)0 || SEM_PARAR > (decimal)0 || CONECT_CAR > (decimal)0)
+                        if (DINHEIRO > 0 || CHEQUE > 0 || CARTAO > 0 || CONVENIO > 0 || DESCONTO > 0 || ACRESCIMO > 0 || SEM_PARAR > 0 || CONECT_CAR > 0)
                         {
                             await Application.Current.MainPage.DisplayAlert("Aviso !", "CORTESIA SOMENTE NO TOTAL DA CONTA. REFAÇA PAGAMENTO", "OK").ConfigureAwait(true);
                             _entrada.CONVENIO_GUARDA_DEBITO = DESCONTO = ACRESCIMO = SEM_PARAR = CONECT_CAR = CONVENIO = CORTESIA = CARTAO = CHEQUE = DINHEIRO = 0;
                             TAXA_ACRESCIMO = TAXA_DESCONTO = 0;
                             NOME_CARTAO = "";
                             DEU_DESCONTO = DEU_ACRESCIMO = false;
-                            TROCO = (decimal)0;
+                            TROCO = 0;
                             // The reload is not awaited, so the fields may show zero until it
                             // completes.
                             ExecuteCarregaViewsCommandAsync();
@@ -678,7 +678,7 @@ namespace quabeTro.ViewModels.Recebimento
                             _entrada.CONVENIO_GUARDA_DEBITO = CONECT_CAR = SEM_PARAR = ACRESCIMO = DESCONTO = CONVENIO = CARTAO = CHEQUE = DINHEIRO = 0;
                             TAXA_ACRESCIMO = TAXA_DESCONTO = 0;
                             DEU_DESCONTO = DEU_ACRESCIMO = false;
-                            TROCO = (decimal)0;
+                            TROCO = 0;
                         }
                     });
             }
@@ -696,7 +696,7 @@ namespace quabeTro.ViewModels.Recebimento
                     TAXA_ACRESCIMO = TAXA_DESCONTO = 0;
                     NOME_CARTAO = "";
                     DEU_DESCONTO = DEU_ACRESCIMO = false;
-                    TROCO = (decimal)0;
+                    TROCO = 0;
                     ExecuteCarregaViewsCommandAsync();
                 });
             }
@@ -710,7 +710,7 @@ namespace quabeTro.ViewModels.Recebimento
                 {
                     // A discount is allowed only before any payment. If payments exist they are
                     // cleared and the total restored, so the discount applies to the full bill.
-                    if (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR > (decimal)0)
+                    if (DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR > 0)
                     {
                         Application.Current.MainPage.DisplayAlert("Aviso!!", "O DESCONTO deve ser aplicado ANTES de qualquer forma de Pagamento.", "OK").ConfigureAwait(true);
                         CONECT_CAR = SEM_PARAR = CONVENIO = CORTESIA = CARTAO = CHEQUE = DINHEIRO = 0;
@@ -742,7 +742,7 @@ namespace quabeTro.ViewModels.Recebimento
                 return new Command(() =>
                 {
                     // Same rule as the discount: the surcharge must come before any payment.
-                    if ((DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR) > (decimal)0)
+                    if ((DINHEIRO + CHEQUE + CARTAO + CORTESIA + CONVENIO + SEM_PARAR + CONECT_CAR) > 0)
                     {
                         Application.Current.MainPage.DisplayAlert("Aviso!!", "O ACRÉSCIMO deve ser aplicado ANTES de qualquer forma de Pagamento.", "OK").ConfigureAwait(true);
                         CONECT_CAR = SEM_PARAR = CONVENIO = CORTESIA = CARTAO = CHEQUE = DINHEIRO = 0;
@@ -767,7 +767,7 @@ namespace quabeTro.ViewModels.Recebimento
         {
             try
             {
-                if (CARTAO > (decimal)0 && this.COD_CARTAO == 0)
+                if (CARTAO > 0 && this.COD_CARTAO == 0)
                 {
                     Application.Current.MainPage.DisplayAlert("Recebimento", "Selecionar QUAL CARTÃO", "OK");
                     return;
@@ -784,7 +784,7 @@ namespace quabeTro.ViewModels.Recebimento
                     Application.Current.MainPage.DisplayAlert("Erro", "Valor em CORTESIA não pode ser superior ao valor da estadia", "OK");
                     return;
                 }
-                if ((decimal)CONVENIO > (decimal)0 && this.COD_CONVENIO == null)
+                if (CONVENIO > 0 && this.COD_CONVENIO == null)
                 {
                     Application.Current.MainPage.DisplayAlert("Recebimento", "Selecionar QUAL CONVÊNIO", "OK");
                     return;
@@ -812,8 +812,8 @@ namespace quabeTro.ViewModels.Recebimento
                     _caixa.DATA_HORA_VALIDADO = this._entrada.DATA_HORA_VALIDADO;
                     // A convenio payment overrides the courtesy type when both are present,
                     // because it is assigned second.
-                    if (CORTESIA > (decimal)0) { _entrada.ENTROU_COMO = (int)MotivosEntrada.CORTESIA; }
-                    if (CONVENIO > (decimal)0 && COD_CONVENIO.Length > 0)
+                    if (CORTESIA > 0) { _entrada.ENTROU_COMO = (int)MotivosEntrada.CORTESIA; }
+                    if (CONVENIO > 0 && COD_CONVENIO.Length > 0)
                     { _entrada.ENTROU_COMO = (int)MotivosEntrada.CONVENIO; }
                     _caixa.TIPO_OPERACAO = this._entrada.ENTROU_COMO;
                     _caixa.SERVICOS = this._entrada.TOTAL_SERVICO;
@@ -846,26 +846,26 @@ namespace quabeTro.ViewModels.Recebimento
                     _caixa = cai;
                     // One occurrence is logged for the operation type, then one each for services,
                     // validation, promotional discount, discount and surcharge when present.
-                    await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)_caixa.TIPO_OPERACAO, (Decimal)0).ConfigureAwait(true);
+                    await Utils.GravaOcorrencia.Grava_Ocorrencia(_caixa.TIPO_OPERACAO, 0).ConfigureAwait(true);
                     if (_entrada.TOTAL_SERVICO > 0)
                     {
-                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.SERVICO, (Decimal)0).ConfigureAwait(true);
+                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.SERVICO, 0).ConfigureAwait(true);
                     }
                     if (_entrada.VALIDADO == 1)
                     {
-                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_VALIDACAO, (Decimal)0).ConfigureAwait(true);
+                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_VALIDACAO, 0).ConfigureAwait(true);
                     }
                     if (_caixa.DESCONTO_PROMO > 0)
                     {
-                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_DESCONTO_PROMO, (Decimal)0).ConfigureAwait(true);
+                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_DESCONTO_PROMO, 0).ConfigureAwait(true);
                     }
                     if (_caixa.DESCONTO > 0)
                     {
-                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_DESCONTO, (Decimal)0).ConfigureAwait(true);
+                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_DESCONTO, 0).ConfigureAwait(true);
                     }
                     if (_caixa.ACRESCIMO > 0)
                     {
-                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_ACRESCIMO, (Decimal)0).ConfigureAwait(true);
+                        await Utils.GravaOcorrencia.Grava_Ocorrencia((Int32)Ocorrencias.RECEBE_COM_ACRESCIMO, 0).ConfigureAwait(true);
                     }
 
                     //Delete Entrada
@@ -875,7 +875,7 @@ namespace quabeTro.ViewModels.Recebimento
                     await _entradaRepository.DeleteEntrada(_entrada).ConfigureAwait(true);
                     // A convenio debt is written only when a value was kept in
                     // CONVENIO_GUARDA_DEBITO. It is keyed to the selected convenio's CPF_CNPJ.
-                    if (_entrada.CONVENIO_GUARDA_DEBITO > (decimal)0)
+                    if (_entrada.CONVENIO_GUARDA_DEBITO > 0)
                     {
                         TAB_CONVENIO_DEBITOS  DEB_CONV = new TAB_CONVENIO_DEBITOS();
                         DEB_CONV.CPF_CNPJ_CODIGO_CONV = this.SelectedConvenio.CPF_CNPJ;
@@ -897,7 +897,7 @@ namespace quabeTro.ViewModels.Recebimento
                         // Monthly-customer debts are written only for an entry tied to a non-empty
                         // CPF_CNPJ_MENSALISTA with a stay or service value. One row is written per
                         // stored service, plus one row for the stay.
-                        if (_entrada.TOTAL_ESTADIA > (decimal)0 || _entrada.TOTAL_SERVICO > (decimal)0)
+                        if (_entrada.TOTAL_ESTADIA > 0 || _entrada.TOTAL_SERVICO > 0)
                             {
                             if (_entrada.CPF_CNPJ_MENSALISTA.Length > 0)
                             {
@@ -934,7 +934,7 @@ namespace quabeTro.ViewModels.Recebimento
                                         DEB_MENS = await DB_INCLUIR_DEBITO.InsertMensalistaDebito(DEB_MENS).ConfigureAwait(true);
                                     }
                                 }
-                                if (_entrada.TOTAL_ESTADIA > (decimal)0)
+                                if (_entrada.TOTAL_ESTADIA > 0)
                                 {
                                     DEB_MENS.COD_SERVICO = 0;
                                     DEB_MENS.CPF_CNPJ_MENSALISTA = _entrada.CPF_CNPJ_MENSALISTA;
@@ -972,7 +972,7 @@ namespace quabeTro.ViewModels.Recebimento
                             // TOTAL_SERVICO multiplies value by quantity, while QTE_SERVICO is
                             // stored as 1. For example, 2 × 15.00 stores a total of 30.00 with
                             // quantity 1.
-                            _servicoVendido.TOTAL_SERVICO = item.VALOR_SERVICO * (decimal)item.QTE_SERVICO;
+                            _servicoVendido.TOTAL_SERVICO = item.VALOR_SERVICO * item.QTE_SERVICO;
                             _servicoVendido.DATA_SERVICO = DateTime.Now;
                             _servicoVendido.QTE_SERVICO = 1;
                             _servicoVendido.OPERADOR = App.COD_OPERADOR;
@@ -1048,7 +1048,7 @@ namespace quabeTro.ViewModels.Recebimento
                     #endregion
                     bool EMITENOTA = false;
                     bool Resposta = false;
-                    if (CONVENIO == (decimal)0 || CORTESIA == (decimal)0)
+                    if (CONVENIO == 0 || CORTESIA == 0)
                     {
                         if (App.PARAMETROS.GERA_RPS == 1 || App.PARAMETROS.GERA_NFSE == 1)
                         {
@@ -1285,7 +1285,7 @@ namespace quabeTro.ViewModels.Recebimento
         {
             try
             {
-                decimal ValorPago = (decimal)0;
+                decimal ValorPago = 0;
 
                 // Convenios apply only to entries made as ROTATIVO_AVULSO. Every other kind of
                 // entry is refused before any recalculation.
@@ -1303,7 +1303,7 @@ namespace quabeTro.ViewModels.Recebimento
                    #region [Valida se tem valor passado]
                     // When the convenio requires a minimum purchase, the operator is asked for the
                     // purchase amount. Zero or unparsable input repeats the prompt.
-                    if (SelectedConvenio.VALOR_COMPRA > (decimal)0)
+                    if (SelectedConvenio.VALOR_COMPRA > 0)
                     {
                         do
                         { 
@@ -1314,9 +1314,9 @@ namespace quabeTro.ViewModels.Recebimento
                             IsCancellable = false,
                             InputType = InputType.Number,
                             }).ConfigureAwait(true)).Text, out ValorPago);
-                        } while (ValorPago == (decimal)0);
+                        } while (ValorPago == 0);
                     if (ValorPago >= SelectedConvenio.VALOR_COMPRA)
-                        { ValorPago = (decimal)0; }
+                        { ValorPago = 0; }
                         else
                         {
                             await Application.Current.MainPage.DisplayAlert("Convênio", "VALOR INSUFICIENTE P/ ACEITAR O CONVENIO", "OK").ConfigureAwait(true);
@@ -1328,7 +1328,7 @@ namespace quabeTro.ViewModels.Recebimento
                   #endregion
                      #region [Calcula Desconto Convenio]
                     #region [Desconta Tempo]
-                    decimal VDESC_VALOR = (decimal)0;
+                    decimal VDESC_VALOR = 0;
                     // A SELO convenio also has DESCONTO_TEMPO (the time of one selo); it is
                     // handled by the SELO branch below, which asks the quantity.
                     if (SelectedConvenio.DESCONTO_TEMPO > 0 && !SelectedConvenio.NOME.Contains("SELO"))
@@ -1346,7 +1346,7 @@ namespace quabeTro.ViewModels.Recebimento
                     decimal Valor = this._entrada.TOTAL_ESTADIA;
                     VDESC_VALOR = VDESC_VALOR - Valor;
                     #region [New Convenios]
-                    CONVENIO = (decimal)VDESC_VALOR;
+                    CONVENIO = VDESC_VALOR;
                     if (SelectedConvenio.CONVENIO_FAZ_REEMBOLSO == 1)
                     {
                         this._entrada.CONVENIO_GUARDA_DEBITO = SelectedConvenio.CONVENIO_REEMBOLSO;
@@ -1360,7 +1360,7 @@ namespace quabeTro.ViewModels.Recebimento
                     TOTAL_DA_CONTA = this._entrada.TOTAL_ESTADIA + this._entrada.TOTAL_SERVICO;
                     // When nothing is left to pay and there are no services, the sale is finalized
                     // at once without waiting for the operator.
-                    if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                    if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                     {
                         await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                     }
@@ -1369,7 +1369,7 @@ namespace quabeTro.ViewModels.Recebimento
                     }
                     #endregion
                     #region [Desconta Percentual]
-                    else if (SelectedConvenio.DESCONTO_PERC > (decimal)0)
+                    else if (SelectedConvenio.DESCONTO_PERC > 0)
                     {
                     // Percentage convenio applies only to the stay, never to services. For
                     // example, a stay of 40.00 at 25 gives CONVENIO = 10.00.
@@ -1384,20 +1384,20 @@ namespace quabeTro.ViewModels.Recebimento
                         this._entrada.CONVENIO_GUARDA_DEBITO = SelectedConvenio.CONVENIO_REEMBOLSO;
                     }
                     TOTAL_DA_CONTA = this._entrada.TOTAL_ESTADIA + this._entrada.TOTAL_SERVICO - CONVENIO;
-                    if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                    if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                     {
                         await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                     }
                     }
                     #endregion
                     #region [Desconta Valor Fixo]
-                    else if (SelectedConvenio.DESCONTO_VALOR > (decimal)0)
+                    else if (SelectedConvenio.DESCONTO_VALOR > 0)
                     {
                         decimal Valor = SelectedConvenio.DESCONTO_VALOR;
                     
                         // A fixed-value convenio larger than or equal to the stay is capped at the
                         // stay, so CONVENIO never exceeds TOTAL_ESTADIA.
-                        if (this._entrada.TOTAL_ESTADIA > (decimal)SelectedConvenio.DESCONTO_VALOR)
+                        if (this._entrada.TOTAL_ESTADIA > SelectedConvenio.DESCONTO_VALOR)
                         {
                             CONVENIO = Valor;
                             this._entrada.CONVENIO_GUARDA_DEBITO = Valor;
@@ -1406,14 +1406,14 @@ namespace quabeTro.ViewModels.Recebimento
                                 this._entrada.CONVENIO_GUARDA_DEBITO = SelectedConvenio.CONVENIO_REEMBOLSO;
                             }
                             TOTAL_DA_CONTA = this._entrada.TOTAL_ESTADIA + this._entrada.TOTAL_SERVICO - CONVENIO;
-                            if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                            if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                             {
                                 await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                             }
                         }
                         else
                         {
-                            if (this._entrada.TOTAL_SERVICO == (decimal)0)
+                            if (this._entrada.TOTAL_SERVICO == 0)
                             {
                                 CONVENIO = this._entrada.TOTAL_ESTADIA;
                                 this._entrada.CONVENIO_GUARDA_DEBITO = this._entrada.TOTAL_ESTADIA;
@@ -1423,7 +1423,7 @@ namespace quabeTro.ViewModels.Recebimento
                                 }
                                 TOTAL_DA_CONTA = this._entrada.TOTAL_ESTADIA + this._entrada.TOTAL_SERVICO - CONVENIO;
 
-                                if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                                if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                                 {
                                     await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                                 }
@@ -1438,7 +1438,7 @@ namespace quabeTro.ViewModels.Recebimento
                                 }
                                 TOTAL_DA_CONTA = this._entrada.TOTAL_ESTADIA + this._entrada.TOTAL_SERVICO - CONVENIO;
 
-                                if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                                if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                                 {
                                     await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                                 }
@@ -1462,8 +1462,8 @@ namespace quabeTro.ViewModels.Recebimento
                     // Paga Tudo zeroes the current total. TOTAL_DA_CONTA_ORIGINAL stays, so the
                     // convenio alone passes the checks in ExecuteFinalizarCommandAsync and any
                     // services are still to be paid (the same in the two branches below).
-                    TOTAL_DA_CONTA = (decimal)0;
-                    if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                    TOTAL_DA_CONTA = 0;
+                    if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                     {
                         await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                     }
@@ -1490,8 +1490,8 @@ namespace quabeTro.ViewModels.Recebimento
                                         this._entrada.CONVENIO_GUARDA_DEBITO = SelectedConvenio.CONVENIO_REEMBOLSO;
                                     }
                                     CONVENIO = this._entrada.TOTAL_ESTADIA;
-                                    TOTAL_DA_CONTA = (decimal)0;
-                                    if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                                    TOTAL_DA_CONTA = 0;
+                                    if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                                     {
                                         await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                                     }
@@ -1552,7 +1552,7 @@ namespace quabeTro.ViewModels.Recebimento
                         // excludes the discounted time, so subtracting again would count the
                         // discount twice.
                         TOTAL_DA_CONTA = this._entrada.TOTAL_ESTADIA + this._entrada.TOTAL_SERVICO;
-                        if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                        if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                         {
                             await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                         }
@@ -1567,9 +1567,9 @@ namespace quabeTro.ViewModels.Recebimento
                         }
                         // TOTAL_ESTADIA is zeroed on the entry itself, so the later checks that
                         // compare TOTAL_SERVICO against zero see only the services still owed.
-                        this._entrada.TOTAL_ESTADIA = (decimal)0;
-                        TOTAL_DA_CONTA = (decimal)0;
-                        if (TOTAL_DA_CONTA == (decimal)0 && this._entrada.TOTAL_SERVICO == (decimal)0)
+                        this._entrada.TOTAL_ESTADIA = 0;
+                        TOTAL_DA_CONTA = 0;
+                        if (TOTAL_DA_CONTA == 0 && this._entrada.TOTAL_SERVICO == 0)
                         {
                             await ExecuteFinalizarCommandAsync().ConfigureAwait(true);
                         }
