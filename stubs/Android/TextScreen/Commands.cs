@@ -255,7 +255,7 @@ namespace quabeTro.Stubs
         {
             var (item, value) = Split(BuildView().Items.Where(i => Is(i, ItemKind.Switch, ItemKind.Check, ItemKind.Radio)).ToList(), rest, true);
             var v = value?.ToLowerInvariant();
-            bool? on = v == "on" || v == "yes" || v == "true" ? true : v == "off" || v == "no" || v == "false" ? false : (bool?)null;
+            bool? on = v == "on" || v == "yes" || v == "true" ? true : v == "off" || v == "no" || v == "false" ? false : null;
             if (item == null || on == null)
             {
                 Error("check <name> on|off");

@@ -39,7 +39,7 @@ public static class MercadoPago
         });
         // The checkout page init_point opens: the order, its total and its (unpaid) status.
         rt.Add(Host, "checkout/pay", r => s.ById(r.Q("pref_id") ?? "") is Row row && row.Entity == Entity
-            ? (object)new JsonObject { ["id"] = row.Id, ["external_reference"] = J.Str(row.Obj, "external_reference"),
+            ? new JsonObject { ["id"] = row.Id, ["external_reference"] = J.Str(row.Obj, "external_reference"),
                                ["total_amount"] = J.Dec(row.Obj, "total_amount"), ["status"] = J.Str(row.Obj, "status") }
             : new Reply(404, "{\"message\":\"preference not found\",\"status\":404}"));
     }
