@@ -536,7 +536,7 @@ namespace quabeTro.Utils
             _cupom = new List<byte>();
             _bobina58 = Preferences.Get("BOBINA58", true);
             Add(_cmd.InitializePrint.Initialize());
-            Add(new byte[] { 0x1B, (byte)'t', 2 });    // ESC t 2: tabela de caracteres 850
+            Add(new byte[] { EscPos.ESC, (byte)'t', 2 });    // ESC t 2: tabela de caracteres 850
             Imagem(LOGOTIPO_CARRO.Files_Array);
             Centro(!string.IsNullOrEmpty(App.AUTORIZADO?.NOME_LOJA) ? App.AUTORIZADO.NOME_LOJA : App.CLIENTERPS?.NOME, true);
             if (App.CLIENTERPS != null)
