@@ -150,10 +150,6 @@ namespace quabeTro
             var c = sender as ListView;
             var item = c != null ? c.SelectedItem as Code_Progs : null;
 
-            // DIG_PADRAO is appended to the password prompt. It is set again before each prompt
-            // that uses it.
-            String DIG_PADRAO = "";
-
             switch (item.CODIGO)
             {
                 #region case 99
@@ -178,10 +174,9 @@ namespace quabeTro
                 #endregion
                 #region case 91:
                 case 91:            // GERENCIAR MEUS CLIENTES
-                    DIG_PADRAO = "";
                     // Both arguments to the dialog are the same in every prompt below. The method
                     // returns null when the user cancels, and a cancel shows nothing.
-                    String newText_91 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_91 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     // A null result means the dialog was cancelled. No error is shown in that
                     // case. Only a non-null value that does not match SENHA_MESTRE exactly (an
                     // ordinal string compare) shows "Senha INVÁLIDA".
@@ -308,8 +303,7 @@ namespace quabeTro
                 // prompt-then-compare sequence. A change to the password rule has to be made in
                 // each of them.
                 case 12:        // Senhas
-                    DIG_PADRAO = "";
-                    String newText_12 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_12 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_12 != null)
                     {
                         if (newText_12 == App.SENHAS.SENHA_MESTRE)
@@ -337,8 +331,7 @@ namespace quabeTro
                 #endregion
                 #region case 14:        // Download Fabricantes/Modelos
                 case 14:        // Download Fabricantes/Modelos
-                    DIG_PADRAO = "";
-                    String newText_14 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_14 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_14 != null)
                     {
                         if (newText_14 == App.SENHAS.SENHA_MESTRE)
@@ -367,8 +360,7 @@ namespace quabeTro
                 // This case does not check GERA_RPS. It relies on entry 16 being listed only when
                 // that flag is 1.
                 case 16:        // Configurar o NÚMERO do CUPOM RPS 
-                    DIG_PADRAO = "";
-                    String newText_16 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_16 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_16 != null)
                     {
                         if (newText_16 == App.SENHAS.SENHA_MESTRE)
@@ -386,8 +378,7 @@ namespace quabeTro
                 #region case 17:        // cadastro do usuário do conectcar
                 case 17:        // cadastro do usuário do conectcar
                     // precisa de senha
-                    DIG_PADRAO = "";
-                    String newText_17 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_17 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_17 != null)
                     {
                         if (newText_17 == App.SENHAS.SENHA_MESTRE)
@@ -405,8 +396,7 @@ namespace quabeTro
                 #region case 20:        // cadastro do usuário do SEMPARAR
                 case 20:        // cadastro do usuário do SEMPARAR
                     // precisa de senha
-                    DIG_PADRAO = "";
-                    String newText_20 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_20 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_20 != null)
                     {
                         if (newText_20 == App.SENHAS.SENHA_MESTRE)
@@ -424,8 +414,7 @@ namespace quabeTro
                 #region case 18:        // cadastro do usuário do NFS-e
                 case 18:        // cadastro do usuário do NFS-e
                     // precisa de senha
-                    DIG_PADRAO = "";
-                    String newText_18 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_18 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_18 != null)
                     {
                         if (newText_18 == App.SENHAS.SENHA_MESTRE)
@@ -446,8 +435,7 @@ namespace quabeTro
                  // Ver dados da licença
                 case 19:        
                     // Licence details need the master password both offline and online.
-                    DIG_PADRAO = "";
-                    String newText_19 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_19 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_19 != null)
                     {
                         if (newText_19 == App.SENHAS.SENHA_MESTRE)
@@ -469,13 +457,12 @@ namespace quabeTro
                     // The master password is asked twice here. The first answer must match. The
                     // second answer only has to be non-null, so any text, including an empty
                     // string, confirms the deletion.
-                    DIG_PADRAO = "";
-                    String newText_220 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. " + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                    String newText_220 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE para Acesso. ", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                     if (newText_220 != null)
                     {
                         if (newText_220 == App.SENHAS.SENHA_MESTRE)
                         {
-                            newText_220 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE NOVAMENTE." + DIG_PADRAO, "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
+                            newText_220 = await _inputAlertDialogService.OpenCancellableTextInputAlertDialog("Digite a SENHA MESTRE NOVAMENTE.", "Digite a Senha..", "OK", "Cancelar", "Ops! É necessário a SENHA MESTRE !").ConfigureAwait(true);
                             if (newText_220 != null)
                             {
                                 // Apaga o Licenciado

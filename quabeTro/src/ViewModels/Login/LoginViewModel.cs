@@ -65,13 +65,11 @@ namespace quabeTro.ViewModels.Login
             {
                 try
                 {
-                    string senha_atual = "";
-
                     if (App.SENHAS != null)
                     {
                         var senhax = await new InputAlertDialogService()
                               .OpenCancellableTextInputAlertDialog(
-                              "Digite a SENHA MESTRE para Acesso. " + senha_atual,
+                              "Digite a SENHA MESTRE para Acesso. ",
                               "Digite a Senha..", "OK", "Cancelar",
                               "Ops! É necessário a SENHA MESTRE !")
                               .ConfigureAwait(true);
