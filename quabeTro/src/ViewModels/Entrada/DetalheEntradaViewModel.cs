@@ -1184,7 +1184,7 @@ namespace quabeTro.ViewModels.Entrada
                         // is used to deserialize the reply.
                         string url = $"https://parking-api.example/api/Foto";
                         var contentt = new StringContent(JsonConvert.SerializeObject(TIPO), Encoding.UTF8, "application/json");
-                        // .Result blocks the calling thread until the upload finishes; the photo
+                        // Awaited until the upload finishes; the photo
                         // bytes travel inside the JSON body, so the request grows with the photo
                         // size.
                         var resp = await client.PostAsync(url, contentt);
