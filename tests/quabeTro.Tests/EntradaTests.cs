@@ -324,6 +324,10 @@ namespace quabeTro.Tests
             Grava("http://parking-api.example/InsertServico", "\"CODIGO_SERVICO\":2,\"DESCRICAO\":\"POLIMENTO\",\"VALOR_SERVICO\":0,\"PRECO_FIXO\":0");
             string placa = NovaPlaca();
             AbreEntrada();
+            bool foraDaTela = false;   // a service added off the UI thread (Android refuses it)
+            Xamarin.Forms.Device.InvokeOnMainThreadAsync(() =>
+                ((ViewModels.Entrada.DetalheEntradaViewModel)Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext)
+                    .ServicosSelecionados.CollectionChanged += (s, e) => foraDaTela |= Xamarin.Forms.Device.IsInvokeRequired).Wait();
             _menu.Tela.Send("check Marque se Somente Serviços on");
             Entra(placa);
             Responde("NÃO existe SERVIÇO lançado", "Ok");
@@ -342,6 +346,7 @@ namespace quabeTro.Tests
                 .Select(o => ((int)o["CODIGO_SERVICO"], (decimal)o["VALOR_SERVICO"]));
             Assert.Equal(new[] { (2, 35m), (1, 20m) }, servicos);
             Assert.Contains("[printer] 2 POLIMENTO", _menu.Tela.Transcript);
+            Assert.False(foraDaTela);
         }
 
         [Fact]

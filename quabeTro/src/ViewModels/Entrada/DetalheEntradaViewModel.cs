@@ -984,9 +984,9 @@ namespace quabeTro.ViewModels.Entrada
                 if (value != null)
                 {
                     _selectedServico = value;
-                    // Runs on a background task, so the prompt and list updates start off the UI
-                    // thread and the setter returns before the service is added.
-                    Task.Run(async () => await Ve_Servico_Existe());
+                    // Queued on the UI thread, so the setter returns before the service is added
+                    // and the prompt and list updates run where the screen's bindings live.
+                    Device.BeginInvokeOnMainThread(async () => await Ve_Servico_Existe());
                     NotifyPropertyChanged("SelectedServico");
                 }
             }
