@@ -176,6 +176,10 @@ namespace quabeTro.Tests
                     Loja.Grava("http://parking-api.example/InsertServico", DaLoja + $",\"CODIGO_SERVICO\":{cod},\"DESCRICAO\":\"{nome}\",\"VALOR_SERVICO\":{valor},\"PRECO_FIXO\":1}}");
             var carro = Entra(90);
             Localiza(carro);
+            bool foraDaTela = false;   // the services list changed off the UI thread (Android refuses it)
+            Xamarin.Forms.Device.InvokeOnMainThreadAsync(() =>
+                ((System.ComponentModel.INotifyPropertyChanged)Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext)
+                    .PropertyChanged += (s, e) => foraDaTela |= e.PropertyName == "EntradaServicosList" && Xamarin.Forms.Device.IsInvokeRequired).Wait();
             _menu.Tela.Send("pick Selecione o Serviço LAVAGEM");
             _menu.Espera("35,00");
             _menu.Tela.Send("pick Selecione o Serviço CERA");
@@ -201,6 +205,7 @@ namespace quabeTro.Tests
             Valores(Conclui(carro), ("ESTADIA", 30), ("SERVICOS", 28), ("TABELA_COBRADA", 2));
             var vendidos = Lista("http://parkapi.example/GetAllServicoVendido").Where(s => (int)s["SEQUENCIAL"] == (int)carro["SEQUENCIAL_ENTRADA"]);
             Assert.Equal(new[] { "CERA", "LAVAGEM" }, vendidos.Select(s => (string)s["DESCRICAO_SERVICO"]).OrderBy(d => d));
+            Assert.False(foraDaTela);
         }
 
         [Fact]

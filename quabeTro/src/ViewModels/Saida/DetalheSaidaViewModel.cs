@@ -681,7 +681,7 @@ namespace quabeTro.ViewModels.Saida
 
 
 
-                        Task.Run(async () =>
+                        Device.BeginInvokeOnMainThread(async () =>
                         {
                             try
                             {
