@@ -290,6 +290,7 @@ namespace quabeTro.ViewModels.Saida
                                         DEB_MENS.TEMPO_EXCEDIDO = 0;
                                         DEB_MENS.VALOR_ESTADIA = 0M;
                                         DEB_MENS.VALOR_SERVICO = eve.VALOR_SERVICO;
+                                        DEB_MENS.Id = null;
                                         DEB_MENS = await DB_INCLUIR_DEBITO.InsertMensalistaDebito(DEB_MENS);
                                     }
                                 }
@@ -316,6 +317,7 @@ namespace quabeTro.ViewModels.Saida
                                     // the periods used; only this second value is stored.
                                     DEB_MENS.PERIODOS = _entrada.TOTAL_PERIODO_UTILIZADO;
 
+                                    DEB_MENS.Id = null;
                                     DEB_MENS = await DB_INCLUIR_DEBITO.InsertMensalistaDebito(DEB_MENS);
                                 }
                             }
