@@ -931,6 +931,7 @@ namespace quabeTro.ViewModels.Recebimento
                                         DEB_MENS.TEMPO_EXCEDIDO = 0;
                                         DEB_MENS.VALOR_ESTADIA = 0;
                                         DEB_MENS.VALOR_SERVICO = itens.VALOR_SERVICO;
+                                        DEB_MENS.Id = null;
                                         DEB_MENS = await DB_INCLUIR_DEBITO.InsertMensalistaDebito(DEB_MENS).ConfigureAwait(true);
                                     }
                                 }
@@ -951,6 +952,7 @@ namespace quabeTro.ViewModels.Recebimento
                                     DEB_MENS.VALOR_ESTADIA = this._entrada.TOTAL_ESTADIA;
                                     DEB_MENS.TEMPO_EXCEDIDO = this._entrada.TOTAL_TEMPO_UTILIZADO;
                                     DEB_MENS.PERIODOS = this._entrada.TOTAL_PERIODO_UTILIZADO;
+                                    DEB_MENS.Id = null;
                                     DEB_MENS = await DB_INCLUIR_DEBITO.InsertMensalistaDebito(DEB_MENS).ConfigureAwait(true);
                                 }
                             }
