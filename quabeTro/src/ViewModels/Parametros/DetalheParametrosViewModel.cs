@@ -183,6 +183,14 @@ namespace quabeTro.ViewModels.Parametros
                     IsBusy = true;
                     await Task.Delay(App.DelayIsBusy);
 
+                    // Runs before the update and the copy to App.PARAMETROS, so voice plate entry
+                    // turned off here is off in the saved record and the app copy too.
+                    if (DeviceInfo.Version.Major < 8 && USA_VOZ_PEDE_PLACA == 1)
+                    {
+                        await Application.Current.MainPage.DisplayAlert("Aviso", "Esta versão do Android não possui recurso de tradução.", "OK").ConfigureAwait(true);
+                        USA_VOZ_PEDE_PLACA = 0;
+                    }
+
                     // Grava no inx nro 2 de um parametro colocado como 1
                     _parametro.INX = 2;
 
@@ -196,15 +204,6 @@ namespace quabeTro.ViewModels.Parametros
                     // Guarda copia do record
                     App.PARAMETROS = (TAB_PARAMETROS)_parametro.Clone();
 
-
-                    // Runs after the copy is stored in App.PARAMETROS and after the update, so
-                    // turning voice plate entry off here changes only the screen record and not
-                    // the saved one or the app copy.
-                    if (DeviceInfo.Version.Major < 8 && USA_VOZ_PEDE_PLACA == 1)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("Aviso", "Esta versão do Android não possui recurso de tradução.", "OK").ConfigureAwait(true);
-                        USA_VOZ_PEDE_PLACA = 0;
-                    }
 
                     // testa se mensagem não programada quando solicitado imprimir
                     if (App.PARAMETROS.IMPRIME_MSG == 1)
