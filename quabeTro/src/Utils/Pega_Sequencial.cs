@@ -79,7 +79,8 @@ namespace quabeTro.Utils
         }
 
         /// <summary>
-        /// The appended value is never saved here: the repository update is not called.
+        /// Returns the series before the increment, like the other counters, and saves the
+        /// appended one.
         /// </summary>
         public static async Task<string> Pega_SERIE_RPS(bool INCREMENTAR)
         {
@@ -95,6 +96,7 @@ namespace quabeTro.Utils
             {
                 // Example: a series of "1" becomes "11"; the series grows by text concatenation.
                 SEQUENCIAL.SERIE_RPS = SEQUENCIAL.SERIE_RPS + "1";
+                await _sequencialRepository.UpdateSequencial(SEQUENCIAL);
             }
 
 
@@ -121,8 +123,8 @@ namespace quabeTro.Utils
                 if (_sequencial.SEQUENCIAL_RPS > 99999)
                 {
                     _sequencial.SEQUENCIAL_RPS = 1;
-                    // This call re-reads the row on its own and does not persist anything, so the
-                    // next series is set on _sequencial before the update below.
+                    // This call re-reads and saves the row on its own, so the next series is also
+                    // set on _sequencial before the update below.
                     string NOVA_SERIE = await Pega_SERIE_RPS(true);
                     _sequencial.SERIE_RPS = NOVA_SERIE + "1";
                 }
