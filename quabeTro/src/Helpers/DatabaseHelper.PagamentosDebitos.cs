@@ -333,7 +333,7 @@ namespace quabeTro.Helpers
                 new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Unspecified }), Encoding.UTF8, "application/json");
 
 
-            string strWeb = "http://parkapi.example/TAB_MENSAL_SALA_PAGA";
+            string strWeb = "http://parkapi.example/DeleteAllMensalSalaPaga";
 
             var response = await client.PostAsync(strWeb, Conteudo);
 

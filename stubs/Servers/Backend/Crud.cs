@@ -130,7 +130,6 @@ public static class Crud
         rt.Add(ParkApi, "GetAllMensalistaDebito", Ops.ListBy(s, "TAB_MENSALISTAS_DEBITOS", "CPF_CNPJ_MENSALISTA"));
         rt.Add(ParkApi, "DeleteMensalistaDebito", Ops.DeleteAll(s, "TAB_MENSALISTAS_DEBITOS", "CPF_CNPJ_MENSALISTA"));
         Family(ParkApi, "MensalSalaPaga", "TAB_MENSAL_SALA_PAGA", "NUMERO_SALA");
-        rt.Add(ParkApi, "TAB_MENSAL_SALA_PAGA", Ops.DeleteAll(s, "TAB_MENSAL_SALA_PAGA"));   // DeleteAllMensalSalaPaga's path
         Family(ParkApi, "RPS", "TAB_RPS", "NUMERO");
         Family(ParkApi, "ServicoVendido", "TAB_SERVICOS_VENDIDOS", "SEQUENCIAL");
         Family(ParkApi, "ConvenioPago", "TAB_CONVENIO_PAGO", "CPF_CNPJ_CONVENIO");
