@@ -559,7 +559,7 @@ namespace quabeTro.Helpers
         {
             await Verifica_Atualizando_Servidor();
 
-            string URL_WS = "http://parking-api.example/GetAllSenha";
+            string URL_WS = "https://parking-api.example/GetAllSenha";
 
             TAB_SENHAS SENHA = new TAB_SENHAS();
 
@@ -591,7 +591,7 @@ namespace quabeTro.Helpers
         {
             await Verifica_Atualizando_Servidor();
 
-            string URL_WS = "http://parking-api.example/InsertSenha";
+            string URL_WS = "https://parking-api.example/InsertSenha";
 
             senha.IDENTIFICADOR = App.AUTORIZADO.CPF_CNPJ;
             senha.NUMERO_LOJA = App.LOJA_SELECIONADA;
@@ -625,7 +625,7 @@ namespace quabeTro.Helpers
 
             bool result = false;
 
-            string URL_WS = "http://parking-api.example/DeleteSenha";
+            string URL_WS = "https://parking-api.example/DeleteSenha";
 
             var _Senha = JsonConvert.SerializeObject(senha, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc });
 
@@ -654,7 +654,7 @@ namespace quabeTro.Helpers
 
             bool result = false;
 
-            string URL_WS = "http://parking-api.example/UpdateSenha";
+            string URL_WS = "https://parking-api.example/UpdateSenha";
 
             var _Senha = JsonConvert.SerializeObject(senha, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc });
 
