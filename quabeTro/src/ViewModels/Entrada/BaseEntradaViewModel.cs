@@ -402,7 +402,7 @@ namespace quabeTro.ViewModels.Entrada
                                 // Awaited before the POST so any server-update check finishes
                                 // first.
                                 await _data.Verifica_Atualizando_Servidor().ConfigureAwait(true);
-                                string desURI = "http://photo-api.example/api/Foto";
+                                string desURI = "https://photo-api.example/api/Foto";
                                 var json = new StringContent(JsonConvert.SerializeObject(TIPO), Encoding.UTF8, "application/json");
                                 var result = await client.PostAsync(desURI, json).ConfigureAwait(true);
                                 if (result.IsSuccessStatusCode)
