@@ -377,7 +377,7 @@ namespace quabeTro.ViewModels.Recebimento
                 sp_confirma.transactionID = cc.dados.transactionID;
                 RetornoConfirma resp = new RetornoConfirma();
                 resp = await _sempararRepository.Confirma(sp_confirma);
-                if (resp == null)
+                if (resp == null || resp.dados == null)
                 {
                     await Application.Current.MainPage.DisplayAlert("Erro !", "Sem Parar não confirmou... Verificar Internet...", "OK").ConfigureAwait(true); ;
                     IsBusy = false;
