@@ -18,10 +18,11 @@ namespace quabeTro.Views
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var intParameter = System.Convert.ToInt32(parameter);
-            // Returns 1 or 0 regardless of the parameter, so only a 0/1 binding round-trips.
+            // The checked button gives its parameter; an unchecked one leaves the value to the
+            // button checked in its place.
             if (System.Convert.ToBoolean(value))
-                  return 1;
-            return 0;
+                  return intParameter;
+            return Binding.DoNothing;
         }
     }
 }
