@@ -257,6 +257,21 @@ namespace quabeTro.Tests
         }
 
         [Fact]
+        public void A_damage_photo_taken_after_the_plate_is_typed_keeps_the_plate()
+        {
+            Parametros(("TIRA_FOTO", 1), ("PEDE_AVARIA", 1));
+            string foto = System.IO.Path.Combine(AppContext.BaseDirectory, "foto.jpg"), placa = NovaPlaca();
+            AbreEntrada();
+            foreach (var passo in new[] { "photo " + foto, "tap Tirar Foto", "type Digite Placa " + placa, "photo " + foto, "tap Tirar Foto" })
+            {
+                _menu.Tela.Send(passo);
+                Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+            }
+            _menu.Tela.Send("tap Gravar Entrada");
+            Assert.False(string.IsNullOrEmpty((string)Entrou(placa)["FOTO_2"]));
+        }
+
+        [Fact]
         public void Room_entry_asks_when_the_room_is_full_with_objects_declared_two_copies_asked_and_the_screen_kept()
         {
             Parametros(("CONTROLA_VAGA_SALA", 1), ("PEDE_DECLARACAO_OBJETOS", 1), ("EMITE_2_ENTRADAS", 1), ("PERGUNTA_IMPRIME", 1), ("VOLTA_INICIO_ENTRADA", 1));

@@ -1104,9 +1104,9 @@ namespace quabeTro.ViewModels.Entrada
             try
             {
                
-                // Clears any typed or earlier values so the photo result is not mixed with stale
-                // data.
-                PLACA = "";FABRICANTE_CARRO = "";MODELO_CARRO = "";
+                // The first photo clears any typed or earlier values so its result is not mixed
+                // with stale data; later photos are not read and keep them.
+                if (FOTO_1 == null) { PLACA = "";FABRICANTE_CARRO = "";MODELO_CARRO = ""; }
                 // A photo fills in plate, make and model itself, so the next view reload must not
                 // refetch the pick lists and reset the screen.
                 RECARREGAR_CONTROLES = false;
