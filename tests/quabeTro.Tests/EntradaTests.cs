@@ -272,6 +272,25 @@ namespace quabeTro.Tests
         }
 
         [Fact]
+        public void A_car_after_a_monthly_one_on_the_kept_screen_takes_no_make_or_model_of_it()
+        {
+            Parametros(("VOLTA_INICIO_ENTRADA", 1));
+            string cpf = Loja.NovoCnpj(), mensal = NovaPlaca(), avulso = NovaPlaca();
+            Grava("https://api.parking.example/InsertMensalista", $"\"CPF_CNPJ\":\"{cpf}\",\"NOME\":\"MARIA\",\"VAGAS\":1,\"DATA_VALIDO_ATE\":\"{Data(10)}\",\"DIAS_TOL_PARA_PAGAR\":5");
+            Grava("http://parking-api.example/InsertCarroMensalista", $"\"CPF_CNPJ_MENSALISTA\":\"{cpf}\",\"PLACA\":\"{mensal}\",\"MARCA\":\"VW\",\"MODELO\":\"GOL\"");
+            AbreEntrada();
+            foreach (var placa in new[] { mensal, avulso })
+            {
+                Entra(placa);
+                _menu.Espera("[printer] " + placa);
+                Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+            }
+            Assert.Equal(2, (int)Assert.Single(NoPatio(mensal))["ENTROU_COMO"]);
+            var carro = Assert.Single(NoPatio(avulso));
+            Assert.Equal(("", "", 1), ((string)carro["FABRICANTE_CARRO"] ?? "", (string)carro["MODELO_CARRO"] ?? "", (int)carro["ENTROU_COMO"]));
+        }
+
+        [Fact]
         public void Room_entry_asks_when_the_room_is_full_with_objects_declared_two_copies_asked_and_the_screen_kept()
         {
             Parametros(("CONTROLA_VAGA_SALA", 1), ("PEDE_DECLARACAO_OBJETOS", 1), ("EMITE_2_ENTRADAS", 1), ("PERGUNTA_IMPRIME", 1), ("VOLTA_INICIO_ENTRADA", 1));

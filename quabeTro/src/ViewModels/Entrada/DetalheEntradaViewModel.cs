@@ -288,8 +288,8 @@ namespace quabeTro.ViewModels.Entrada
                     if (dado.DATA_VALIDO_ATE <= DateTime.Now) { await Application.Current.MainPage.DisplayAlert("Mensalidade Vencida !!", "Avisar dono da SALA sobre mensalidade em atraso ?", "Ok"); }
                 }
 
-                // A car found as a monthly customer by an earlier check-in on this screen fills in
-                // make and model, which satisfies the checks below.
+                // A car found as a monthly customer by its plate lookup, or by an earlier try to
+                // check it in, fills in make and model, which satisfies the checks below.
                 if (_carroMensalista != null)
                 {
                     if (_carroMensalista.MARCA != null) { FABRICANTE_CARRO = _carroMensalista.MARCA; }
@@ -714,6 +714,7 @@ namespace quabeTro.ViewModels.Entrada
                 else
                 {
                     RECARREGAR_CONTROLES = true;
+                    _carroMensalista = null;
 
                     ExecuteLimparFotoCommand();
                     await ExecuteCarregaViewsCommandAsync();
