@@ -67,6 +67,10 @@ namespace quabeTro.Tests
             JsonNode.Parse(Loja.Pede("http://parking-api.example/GetAllEntrada", DaLoja + ",\"COM_FOTO\":1}")).AsArray()
                 .Select(o => o.AsObject()).Where(o => (string)o["PLACA"] == placa).ToArray();
 
+        /// <summary>Waits until the screen shows no loading message.</summary>
+        private void EsperaLivre() =>
+            Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+
         private void Responde(string pergunta, string resposta)
         {
             _menu.Espera(pergunta);
@@ -183,7 +187,7 @@ namespace quabeTro.Tests
             AbreEntrada();
             _menu.Tela.Send("photo " + System.IO.Path.Combine(AppContext.BaseDirectory, "foto.jpg"));
             _menu.Tela.Send("tap Tirar Foto");
-            Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+            EsperaLivre();
             Entra(placas[0]);
             Responde("Favor informar Fabricante e Modelo", "OK");
             Assert.Empty(NoPatio(placas[0]));
@@ -227,7 +231,7 @@ namespace quabeTro.Tests
             Entra(novo);
             Responde("Favor informar Fabricante", "OK");
             _menu.Tela.Send("pick Selecione Fabricante FIAT");
-            Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+            EsperaLivre();
             _menu.Tela.Send("tap Gravar Entrada");
             Assert.Equal("FIAT", (string)Entrou(novo)["FABRICANTE_CARRO"]);
 
@@ -249,7 +253,7 @@ namespace quabeTro.Tests
             Grava("http://parking-api.example/InsertCarroCliente", $"\"PLACA\":\"{visto}\",\"NOME_FABRICANTE\":\"FORD\",\"NOME_MODELO\":\"KA\",\"FOTO_1\":\"{foto}\"");
             AbreEntrada();
             _menu.Tela.Send("type Digite Placa " + visto);
-            Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+            EsperaLivre();
             Entra(novo);
             Entrou(novo);
             string cupom = _menu.Tela.Transcript;
@@ -265,7 +269,7 @@ namespace quabeTro.Tests
             foreach (var passo in new[] { "photo " + foto, "tap Tirar Foto", "type Digite Placa " + placa, "photo " + foto, "tap Tirar Foto" })
             {
                 _menu.Tela.Send(passo);
-                Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+                EsperaLivre();
             }
             _menu.Tela.Send("tap Gravar Entrada");
             Assert.False(string.IsNullOrEmpty((string)Entrou(placa)["FOTO_2"]));
@@ -283,7 +287,7 @@ namespace quabeTro.Tests
             {
                 Entra(placa);
                 _menu.Espera("[printer] " + placa);
-                Assert.True(SpinWait.SpinUntil(() => !_menu.Tela.Render().Contains("(working...)"), 30000));
+                EsperaLivre();
             }
             Assert.Equal(2, (int)Assert.Single(NoPatio(mensal))["ENTROU_COMO"]);
             var carro = Assert.Single(NoPatio(avulso));
